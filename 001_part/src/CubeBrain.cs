@@ -1,0 +1,77 @@
+using System;
+using Boo.Lang.Runtime;
+using UnityEngine;
+[Serializable]
+public class CubeBrain : MonoBehaviour
+{
+	public GameObject blockExplosion;
+	public Transform follow;
+	public float yDif;
+	public bool destroy;
+	public CubeBrain()
+	{
+	}
+
+	public virtual void Start()
+	{
+	}
+
+	/// <summary>
+	/// While held, the cube snaps to the holder every frame. A destroy requested while it was held
+	/// runs on the first frame after release.
+	/// </summary>
+	public virtual void Update()
+	{
+		if (follow)
+		{
+			transform.position = follow.position;
+		}
+		else if (destroy)
+		{
+			DestroyCube();
+		}
+	}
+
+	/// <summary>
+	/// When the cube is held, this only sets destroy, and Update finishes the job once UnGrab
+	/// clears follow.
+	/// </summary>
+	public virtual void DestroyCube()
+	{
+		if (!follow)
+		{
+			GameObject explosion = (GameObject)Instantiate(blockExplosion, transform.position, Quaternion.identity);
+			Destroy(((Component)this).gameObject);
+		}
+		else
+		{
+			destroy = true;
+		}
+	}
+
+	public virtual void UnDestroyCube()
+	{
+		destroy = false;
+	}
+
+	public virtual void Grabbed(Transform obj)
+	{
+		// yDif is the holder's height above the cube at grab time. Example: holder at y 3 and cube
+		// at y 1 gives yDif 2. Released with the holder at y 3, the cube returns to y 1.
+		yDif = obj.position.y - transform.position.y;
+		follow = obj;
+	}
+
+	public virtual void UnGrab()
+	{
+		follow = null;
+		float num = transform.position.y - yDif;
+		Vector3 v = transform.position;
+		v.y = num;
+		transform.position = v;
+	}
+
+	public virtual void Main()
+	{
+	}
+}

@@ -1,0 +1,191 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using Boo.Lang;
+using UnityEngine;
+/// <summary>
+/// Drives the legacy emitters and particle systems found under this object. When trail is set, it
+/// toggles the whole object's active state instead.
+/// </summary>
+[Serializable]
+public class FXController : MonoBehaviour
+{
+	public ParticleEmitter[] particles;
+	public ParticleRenderer[] particles2;
+	public ParticleSystem[] particlesNew;
+	public bool singleShot;
+	public float emitLength;
+	public bool trail;
+	public Color red;
+	public Color blue;
+	public Color green;
+	public Color white;
+	public Color brown;
+	public FXController()
+	{
+		singleShot = true;
+		emitLength = 2f;
+	}
+
+	/// <summary>
+	/// The child lists are gathered once, so components added later are never driven. Trails start
+	/// hidden until StartEmit.
+	/// </summary>
+	public virtual void Start()
+	{
+		particles = gameObject.GetComponentsInChildren<ParticleEmitter>();
+		particles2 = gameObject.GetComponentsInChildren<ParticleRenderer>();
+		particlesNew = gameObject.GetComponentsInChildren<ParticleSystem>();
+		if (trail)
+		{
+			((GameObject)gameObject).active = false;
+		}
+	}
+
+	/// <summary>
+	/// This is a coroutine, so it only runs through StartCoroutine. The null checks skip children
+	/// destroyed since Start.
+	/// </summary>
+	public virtual IEnumerator StartEmit()
+	{
+		if (trail)
+		{
+			((GameObject)gameObject).active = true;
+		}
+		else
+		{
+			int i;
+			for (i = default(int), i = 0; i < particles.Length; i++)
+			{
+				if ((bool)particles[i])
+				{
+					particles[i].emit = true;
+				}
+			}
+			for (i = 0; i < particlesNew.Length; i++)
+			{
+				if ((bool)particlesNew[i])
+				{
+					particlesNew[i].Play();
+				}
+			}
+			// With singleShot, emission stops after emitLength seconds (2 by default). Without it,
+			// emission runs until StopEmit. A second StartEmit during the wait can be cut short by
+			// the first call's stop.
+			if (singleShot)
+			{
+				int x;
+				x = default(int);
+				yield return new WaitForSeconds(emitLength);
+				for (x = 0; x < particles.Length; x++)
+				{
+					if ((bool)particles[x])
+					{
+						particles[x].emit = false;
+					}
+				}
+				for (x = 0; x < particlesNew.Length; x++)
+				{
+					if ((bool)particlesNew[x])
+					{
+						particlesNew[x].Stop();
+					}
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Same stop as the end of a single shot, applied at once with no wait.
+	/// </summary>
+	public virtual void StopEmit()
+	{
+		if (trail)
+		{
+			((GameObject)gameObject).active = false;
+		}
+		else
+		{
+			int x;
+			for (x = default(int), x = 0; x < particles.Length; x++)
+			{
+				if ((bool)particles[x])
+				{
+					particles[x].emit = false;
+				}
+			}
+			for (x = 0; x < particlesNew.Length; x++)
+			{
+				if ((bool)particlesNew[x])
+				{
+					particlesNew[x].Stop();
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// Colour codes are 1 red, 2 blue, 3 green, 4 white and 5 brown. Any other value leaves tints
+	/// unchanged. Each material's shader needs a _TintColor property.
+	/// </summary>
+	public virtual void ColorChange(int color)
+	{
+		int i;
+		i = default(int);
+		// Legacy emitters are tinted through particles2, their renderers, not through the emitters
+		// themselves.
+		for (i = 0; i < particles2.Length; i++)
+		{
+			int num = color;
+			if (num == 1)
+			{
+				particles2[i].material.SetColor("_TintColor", red);
+			}
+			else if (num == 2)
+			{
+				particles2[i].material.SetColor("_TintColor", blue);
+			}
+			else if (num == 3)
+			{
+				particles2[i].material.SetColor("_TintColor", green);
+			}
+			else if (num == 4)
+			{
+				particles2[i].material.SetColor("_TintColor", white);
+			}
+			else if (num == 5)
+			{
+				particles2[i].material.SetColor("_TintColor", brown);
+			}
+		}
+		// ParticleSystem objects use the same codes, through the renderer on each one.
+		for (i = 0; i < particlesNew.Length; i++)
+		{
+			int num2 = color;
+			if (num2 == 1)
+			{
+				((Component)particlesNew[i]).renderer.material.SetColor("_TintColor", red);
+			}
+			else if (num2 == 2)
+			{
+				((Component)particlesNew[i]).renderer.material.SetColor("_TintColor", blue);
+			}
+			else if (num2 == 3)
+			{
+				((Component)particlesNew[i]).renderer.material.SetColor("_TintColor", green);
+			}
+			else if (num2 == 4)
+			{
+				((Component)particlesNew[i]).renderer.material.SetColor("_TintColor", white);
+			}
+			else if (num2 == 5)
+			{
+				((Component)particlesNew[i]).renderer.material.SetColor("_TintColor", brown);
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

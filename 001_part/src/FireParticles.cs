@@ -1,0 +1,26 @@
+using System;
+using UnityEngine;
+[Serializable]
+public class FireParticles : MonoBehaviour
+{
+	public GameObject parentObj;
+	public FireParticles()
+	{
+	}
+
+	public virtual void Start()
+	{
+	}
+
+	/// <summary>
+	/// Destroying this object also destroys parentObj, so both always go together.
+	/// </summary>
+	public virtual void OnDestroy()
+	{
+		Destroy(parentObj);
+	}
+
+	public virtual void Main()
+	{
+	}
+}

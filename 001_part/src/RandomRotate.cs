@@ -1,0 +1,43 @@
+using UnityEngine;
+
+[System.Serializable]
+public class RandomRotate : MonoBehaviour
+{
+    public int randomInt;
+
+    public RandomRotate()
+    {
+    }
+
+    public virtual void Start()
+    {
+        // The int overload of Random.Range excludes the upper bound, so this yields 0 to 3 and
+        // picks one of four quarter turns.
+        randomInt = Random.Range(0, 4);
+        int i = randomInt;
+        // Case 0 keeps the rotation the prefab already has, which makes it the 0 degree option.
+        if (i == 0)
+        {
+            return;
+        }
+        if (i == 1)
+        {
+            // Only yaw is replaced, so any x and z tilt set in the scene is kept.
+            Vector3 eulerAngles = base.transform.eulerAngles;
+            eulerAngles.y = 90f;
+            base.transform.eulerAngles = eulerAngles;
+        }
+        else if (i == 2)
+        {
+            Vector3 eulerAngles = base.transform.eulerAngles;
+            eulerAngles.y = 180f;
+            base.transform.eulerAngles = eulerAngles;
+        }
+        else if (i == 3)
+        {
+            Vector3 eulerAngles = base.transform.eulerAngles;
+            eulerAngles.y = 270f;
+            base.transform.eulerAngles = eulerAngles;
+        }
+    }
+}

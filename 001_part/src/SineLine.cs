@@ -1,0 +1,45 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+[Serializable]
+public class SineLine : MonoBehaviour
+{
+	public Color c1;
+	public Color c2;
+	public int lengthOfLineRenderer;
+	public LineRenderer lineRenderer;
+	public Transform[] positions;
+	public SineLine()
+	{
+		c1 = Color.yellow;
+		c2 = Color.red;
+		lengthOfLineRenderer = 20;
+	}
+
+	public virtual void Start()
+	{
+		// This local hides the lineRenderer field. Update draws only when the field itself has
+		// been assigned.
+		LineRenderer lineRenderer = (LineRenderer)GetComponent(typeof(LineRenderer));
+		lineRenderer.SetVertexCount(positions.Length);
+	}
+
+	public virtual void Update()
+	{
+		if (lineRenderer)
+		{
+			int i;
+			i = 0;
+			// Every entry in positions must be set. Its length also sets the vertex count.
+			for (; i < positions.Length; i++)
+			{
+				Vector3 v = positions[i].position;
+				lineRenderer.SetPosition(i, v);
+			}
+		}
+	}
+
+	public virtual void Main()
+	{
+	}
+}

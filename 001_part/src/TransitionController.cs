@@ -1,0 +1,20 @@
+using System;
+using UnityEngine;
+/// <summary>
+/// Holds no state, and its Update does nothing each frame.
+/// </summary>
+[Serializable]
+public class TransitionController : MonoBehaviour
+{
+	public TransitionController()
+	{
+	}
+
+	public virtual void Update()
+	{
+	}
+
+	public virtual void Main()
+	{
+	}
+}

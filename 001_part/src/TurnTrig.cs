@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+using UnityScript.Lang;
+
+[Serializable]
+public class TurnTrig : MonoBehaviour
+{
+    public float turnAmount;
+    
+	public virtual void OnTriggerEnter(Collider other)
+	{
+		// Only Player-tagged objects turn, and they must handle SharkTurn.
+		if (other.gameObject.tag != "Player") return;
+        other.gameObject.SendMessage("SharkTurn", turnAmount);
+    }
+}

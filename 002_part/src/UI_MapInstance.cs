@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Both methods are empty.
+/// </summary>
+public class UI_MapInstance : MonoBehaviour {
+
+
+	void Start () {
+
+	}
+
+	void Update () {
+	}
+}
