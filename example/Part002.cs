@@ -1,0 +1,1 @@
+public static class Part002 { public static int Run() => 1; }

@@ -1,0 +1,282 @@
+// Stand-in for the engine's built-in components and assets (renderers, materials, meshes, legacy Animation,
+// Animator, audio, physics bodies and colliders, legacy particles, GUIText, Camera, TextAsset, AssetBundle).
+// Nothing is rendered, simulated or heard: each holds the values the code sets and reports them back.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Texture : Object { public int width, height; }
+	public class Texture2D : Texture
+	{
+		public Texture2D() { }
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+	}
+
+	public class Shader : Object { }
+
+	public class Material : Object
+	{
+		readonly Dictionary<string, Color> colors = new Dictionary<string, Color>();
+		public Material() { }
+		public Material(Material source) { name = source.name; mainTexture = source.mainTexture; foreach (var kv in source.colors) colors[kv.Key] = kv.Value; }
+		public Texture mainTexture { get; set; }
+		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
+		public void SetColor(string property, Color c) => colors[property] = c;
+		public Color GetColor(string property) => colors.TryGetValue(property, out var c) ? c : Color.white;
+	}
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public Vector3[] normals = new Vector3[0];
+		public Vector2[] uv = new Vector2[0];
+		public Vector4[] tangents = new Vector4[0];
+		public Color[] colors = new Color[0];
+		readonly List<int[]> submeshes = new List<int[]> { new int[0] };
+		public int subMeshCount { get => submeshes.Count; set { while (submeshes.Count < value) submeshes.Add(new int[0]); while (submeshes.Count > Math.Max(1, value)) submeshes.RemoveAt(submeshes.Count - 1); } }
+		public int[] triangles { get => submeshes.SelectMany(s => s).ToArray(); set { submeshes.Clear(); submeshes.Add(value ?? new int[0]); } }
+		public int[] GetTriangles(int submesh) => submeshes[submesh];
+		public void SetTriangles(int[] tris, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); submeshes[submesh] = tris; }
+		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; tangents = new Vector4[0]; colors = new Color[0]; triangles = new int[0]; }
+		public void RecalculateBounds() { }
+		public void RecalculateNormals() { }
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh sharedMesh { get; set; }
+		public Mesh mesh { get => sharedMesh; set => sharedMesh = value; }
+	}
+
+	public class Renderer : Component
+	{
+		public bool enabled { get; set; } = true;
+		Material[] mats = new Material[0];
+		bool instanced;
+		public Material[] sharedMaterials { get => mats; set { mats = value ?? new Material[0]; instanced = false; } }
+		public Material sharedMaterial { get => mats.FirstOrDefault(); set => sharedMaterials = new[] { value }; }
+		public Material[] materials
+		{
+			get
+			{
+				if (!instanced) { mats = mats.Select(m => m == null ? null : new Material(m)).ToArray(); instanced = true; }
+				return mats;
+			}
+			set { mats = value ?? new Material[0]; instanced = true; }
+		}
+		public Material material
+		{
+			get { if (mats.Length == 0) { mats = new[] { new Material() }; instanced = true; } return materials[0]; }
+			set { mats = new[] { value }; instanced = true; }
+		}
+		public bool castShadows { get; set; }
+		public bool receiveShadows { get; set; }
+	}
+
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { public Mesh sharedMesh { get; set; } }
+	public class ParticleRenderer : Renderer { }
+	public class LineRenderer : Renderer
+	{
+		public Vector3[] positions = new Vector3[0];
+		public void SetVertexCount(int count) => Array.Resize(ref positions, count);
+		public void SetPosition(int index, Vector3 p) => positions[index] = p;
+	}
+
+	public class AnimationClip : Object { public float length = 1f; }
+
+	public class AnimationState
+	{
+		public string name;
+		public float speed = 1f, weight = 1f, time;
+	}
+
+	public class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		public AnimationClip clip;
+		/// <summary>The clip last played or crossfaded to.</summary>
+		public string playing;
+		public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState { name = name };
+		public bool Play() => Play(clip != null ? clip.name : "default");
+		public bool Play(string name) { playing = name; _ = this[name]; return true; }
+		public void CrossFade(string name) => Play(name);
+		public void CrossFade(string name, float fadeLength) => Play(name);
+		public bool IsPlaying(string name) => playing == name;
+		public bool isPlaying => playing != null;
+		public void Stop() => playing = null;
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal string state;
+		public bool IsName(string name) => state == name;
+	}
+
+	public class Animator : Behaviour
+	{
+		/// <summary>Parameters as last set; triggers and bools alike.</summary>
+		public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		public string state = "";
+		public float speed = 1f;
+		public void SetTrigger(string name) { parameters[name] = true; state = name; }
+		public void ResetTrigger(string name) => parameters[name] = false;
+		public void SetBool(string name, bool value) { parameters[name] = value; if (value) state = name; }
+		public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
+		public void SetFloat(string name, float value) => parameters[name] = value;
+		public void SetInteger(string name, int value) => parameters[name] = value;
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state };
+		public void CrossFade(string name, float transition) => state = name;
+		public void Play(string name) => state = name;
+		public void StopPlayback() { }
+	}
+
+	public class AudioClip : Object
+	{
+		public float length { get; set; } = 1f;
+		/// <summary>A blank placeholder clip named after its asset.</summary>
+		public static AudioClip Blank(string name, float length = 1f) => new AudioClip { name = name, length = length };
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public int priority { get; set; } = 128;
+		public bool playOnAwake { get; set; }
+		public bool isPlaying { get; private set; }
+		public float time { get; set; }
+		public void Play() { if (clip != null) isPlaying = true; }
+		public void Stop() { isPlaying = false; time = 0; }
+		public void Pause() => isPlaying = false;
+		public void PlayOneShot(AudioClip c) { }
+	}
+
+	public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
+
+	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+
+	public class Rigidbody : Component
+	{
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public bool isKinematic { get; set; }
+		public bool useGravity { get; set; } = true;
+		public float mass { get; set; } = 1f;
+		/// <summary>Forces and torques added, summed; no physics integrates them.</summary>
+		public Vector3 force, torque;
+		public void AddForce(Vector3 f) => force += f;
+		public void AddRelativeForce(Vector3 f) => force += transform.TransformDirection(f);
+		public void AddTorque(Vector3 t) => torque += t;
+		public void AddRelativeTorque(Vector3 t) => torque += transform.TransformDirection(t);
+		public void AddRelativeTorque(float x, float y, float z) => AddRelativeTorque(new Vector3(x, y, z));
+		public void AddExplosionForce(float f, Vector3 pos, float radius) => force += (transform.position - pos).normalized * f;
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+		public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
+	}
+	public class BoxCollider : Collider { public Vector3 size = Vector3.one, center; }
+	public class SphereCollider : Collider { public float radius = 0.5f; public Vector3 center; }
+	public class MeshCollider : Collider { }
+
+	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
+
+	/// <summary>Moves its transform; the ground is a plane at groundHeight that it cannot pass below.</summary>
+	public class CharacterController : Collider
+	{
+		public float groundHeight;
+		public float height = 2f, radius = 0.5f, slopeLimit = 45f, stepOffset = 0.3f;
+		public CollisionFlags collisionFlags { get; private set; }
+		public bool isGrounded => (collisionFlags & CollisionFlags.Below) != 0;
+		public Vector3 velocity { get; private set; }
+		public CollisionFlags Move(Vector3 motion)
+		{
+			Vector3 start = transform.position, p = start + motion;
+			collisionFlags = CollisionFlags.None;
+			if (p.y <= groundHeight && motion.y <= 0) { p.y = groundHeight; collisionFlags = CollisionFlags.Below; }
+			transform.position = p;
+			velocity = Time.deltaTime > 0 ? (p - start) / Time.deltaTime : Vector3.zero;
+			return collisionFlags;
+		}
+		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime + Vector3.down * 0.1f); return isGrounded; }
+	}
+
+	public class ControllerColliderHit
+	{
+		public Collider collider;
+		public Vector3 moveDirection, normal, point;
+		public GameObject gameObject => collider?.gameObject;
+		public Transform transform => collider?.transform;
+	}
+
+	public class Collision
+	{
+		public Collider collider;
+		public Vector3 relativeVelocity;
+		public GameObject gameObject => collider?.gameObject;
+		public Transform transform => collider?.transform;
+	}
+
+	/// <summary>Legacy particle emitter: `emit` and `enabled` as set, and particles emitted minus cleared.</summary>
+	public class ParticleEmitter : Component
+	{
+		public bool emit { get; set; } = true;
+		public bool enabled { get; set; } = true;
+		public int particleCount { get; set; }
+		public void Emit() => particleCount++;
+		public void Emit(int count) => particleCount += count;
+		public void ClearParticles() => particleCount = 0;
+	}
+
+	public class ParticleSystem : Component
+	{
+		public bool isPlaying { get; private set; }
+		public bool enableEmission { get; set; } = true;
+		public float emissionRate { get; set; } = 10f;
+		public Color startColor { get; set; } = Color.white;
+		public bool loop { get; set; } = true;
+		public float duration { get; set; } = 1f;
+		public int particleCount { get; set; }
+		public void Play() { isPlaying = true; particleCount = Math.Max(particleCount, 1); }
+		public void Stop() => isPlaying = false;
+		public void Clear() => particleCount = 0;
+		public void Emit(int count) => particleCount += count;
+		public bool IsAlive() => isPlaying || particleCount > 0;
+	}
+
+	public class GUIText : Behaviour { public string text = ""; public Material material; }
+
+	public class Camera : Behaviour
+	{
+		public static Camera main => GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>();
+		public float fieldOfView = 60f;
+		public Rect pixelRect = new Rect(0, 0, Screen.width, Screen.height);
+		public int cullingMask = -1;
+	}
+
+	public class TextAsset : Object
+	{
+		public string text { get; set; } = "";
+		public TextAsset() { }
+		public TextAsset(string text) { this.text = text; }
+	}
+
+	/// <summary>A bundle of named assets (downloaded bundles are built from what the server sent).</summary>
+	public class AssetBundle : Object
+	{
+		public readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+		public Object Load(string name, Type type) => assets.TryGetValue(name, out var o) && type.IsInstanceOfType(o) ? o : null;
+		public Object Load(string name) => assets.TryGetValue(name, out var o) ? o : null;
+		public bool Contains(string name) => assets.ContainsKey(name);
+		public void Unload(bool all) { }
+	}
+}

@@ -1,0 +1,72 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class Part001Tests
+{
+	public Part001Tests() { Host.Reset(); }
+
+	[Fact]
+	public void SplashSwapsTheLogoFadesItInAndLoadsLevelOne()
+	{
+		Assert.Equal(0, Part001.Run());
+		Assert.Equal(new[] { "Level1" }, Host.LevelRequests);
+	}
+
+	static TikiGodControllerTest2 Hero(out AnimationCrossfade crossfade)
+	{
+		Scene.MainCamera(new Vector3(0, 5, -10));
+		var hero = Scene.Make("Hero", "Player");
+		Scene.Add<CharacterController>(hero);
+		var renderers = Enumerable.Range(0, 3).Select(i => Scene.Add<MeshRenderer>(Scene.Make("Body" + i, parent: hero.transform).On())).ToArray();
+		var indicators = Enumerable.Range(0, 3).Select(i => Scene.Add<ColorIndicator>(Scene.Make("Color" + i, parent: hero.transform).On(),
+			c => c.marker = Scene.Add<MeshRenderer>(c.gameObject, r => r.enabled = false))).ToArray();
+		crossfade = Scene.Add<AnimationCrossfade>(hero, a => a.charNum = 1);
+		var fx = Host.Prefab(Scene.Make("AirJumpFX"));
+		var controller = Scene.Add<TikiGodControllerTest2>(hero, c =>
+		{
+			c.charNum = 1;
+			c.speed = new[] { 4f, 5f, 6f };
+			c.jumpSpeed = new[] { 8f, 9f, 10f };
+			c.airJumpFX = new[] { fx, fx, fx };
+			c.colorIndicator = indicators;
+			c.charLeft = renderers[0]; c.charActive = renderers[1]; c.charRight = renderers[2];
+		});
+		hero.On();
+		return controller;
+	}
+
+	[Fact]
+	public void HeroWalksJumpsAirJumpsAndSwapsAgainAfterLanding()
+	{
+		var hero = Hero(out var crossfade);
+		Host.SetAxis("Vertical", 1);
+		Host.Run(0.5f);
+		Assert.True(hero.transform.position.z > 1f, "walks forward, away from the camera");
+		Host.SetAxis("Vertical", 0);
+
+		Host.SetButton("Jump", true);
+		Host.Step();
+		Host.SetButton("Jump", false);
+		Host.Run(0.2f);
+		Assert.True(hero.transform.position.y > 0.5f, "jumps");
+
+		Host.SetButton("Jump", true);
+		Host.Step();
+		Host.SetButton("Jump", false);
+		Assert.False(crossfade.canSwitch);
+		Assert.Single(Object.FindObjectsOfType<Transform>(), t => t.name == "AirJumpFX(Clone)");
+
+		Host.SetButton("SwitchL", true); Host.Step(); Host.SetButton("SwitchL", false);
+		Assert.Equal(1, hero.charNum);
+
+		Assert.True(Host.RunUntil(() => crossfade.canSwitch, 5f), "landing lets heroes swap again");
+		Host.SetButton("SwitchL", true); Host.Step(); Host.SetButton("SwitchL", false);
+		Assert.Equal(0, hero.charNum);
+		Assert.Equal(0, crossfade.charNum);
+		Assert.True(hero.charActive.enabled && !hero.charLeft.enabled);
+		Assert.True(hero.colorIndicator[0].marker.enabled);
+		Host.Run(0.6f);
+		Assert.False(hero.colorIndicator[0].marker.enabled);
+	}
+}
