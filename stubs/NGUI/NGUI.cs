@@ -107,3 +107,11 @@ public static class NGUITools
 
 	public static T FindInParents<T>(GameObject go) where T : Component => go == null ? null : go.GetComponentInParent<T>();
 }
+
+/// <summary>Sends functionName to target (or its own object) when clicked, as scenes wire buttons.</summary>
+public class UIButtonMessage : MonoBehaviour
+{
+	public GameObject target;
+	public string functionName;
+	void OnClick() { (target ?? gameObject).SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver); }
+}

@@ -55,6 +55,7 @@ namespace UnityEngine
 				return bundle;
 			}
 		}
+		public static string EscapeURL(string s) => Uri.EscapeDataString(s ?? "");
 		public void Dispose() { }
 	}
 }

@@ -1,0 +1,48 @@
+using UnityEngine;
+using System.Collections;
+
+/// <summary>
+/// An FXController that is started and stopped by plain calls: StartEmit runs the controller's
+/// emit coroutine, and emitting tells whether it is on (a single shot turns it off at its end).
+/// </summary>
+public class FXManager : FXController
+{
+	public bool emitting;
+
+	public new void StartEmit ()
+	{
+		if (particles == null)
+		{
+			Start();
+		}
+		emitting = true;
+		StartCoroutine(Emit());
+	}
+
+	IEnumerator Emit ()
+	{
+		yield return StartCoroutine(base.StartEmit());
+		if (singleShot)
+		{
+			emitting = false;
+		}
+	}
+
+	public override void StopEmit ()
+	{
+		emitting = false;
+		base.StopEmit();
+	}
+
+	public void ClearEmit ()
+	{
+		foreach (ParticleEmitter p in GetComponentsInChildren<ParticleEmitter>())
+		{
+			p.ClearParticles();
+		}
+		foreach (ParticleSystem p in GetComponentsInChildren<ParticleSystem>())
+		{
+			p.Clear();
+		}
+	}
+}
