@@ -225,6 +225,7 @@ public class SharkBossAI : MonoBehaviour {
 				// Tints the shared material red for the invincibility time; OnDestroy sets it back
 				// to white.
 				mainMat.color = Color.red;
+				invincibleEmit.active = true;
 
 				// The boss stays invincible for invincibleLength seconds, 10 by default, long
 				// after the 2-second stun ends.

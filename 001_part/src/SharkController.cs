@@ -327,6 +327,13 @@ public class SharkController : MonoBehaviour
                 swimSpeed = slowFactor * speedCurrent;
             }
         }
+        if (startTurn)
+        {
+            float step = Mathf.Min(Mathf.Abs(turnAmount) - turning, turnSpeed * Time.deltaTime);
+            base.transform.Rotate(0, Mathf.Sign(turnAmount) * step, 0);
+            turning += step;
+            startTurn = turning < Mathf.Abs(turnAmount);
+        }
         // The shark swims along local -x. slowFactor scales every speed, so 0.2 inside a slow
         // field cuts 35 down to 7.
         base.transform.Translate(-Time.deltaTime * swimSpeed, 0, 0);
@@ -596,11 +603,11 @@ public class SharkController : MonoBehaviour
 
     public virtual void SharkTurn(float degrees)
     {
-        // This only records the target yaw and the amount. startTurn, newRot and turnAmount are
-        // not read in this class.
+        // Update makes the turn at turnSpeed degrees a second until turnAmount is done.
         newRot = base.transform.rotation.eulerAngles.y + degrees;
         startTurn = true;
         turnAmount = degrees;
+        turning = 0;
     }
 
     public virtual void GemGrab(int size)

@@ -18,9 +18,7 @@ public class SineLine : MonoBehaviour
 
 	public virtual void Start()
 	{
-		// This local hides the lineRenderer field. Update draws only when the field itself has
-		// been assigned.
-		LineRenderer lineRenderer = (LineRenderer)GetComponent(typeof(LineRenderer));
+		lineRenderer = (LineRenderer)GetComponent(typeof(LineRenderer));
 		lineRenderer.SetVertexCount(positions.Length);
 	}
 

@@ -221,9 +221,8 @@ public class TikiGodControllerTest2Broken : MonoBehaviour
             {
                 var ef = Instantiate(jumpLandFX, transform.position, Quaternion.identity) as GameObject;
             }
-            // tempSmooth becomes jumpSmooth after landing, so a later landing without a fresh
-            // ground jump restores jumpSmooth.
-            smoothSpeed = tempSmooth;
+            // Restores the ground smoothing captured in Awake.
+            smoothSpeed = tempSmoothSpeed;
             tempSmooth = jumpSmooth;
             jumping = false;
             SendMessage("DidLand", SendMessageOptions.DontRequireReceiver);

@@ -190,10 +190,12 @@ namespace UnityEngine
 
 	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
-	/// <summary>Moves its transform; the ground is a plane at groundHeight that it cannot pass below.</summary>
+	/// <summary>Moves its transform; the ground is a plane at groundHeight (or at the top of groundCollider, which
+	/// then gets the OnControllerColliderHit of a landing move) that it cannot pass below.</summary>
 	public class CharacterController : Collider
 	{
 		public float groundHeight;
+		public Collider groundCollider;
 		public float height = 2f, radius = 0.5f, slopeLimit = 45f, stepOffset = 0.3f;
 		public CollisionFlags collisionFlags { get; private set; }
 		public bool isGrounded => (collisionFlags & CollisionFlags.Below) != 0;
@@ -201,9 +203,12 @@ namespace UnityEngine
 		public CollisionFlags Move(Vector3 motion)
 		{
 			Vector3 start = transform.position, p = start + motion;
+			float ground = groundCollider ? groundCollider.transform.position.y : groundHeight;
 			collisionFlags = CollisionFlags.None;
-			if (p.y <= groundHeight && motion.y <= 0) { p.y = groundHeight; collisionFlags = CollisionFlags.Below; }
+			if (p.y <= ground && motion.y <= 0) { p.y = ground; collisionFlags = CollisionFlags.Below; }
 			transform.position = p;
+			if (groundCollider && collisionFlags == CollisionFlags.Below)
+				gameObject.SendMessage("OnControllerColliderHit", new ControllerColliderHit { collider = groundCollider, moveDirection = motion.normalized, normal = Vector3.up, point = p }, SendMessageOptions.DontRequireReceiver);
 			velocity = Time.deltaTime > 0 ? (p - start) / Time.deltaTime : Vector3.zero;
 			return collisionFlags;
 		}

@@ -64,6 +64,13 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool held) => SetButton("key:" + key, held);
 		/// <summary>A tap or click on an object: NGUI's OnClick message.</summary>
 		public static void Click(GameObject go) => go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+		/// <summary>Physics' part: two colliders start (or stop) touching; both get OnTriggerEnter (or Exit).</summary>
+		public static void Touch(GameObject a, GameObject b, bool enter = true)
+		{
+			string message = enter ? "OnTriggerEnter" : "OnTriggerExit";
+			a.SendMessage(message, b.collider, SendMessageOptions.DontRequireReceiver);
+			b.SendMessage(message, a.collider, SendMessageOptions.DontRequireReceiver);
+		}
 		/// <summary>The next OnGUI's GUI.Button drawn with this content (text or texture) reports a click.</summary>
 		public static void ClickGui(object content) => guiClicks.Add(content);
 
