@@ -20,12 +20,11 @@ public class Part002BuildTests
 	}
 
 	[Fact]
-	public void DistanceCountsOnlyWhileRunningAndUnpaused()
+	public void DistanceCountsOnlyWhileRunning()
 	{
 		Runner(10f);
 		var distance = Scene.Add<Distance>(Scene.Make("Distance"));
 		distance.gameObject.On();
-		distance.running = true;
 		Host.Run(1f);
 		Assert.Equal(0f, distance.count);
 		distance.Unpause();

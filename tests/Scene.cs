@@ -2,6 +2,7 @@
 // and Awake runs when it is switched on.
 using System;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,46 @@ static class Scene
 		Host.Step();
 		Host.SetButton(button, false);
 	}
+
+	static bool Widget(Type t) =>
+		!t.IsAbstract && (t.Assembly == typeof(GameObject).Assembly || t == typeof(UI_TweenMenu) || t == typeof(UI_Selection) || t == typeof(FXManager) || t.Namespace == null && t.Assembly == typeof(UILabel).Assembly);
+
+	/// <summary>
+	/// What the inspector wires: every empty public field of an engine, NGUI, panel or effect type gets its own
+	/// object under the component; assets get a blank one named after the field; strings, arrays, lists and
+	/// serializable classes are never null, as the engine serializes them.
+	/// </summary>
+	public static T Wire<T>(T c) where T : Component
+	{
+		foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		{
+			var t = f.FieldType;
+			var v = f.GetValue(c);
+			if (v != null && !(v is UnityEngine.Object o && !o)) continue;
+			if (t == typeof(string)) f.SetValue(c, "");
+			else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+			else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) f.SetValue(c, Activator.CreateInstance(t));
+			else if (t == typeof(GameObject)) f.SetValue(c, Make(f.Name, parent: c.transform).On());
+			else if (t == typeof(Transform)) f.SetValue(c, Make(f.Name, parent: c.transform).On().transform);
+			else if (typeof(Component).IsAssignableFrom(t) && Widget(t))
+			{
+				var go = Make(f.Name, parent: c.transform);
+				f.SetValue(c, go.AddComponent(t));
+				go.On();
+			}
+			else if (typeof(UnityEngine.Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
+			{
+				var asset = (UnityEngine.Object)Activator.CreateInstance(t);
+				asset.name = f.Name;
+				f.SetValue(c, asset);
+			}
+			else if (t.IsClass && t.GetCustomAttribute<SerializableAttribute>() != null && t.GetConstructor(Type.EmptyTypes) != null)
+				f.SetValue(c, Activator.CreateInstance(t));
+		}
+		return c;
+	}
+
+	public static void NoErrors() => Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct()));
 
 	public static int Count(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);
 

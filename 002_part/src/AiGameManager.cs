@@ -350,7 +350,7 @@ public class AiGameManager : MonoBehaviour {
         addedDist = 0;
         speedGainDist = 0f;
         currentSpeed = baseSpeed;
-        difficulty = Difficulty.Easy;
+        SetDifficulty(Difficulty.Easy);
         hazardsStart = false;
         hazardsOff = startHazard;
         hazardOffStart = 0f;

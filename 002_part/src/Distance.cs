@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Metres run. Counts from the runner's speed while running and not paused (or while flying);
-/// paused until Unpause.
+/// Metres run, from the runner's speed. Unpause starts the count; it goes on while running (or
+/// while flying) and stops when the run ends.
 /// </summary>
 public class Distance : MonoBehaviour
 {
@@ -11,7 +11,6 @@ public class Distance : MonoBehaviour
 	public float countSinceDeath;
 	public bool running;
 	public bool fly;
-	public bool paused = true;
 
 	void Awake ()
 	{
@@ -21,7 +20,7 @@ public class Distance : MonoBehaviour
 
 	void Update ()
 	{
-		if (paused || !(running || fly) || AiGameManager.Instance == null)
+		if (!(running || fly) || AiGameManager.Instance == null)
 		{
 			return;
 		}
@@ -32,6 +31,6 @@ public class Distance : MonoBehaviour
 
 	public void Unpause ()
 	{
-		paused = false;
+		running = true;
 	}
 }

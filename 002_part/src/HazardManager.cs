@@ -40,8 +40,15 @@ public class HazardManager : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// None while the game has hazards switched off.
+	/// </summary>
 	public Hazard RequestHazard (HazardTrack track)
 	{
+		if (AiGameManager.Instance != null && AiGameManager.Instance.hazardsOff)
+		{
+			return null;
+		}
 		List<Hazard> fits = new List<Hazard>();
 		foreach (Hazard h in pool)
 		{

@@ -147,7 +147,7 @@ public class ItemManager : Item
 					shieldBlinkStart = true;
 				}
 				shieldBlinkLengthtemp /= 2f;
-				VehicleController.Instance.StartCoroutine("ShieldBlink",0.2);
+				VehicleController.Instance.StartCoroutine("ShieldBlink",0.2f);
 			}
 		}
 		if (speedLength > 0)

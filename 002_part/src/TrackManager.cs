@@ -1631,7 +1631,7 @@ public class TrackManager : MonoBehaviour {
         {
             case TrackStyle.Field:
             case TrackStyle.FieldGrown:
-                AudioManager.SharedInstance.MasterFadeOutIn(2f, 1f);
+                AudioManager.SharedInstance.StartCoroutine(AudioManager.SharedInstance.MasterFadeOutIn(2f, 1f));
                 AudioManager.SharedInstance.SoundName("SFX_Run_ambField", 0.2f, true, 128);
                 AudioManager.SharedInstance.StopSound("SFX_Fly_ambFly");
                 AudioManager.SharedInstance.StopSound("SFX_Run_ambForest");
@@ -1673,7 +1673,7 @@ public class TrackManager : MonoBehaviour {
                 break;
             case TrackStyle.Forest:
             case TrackStyle.ForestClear:
-                AudioManager.SharedInstance.MasterFadeOutIn(2f, 1f);
+                AudioManager.SharedInstance.StartCoroutine(AudioManager.SharedInstance.MasterFadeOutIn(2f, 1f));
                 AudioManager.SharedInstance.SoundName("SFX_Run_ambForest", 0.2f, true, 128);
                 AudioManager.SharedInstance.StopSound("SFX_Fly_ambFly");
                 AudioManager.SharedInstance.StopSound("SFX_Run_ambField");
@@ -1714,7 +1714,7 @@ public class TrackManager : MonoBehaviour {
             case TrackStyle.CaveOpen:
             case TrackStyle.CaveLWall:
             case TrackStyle.CaveRWall:
-                AudioManager.SharedInstance.MasterFadeOutIn(2f, 1f);
+                AudioManager.SharedInstance.StartCoroutine(AudioManager.SharedInstance.MasterFadeOutIn(2f, 1f));
                 AudioManager.SharedInstance.SoundName("SFX_Run_ambCave", 0.2f, true, 128);
                 AudioManager.SharedInstance.StopSound("SFX_Fly_ambFly");
                 AudioManager.SharedInstance.StopSound("SFX_Run_ambField");
@@ -1750,7 +1750,7 @@ public class TrackManager : MonoBehaviour {
                 }
                 break;
             case TrackStyle.Mountain:
-                AudioManager.SharedInstance.MasterFadeOutIn(2f, 1f);
+                AudioManager.SharedInstance.StartCoroutine(AudioManager.SharedInstance.MasterFadeOutIn(2f, 1f));
                 AudioManager.SharedInstance.SoundName("SFX_Run_ambMountain01", 0.2f, true, 128);
                 AudioManager.SharedInstance.StopSound("SFX_Fly_ambFly");
                 AudioManager.SharedInstance.StopSound("SFX_Run_ambField");

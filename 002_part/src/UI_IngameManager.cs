@@ -72,7 +72,7 @@ public class UI_IngameManager : MonoBehaviour {
 	
 	public UITexture LoadingAnimatedTexture;
 	public string CountUpSound;
-	private float oldTimeScale;
+	private float oldTimeScale = 1f;
 	private bool endCountUP;
 	private int shareNum;
 	private bool load;
@@ -156,8 +156,7 @@ public class UI_IngameManager : MonoBehaviour {
 		EndScreenTween.Exit();
 		AiGameManager.Instance.ResetRoll();
 		AiGameManager.Instance.ResetGameManager(true, 0);
-		// Restores the speed saved at pause; if the game was never paused, oldTimeScale is still
-		// its default of 0.
+		// Restores the speed saved at pause; if the game was never paused, that is normal speed.
 		Time.timeScale = oldTimeScale;
 		
 		AiGameManager.Instance.CheckpointUsed = true;

@@ -28,7 +28,7 @@ namespace UnityEngine
 		/// <summary>Clears the scene, time, input, settings and registries.</summary>
 		public static void Reset()
 		{
-			foreach (var go in Objects.ToList()) go.destroyed = true;
+			foreach (var go in Objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
 			Objects.Clear(); Routines.Clear(); invokes.Clear(); destroys.Clear(); builders.Clear(); levelNames.Clear();
 			resources.Clear(); LevelRequests.Clear(); guiClicks.Clear(); pendingLevel = null; Trace = null;
 			Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Application.Reset(); Debug.Errors.Clear();

@@ -1,0 +1,142 @@
+// The "HorseRun" scene built in code: its managers, the runner, and a track of straight three-lane pieces
+// with their lanes, endpoints, hazard and decoration spots, as the scene file would hold them.
+using System.Linq;
+using UnityEngine;
+
+class HorseRunScene
+{
+	public AiGameManager Game;
+	public Distance Distance;
+	public ScoreManager Score;
+	public ItemManager Items;
+	public HazardManager Hazards;
+	public UI_IngameManager Ui;
+	public VehicleController Runner;
+	public FollowMotionPath Follower;
+	public VehicleCameraFollow Camera;
+	public TrackManager Track;
+	public GameObject[] Pieces;
+	public const float PieceLength = 100f;
+
+	static T Manager<T>(string name, System.Action<T> set = null) where T : Component
+	{
+		var go = Scene.Make(name);
+		var c = Scene.Add<T>(go);
+		set?.Invoke(c);
+		Scene.Wire(c);
+		go.On();
+		return c;
+	}
+
+	/// <summary>A straight piece: three lanes 3 apart along local z, an endpoint at its end, a hazard spot halfway.</summary>
+	public static GameObject Piece(string name, string tag, bool isStatic, HazardTrack hazardTrack = HazardTrack.ThreeLanes)
+	{
+		var go = Scene.Make(name, tag);
+		var lanes = new MotionPath[3];
+		for (int i = 0; i < 3; i++)
+		{
+			lanes[i] = Scene.Add<MotionPath>(Scene.Make("Lane" + i, parent: go.transform).On());
+			float x = (i - 1) * 3f;
+			lanes[i].controlPoints = new[] { new Vector3(x, 0, 0), new Vector3(x, 0, PieceLength / 2), new Vector3(x, 0, PieceLength) };
+		}
+		var end = Scene.Make("endpoint_0", parent: go.transform);
+		end.transform.localPosition = new Vector3(0, 0, PieceLength);
+		var endpoint = Scene.Add<endPointScript>(end, e => e.pathTypeConnectable = PathTypes.three);
+		end.On();
+		var spot = Scene.Make("HazardSpot", parent: go.transform);
+		spot.transform.localPosition = new Vector3(0, 0, PieceLength / 2);
+		Scene.Add<HazardSpawner>(spot, h => { h.trackType = hazardTrack; h.notAllowedHazards = new(); h.notAllowedGoodHazards = new(); });
+		spot.On();
+		var deco = Scene.Make("DecoSpot", parent: go.transform);
+		deco.transform.localPosition = new Vector3(8, 0, 20);
+		Scene.Add<DecorationSpawner>(deco, d => d.decorations = new[] { Host.Prefab(Scene.Make("Tree")), Host.Prefab(Scene.Make("Rock")), Host.Prefab(Scene.Make("Bush")) });
+		deco.On();
+		Scene.Add<TrackSection>(go, s =>
+		{
+			s.motionPath = lanes; s.endPoints = new[] { endpoint }; s.startingPaths = PathTypes.three; s.endingPaths = PathTypes.three;
+			s.curveType = TrackCurves.straight; s.staticSection = isStatic; s.safePath = 1;
+		});
+		Scene.Wire(go.GetComponent<TrackSection>());
+		return go;
+	}
+
+	public static HorseRunScene Build(int trackPieces = 4, float hazardProbability = 0f, float runSpeed = 20f)
+	{
+		var s = new HorseRunScene();
+		Host.RegisterLevel("Splash");
+		Host.RegisterLevel("HorseRun");
+		Manager<AudioManager>("AudioManager", a => { for (int i = 0; i < 8; i++) a.gameObject.AddComponent<AudioSource>(); });
+		Manager<MusicManager>("MusicManager");
+		s.Game = Manager<AiGameManager>("AiGameManager", g =>
+		{
+			g.startTargetPos = new Vector3[10]; g.startTargetRot = new Vector3[10];
+			g.baseSpeed = g.currentSpeed = runSpeed;
+			g.artChangeDistances = Enumerable.Repeat(100000, 16).ToArray();
+			g.hazardStartDistance = 100000;
+			var banner = Scene.Make("AdBanner", parent: g.transform);
+			Scene.Add<AdBanner>(banner);
+			g.AdBanner = banner.On();
+		});
+		s.Distance = Manager<Distance>("Distance");
+		s.Score = Manager<ScoreManager>("ScoreManager");
+		s.Hazards = Manager<HazardManager>("HazardManager", h =>
+		{
+			h.shouldManageProb = true;
+			h.hazardSpawnProbability = hazardProbability;
+			var wall = Scene.Make("WallHazard", parent: h.transform);
+			Scene.Add<Hazard>(wall, z => { z.trackType = HazardTrack.ThreeLanes; z.centerWall = true; });
+			var trig = Scene.Make("WallTrig", "WallTrig", wall.transform);
+			Scene.Add<BoxCollider>(trig); Scene.Add<HitTrigger>(trig);
+			trig.On(); wall.On();
+		});
+		s.Ui = Manager<UI_IngameManager>("UI_IngameManager");
+		s.Items = Manager<ItemManager>("ItemManager", i => i.gameObject.tag = "ItemManager");
+		Manager<AssetBundleDownloader>("AssetBundleDownloader");
+		Manager<SocialHandler>("SocialHandler");
+
+		var horse = Scene.Make("Horse", "Player");
+		Scene.Add<Rigidbody>(horse); Scene.Add<BoxCollider>(horse);
+		var animator = Scene.Add<Animator>(horse);
+		s.Follower = Scene.Add<FollowMotionPath>(horse, f => f.paused = true);
+		s.Runner = Scene.Add<VehicleController>(horse, v =>
+		{
+			v.controlType = VehicleController.ControlType.TikiRun; v.motionFollow = s.Follower;
+			v.vehicleAnimator = v.horseAnimator = animator;
+			v.vehicleMesh = Scene.Make("HorseMesh", parent: horse.transform).On();
+			Scene.Add<Animation>(v.vehicleMesh);
+		});
+		s.Follower.vehicle = s.Runner;
+		Scene.Wire(s.Runner);
+		var cam = Scene.Make("Main Camera", "MainCamera");
+		Scene.Add<Camera>(cam);
+		s.Camera = Scene.Add<VehicleCameraFollow>(cam, c => c.target = horse.transform);
+		Scene.Wire(s.Camera);
+		s.Runner.camFollow = s.Camera;
+		s.Runner.cam = cam;
+
+		var track = Scene.Make("TrackManager");
+		s.Track = Scene.Add<TrackManager>(track, t =>
+		{
+			t.transNames = Enumerable.Range(0, 10).Select(i => "Trans" + i).ToArray();
+			t.artChangeDistances = s.Game.artChangeDistances;
+			t.startPieces = Enumerable.Range(0, 10).Select(i => Piece("Start" + i, "Untagged", true)).ToArray();
+		});
+		Scene.Wire(s.Track);
+		s.Pieces = Enumerable.Range(0, trackPieces).Select(i => Piece("Track_3c_straight_" + i, "TrackPiece", false)).ToArray();
+		var transition = Piece("Trans0", "TransitionPiece", false);
+
+		horse.On();
+		cam.On();
+		track.On();
+		foreach (var p in s.Pieces.Append(transition)) p.On();
+		return s;
+	}
+
+	/// <summary>The title screen's start: the runner, the path and the distance counter go.</summary>
+	public void StartRun()
+	{
+		Follower.Unpause();
+		Distance.Unpause();
+		Game.StartGame();
+	}
+}
