@@ -60,25 +60,29 @@ class HorseRunScene
 		return go;
 	}
 
-	public static HorseRunScene Build(int trackPieces = 4, float hazardProbability = 0f, float runSpeed = 20f)
+	public static HorseRunScene Build(int trackPieces = 4, float hazardProbability = 0f, float runSpeed = 20f, bool fly = false)
 	{
 		var s = new HorseRunScene();
 		Host.RegisterLevel("Splash");
 		Host.RegisterLevel("HorseRun");
-		Manager<AudioManager>("AudioManager", a => { for (int i = 0; i < 8; i++) a.gameObject.AddComponent<AudioSource>(); });
-		Manager<MusicManager>("MusicManager");
-		s.Game = Manager<AiGameManager>("AiGameManager", g =>
+		if (!AudioManager.SharedInstance) Manager<AudioManager>("AudioManager", a => { for (int i = 0; i < 8; i++) a.gameObject.AddComponent<AudioSource>(); });
+		if (!MusicManager.Instance) Manager<MusicManager>("MusicManager");
+		s.Game = AiGameManager.Instance ? AiGameManager.Instance : Manager<AiGameManager>("AiGameManager", g =>
 		{
 			g.startTargetPos = new Vector3[10]; g.startTargetRot = new Vector3[10];
 			g.baseSpeed = g.currentSpeed = runSpeed;
 			g.artChangeDistances = Enumerable.Repeat(100000, 16).ToArray();
 			g.hazardStartDistance = 100000;
+			float[] levels = { 5f, 6f, 7f };
+			g.scoreMultiplierRange = new[] { 2f, 3f, 4f }; g.scoreMultiplierLengthRange = g.gemMultiplierLengthRange = levels;
+			g.gemMultiplierRange = new[] { 2f, 3f, 4f }; g.shieldLengthRange = g.speedLengthRange = g.magnetLengthRange = levels;
+			g.magnetNumRange = new[] { 1, 2, 3 };
 			var banner = Scene.Make("AdBanner", parent: g.transform);
 			Scene.Add<AdBanner>(banner);
 			g.AdBanner = banner.On();
 		});
-		s.Distance = Manager<Distance>("Distance");
-		s.Score = Manager<ScoreManager>("ScoreManager");
+		s.Distance = Distance.Instance ? Distance.Instance : Manager<Distance>("Distance");
+		s.Score = ScoreManager.Instance ? ScoreManager.Instance : Manager<ScoreManager>("ScoreManager");
 		s.Hazards = Manager<HazardManager>("HazardManager", h =>
 		{
 			h.shouldManageProb = true;
@@ -91,17 +95,19 @@ class HorseRunScene
 		});
 		s.Ui = Manager<UI_IngameManager>("UI_IngameManager");
 		s.Items = Manager<ItemManager>("ItemManager", i => i.gameObject.tag = "ItemManager");
-		Manager<AssetBundleDownloader>("AssetBundleDownloader");
+		if (!AssetBundleDownloader.Instance) Manager<AssetBundleDownloader>("AssetBundleDownloader");
 		Manager<SocialHandler>("SocialHandler");
 
 		var horse = Scene.Make("Horse", "Player");
 		Scene.Add<Rigidbody>(horse); Scene.Add<BoxCollider>(horse);
-		var animator = Scene.Add<Animator>(horse);
+		var animator = Scene.Add<Animator>(Scene.Make("HorseModel", parent: horse.transform).On());
+		var rider = Scene.Add<Animator>(Scene.Make("AiModel", parent: horse.transform));
 		s.Follower = Scene.Add<FollowMotionPath>(horse, f => f.paused = true);
 		s.Runner = Scene.Add<VehicleController>(horse, v =>
 		{
 			v.controlType = VehicleController.ControlType.TikiRun; v.motionFollow = s.Follower;
 			v.vehicleAnimator = v.horseAnimator = animator;
+			v.aiAnimator = rider;
 			v.vehicleMesh = Scene.Make("HorseMesh", parent: horse.transform).On();
 			Scene.Add<Animation>(v.vehicleMesh);
 		});
@@ -120,6 +126,8 @@ class HorseRunScene
 			t.transNames = Enumerable.Range(0, 10).Select(i => "Trans" + i).ToArray();
 			t.artChangeDistances = s.Game.artChangeDistances;
 			t.startPieces = Enumerable.Range(0, 10).Select(i => Piece("Start" + i, "Untagged", true)).ToArray();
+			t.fly = fly;
+			if (fly) t.startPath = t.startPieces[9].On().GetComponent<TrackSection>();
 		});
 		Scene.Wire(s.Track);
 		s.Pieces = Enumerable.Range(0, trackPieces).Select(i => Piece("Track_3c_straight_" + i, "TrackPiece", false)).ToArray();

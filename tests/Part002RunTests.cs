@@ -124,3 +124,226 @@ public class Part002RunTests
 		Scene.NoErrors();
 	}
 }
+
+public class Part002StageAndItemTests
+{
+	public Part002StageAndItemTests() { Host.Reset(); }
+
+	[Fact]
+	public void StagesChangeArtFogSongAndCheckpointByDistance()
+	{
+		Host.RegisterResource("DIE_YOUNG_ORCH", AudioClip.Blank("DIE_YOUNG_ORCH", 120f));
+		var scene = HorseRunScene.Build();
+		MusicManager.Instance.Playlist = new[] { new Song { Name = "FREE_AT_LAST_NORMAL", Artist = "" }, new Song { Name = "DIE_YOUNG_ORCH", Artist = "" } };
+		scene.Track.artChangeDistances[0] = 60;
+		Host.Run(0.5f);
+		Assert.Equal(TrackStyle.Field, scene.Track.currentStyle);
+		scene.StartRun();
+		Host.Run(3.2f);
+		Assert.Equal(1, scene.Track.currentArtNum);
+		Assert.Equal(1, PlayerPrefs.GetInt("Checkpoint"));
+		Assert.True(MusicManager.Instance.Playlist[1].unlocked);
+		Assert.Equal(CurrentPathStatus.MovingToTransition, scene.Track.currentPath);
+		Assert.True(Host.RunUntil(() => scene.Track.currentPath == CurrentPathStatus.Transition, 20f));
+		Assert.Equal(TrackStyle.ForestClear, scene.Track.currentStyle);
+		Assert.True(Host.RunUntil(() => scene.Track.currentPath == CurrentPathStatus.Run, 20f));
+		Assert.Contains(scene.Track.DeployedTrackPieces, p => p.name.StartsWith("Trans0"));
+		Assert.Contains(scene.Track.DeployedTrackPieces, p => p.GetComponent<TrackSection>().currentArtStyle == 2);
+
+		float fog = RenderSettings.fogDensity;
+		Host.Touch(scene.Runner.gameObject, Scene.Body("BackgroundSwitch"));
+		Host.Run(3f);
+		Assert.True(RenderSettings.fogDensity > fog, "forest fog is thicker than field fog");
+		Assert.True(scene.Ui.CheckPointTween.entered || scene.Ui.CheckPointTween.tweenInProgress || ItemManagerCoinsGiven(scene));
+		Assert.Equal("DIE_YOUNG_ORCH", AudioManager.SharedInstance.SongNamePlaying());
+		Scene.NoErrors();
+	}
+
+	static bool ItemManagerCoinsGiven(HorseRunScene scene) => scene.Items.CoinCount > 0;
+
+	static GameObject Item(Item.ItemType type, int value = 1) => Host.Prefab(Scene.Make(type.ToString()).Also(go =>
+	{
+		Scene.Add<BoxCollider>(go);
+		Scene.Add<MeshRenderer>(go);
+		Scene.Add<ItemTrigger>(go, i => { i.itemtype = type; i.itemValue = value; });
+	}));
+
+	[Fact]
+	public void ItemsAreSpawnedAndPickedUpByType()
+	{
+		PlayerPrefs.SetInt("ShieldLevel", 0);
+		PlayerPrefs.SetInt("MutiplierLevel", 0);
+		PlayerPrefs.SetInt("MagnetLevel", 0);
+		var scene = HorseRunScene.Build();
+		scene.Items.coinObj = Item(global::Item.ItemType.Coin);
+		var lerp = Scene.Make("LerpGem"); Scene.Add<MeshRenderer>(lerp); Scene.Add<LerpGem>(lerp);
+		Host.RegisterResource("LerpGem", Host.Prefab(lerp));
+		Host.Run(0.5f);
+		scene.StartRun();
+
+		var spawner = Scene.Live<PowerUpSpawner>("Spawner");
+		spawner.gameObject.SetActive(false);
+		scene.Game.shouldSpawnCoin = true;
+		spawner.gameObject.SetActive(true);
+		Assert.False(scene.Game.shouldSpawnCoin);
+		var coin = spawner.spawnedItem;
+		Host.Touch(coin, scene.Runner.gameObject);
+		Assert.Equal(1, scene.Items.CoinCount);
+		Assert.False(coin.activeSelf);
+		Assert.Equal("1", scene.Ui.CoinsLabel.text);
+
+		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.Shield)) as GameObject, scene.Runner.gameObject);
+		Assert.True(scene.Runner.shieldOn && scene.Runner.invincible2 && scene.Runner.shieldFX.emitting);
+		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.ScoreMulti)) as GameObject, scene.Runner.gameObject);
+		Assert.Equal(2f, scene.Score.currentMutiplier);
+		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.Magnet)) as GameObject, scene.Runner.gameObject);
+		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.Gem, 3)) as GameObject, scene.Runner.gameObject);
+		Assert.Equal(3f, scene.Items.GemCount);
+		Assert.Equal(1, Scene.Count("LerpGem(Clone)"));
+		Host.Run(0.5f);
+		Assert.Equal(0, Scene.Count("LerpGem(Clone)"));
+		Host.Run(5f);
+		Assert.False(scene.Runner.shieldOn);
+		Assert.Equal(1f, scene.Score.currentMutiplier);
+
+		var counter = Scene.Live<UI_RingCounter>("Rings", set: r => r.label = Scene.Add<UILabel>(Scene.Make("RingLabel").On()));
+		for (int i = 0; i < 15; i++)
+		{
+			var ring = Scene.Live<PlayerTrigger>("Ring", set: p => p.itemValue = 2);
+			Host.Touch(ring.gameObject, scene.Runner.gameObject);
+			Assert.False(ring.gameObject.activeSelf);
+		}
+		Assert.Equal("15", counter.label.text);
+		Assert.Equal(3, scene.Items.CoinCount);
+		var missed = Scene.Live<PlayerTrigger>("MissedRing");
+		missed.transform.position = scene.Runner.transform.position + new Vector3(5, 0, 1);
+		Host.Run(0.5f);
+		Assert.False(missed.gameObject.activeSelf);
+		scene.Items.EndOfRun();
+		Assert.Equal(3, PlayerPrefs.GetInt("Coins"));
+		Scene.NoErrors();
+	}
+
+	[Fact]
+	public void ReviveSpendsALifeOrCoinsAndRestartsTheRun()
+	{
+		var scene = HorseRunScene.Build();
+		Host.Run(0.5f);
+		scene.StartRun();
+		Host.Run(1f);
+		var wall = Scene.Body("WallTrig", "WallTrig");
+		Host.Touch(scene.Runner.gameObject, wall);
+		Assert.False(scene.Distance.running);
+		Host.Click(scene.Ui.ReviveButton.gameObject);
+		Assert.True(scene.Distance.running && !scene.Follower.paused && scene.Runner.invincible);
+		Assert.Equal(0, scene.Game.lives);
+		scene.Runner.invincible = false;
+		Host.Touch(scene.Runner.gameObject, wall);
+		Host.Click(scene.Ui.ReviveButton.gameObject);
+		Assert.False(scene.Distance.running, "no life and no coins left");
+		scene.Items.CoinCount = 5;
+		Host.Click(scene.Ui.ReviveButton.gameObject);
+		Assert.True(scene.Distance.running);
+		Assert.Equal(0, scene.Items.CoinCount);
+		Scene.NoErrors();
+	}
+
+	[Fact]
+	public void CranePickupFliesAndLandsBackOnTheRun()
+	{
+		var scene = HorseRunScene.Build();
+		Host.RegisterLevel("CraneFly", () => HorseRunScene.Build(fly: true));
+		Host.RegisterLevel("HorseRun", () => HorseRunScene.Build());
+		Host.Run(0.5f);
+		scene.Game.maxFlightTime = 5f;
+		scene.StartRun();
+		Host.Run(1f);
+		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.Crane)) as GameObject, scene.Runner.gameObject);
+		Assert.True(scene.Runner.fly);
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "CraneFly", 5f));
+		Assert.True(AiGameManager.Instance.flying);
+		Assert.True(Distance.Instance.fly);
+		Assert.True(Host.RunUntil(() => Application.loadedLevelName == "HorseRun", 10f));
+		Assert.False(AiGameManager.Instance.flying);
+		Assert.True(AiGameManager.Instance.CheckpointUsed);
+		Assert.True(AiGameManager.Instance.transferDistDelta > 0, "the flight counted distance");
+		Scene.NoErrors();
+	}
+}
+
+static class Fluent
+{
+	public static T Also<T>(this T value, System.Action<T> act) { act(value); return value; }
+}
+
+public class Part002CameraAndMeshTests
+{
+	public Part002CameraAndMeshTests() { Host.Reset(); }
+
+	[Fact]
+	public void CameraChasesSwitchesPresetsByTriggerAndZoomsOnPinch()
+	{
+		var scene = HorseRunScene.Build();
+		scene.Camera.followMode = VehicleCameraFollow.FollowMode.CHASE;
+		scene.Runner.isPlayer = true;
+		Host.Run(0.5f);
+		scene.StartRun();
+		Host.Run(3f);
+		var cam = scene.Camera.transform.position;
+		var runner = scene.Runner.transform.position;
+		Assert.InRange(runner.z - cam.z, 15f, 35f);
+		Assert.InRange(cam.y - runner.y, scene.Camera.chaseHeight - 1f, scene.Camera.chaseHeight + 1f);
+
+		scene.Camera.camSpeed = 1f;
+		Host.Touch(scene.Runner.gameObject, Scene.Body("CamTriggerLeft"));
+		Assert.Equal(VehicleCameraFollow.FollowMode.SPECTATOR, scene.Camera.followMode);
+		Assert.Equal(-3f, scene.Camera.xOffset);
+		Host.Touch(scene.Runner.gameObject, Scene.Body("CamTriggerBack"));
+		Assert.Equal(VehicleCameraFollow.FollowMode.CHASE, scene.Camera.followMode);
+		Assert.Equal(4.25f, scene.Camera.chaseHeight);
+
+		EasyTouch.Pinch(false, 500f);
+		Assert.Equal(10f, scene.Camera.zoom);
+		Host.Run(0.5f);
+		Assert.InRange(scene.Camera.distance, 29f, 30.1f);
+		EasyTouch.PinchEnd();
+		Assert.Equal(0f, scene.Camera.zoom);
+		Scene.NoErrors();
+	}
+
+	static MeshFilter Part(Transform parent, Vector3 at, Material mat)
+	{
+		var go = Scene.Make("Part", parent: parent);
+		go.transform.localPosition = at;
+		var filter = Scene.Add<MeshFilter>(go, f => f.sharedMesh = new Mesh { vertices = new[] { Vector3.zero, Vector3.right, Vector3.up }, triangles = new[] { 0, 1, 2 } });
+		Scene.Add<MeshRenderer>(go, r => r.sharedMaterials = new[] { mat });
+		go.On();
+		return filter;
+	}
+
+	[Fact]
+	public void CombineChildrenMergesMeshesPerMaterial()
+	{
+		var stone = new Material { name = "Stone" };
+		var grass = new Material { name = "Grass" };
+		var one = Scene.Make("OneMaterial");
+		Part(one.transform, Vector3.zero, stone);
+		var moved = Part(one.transform, new Vector3(0, 0, 5), stone);
+		Scene.Add<CombineChildren>(one);
+		one.On();
+		var two = Scene.Make("TwoMaterials");
+		Part(two.transform, Vector3.zero, stone);
+		Part(two.transform, Vector3.zero, grass);
+		Scene.Add<CombineChildren>(two);
+		two.On();
+		Host.Step();
+
+		var combined = one.GetComponent<MeshFilter>().sharedMesh;
+		Assert.Equal(6, combined.vertices.Length);
+		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, combined.triangles);
+		Assert.Contains(new Vector3(1, 0, 5), combined.vertices);
+		Assert.False(moved.renderer.enabled);
+		Assert.True(one.renderer.enabled);
+		Assert.Equal(2, two.GetComponentsInChildren<MeshFilter>().Count(f => f.name == "Combined mesh"));
+	}
+}

@@ -8,7 +8,6 @@ public class Gesture
 	public EasyTouch.SwipeType swipe;
 	public Vector2 swipeVector;
 	public float twoFingerDistance;
-	public float deltaPinch;
 }
 
 public class EasyTouch : MonoBehaviour
@@ -33,13 +32,15 @@ public class EasyTouch : MonoBehaviour
 		On_SwipeEnd?.Invoke(g);
 	}
 
-	/// <summary>The host's pinch: in (fingers closing) or out, by a distance, then On_PinchEnd.</summary>
-	public static void Pinch(bool pinchIn, float delta)
+	/// <summary>The host's pinch: two fingers closing (in) or opening to this distance.</summary>
+	public static void Pinch(bool pinchIn, float twoFingerDistance)
 	{
-		var g = new Gesture { deltaPinch = delta, twoFingerDistance = delta };
+		var g = new Gesture { twoFingerDistance = twoFingerDistance };
 		if (pinchIn) On_PinchIn?.Invoke(g); else On_PinchOut?.Invoke(g);
-		On_PinchEnd?.Invoke(g);
 	}
+
+	/// <summary>The fingers of a pinch are lifted.</summary>
+	public static void PinchEnd() => On_PinchEnd?.Invoke(new Gesture());
 }
 
 public class EasyJoystick : MonoBehaviour

@@ -124,10 +124,12 @@ namespace UnityEngine
 	public static class RenderSettings
 	{
 		public static bool fog { get; set; }
-		public static Color fogColor { get; set; } = Color.gray;
-		public static float fogDensity { get; set; } = 0.01f;
-		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f);
+		public static Color fogColor { get; set; }
+		public static float fogDensity { get; set; }
+		public static Color ambientLight { get; set; }
 		public static Material skybox { get; set; }
+		internal static void Reset() { fog = false; fogColor = Color.gray; fogDensity = 0.01f; ambientLight = new Color(0.2f, 0.2f, 0.2f); skybox = null; }
+		static RenderSettings() => Reset();
 	}
 
 	public static class SystemInfo
