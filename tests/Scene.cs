@@ -62,32 +62,41 @@ static class Scene
 	/// </summary>
 	public static T Wire<T>(T c) where T : Component
 	{
-		foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
+		Wire(c, c.transform);
+		return c;
+	}
+
+	static void Wire(object target, Transform parent)
+	{
+		foreach (var f in target.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 		{
 			var t = f.FieldType;
-			var v = f.GetValue(c);
+			var v = f.GetValue(target);
 			if (v != null && !(v is UnityEngine.Object o && !o)) continue;
-			if (t == typeof(string)) f.SetValue(c, "");
-			else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
-			else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) f.SetValue(c, Activator.CreateInstance(t));
-			else if (t == typeof(GameObject)) f.SetValue(c, Make(f.Name, parent: c.transform).On());
-			else if (t == typeof(Transform)) f.SetValue(c, Make(f.Name, parent: c.transform).On().transform);
+			if (t == typeof(string)) f.SetValue(target, "");
+			else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+			else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(System.Collections.Generic.List<>)) f.SetValue(target, Activator.CreateInstance(t));
+			else if (t == typeof(GameObject)) f.SetValue(target, Make(f.Name, parent: parent).On());
+			else if (t == typeof(Transform)) f.SetValue(target, Make(f.Name, parent: parent).On().transform);
 			else if (typeof(Component).IsAssignableFrom(t) && Widget(t))
 			{
-				var go = Make(f.Name, parent: c.transform);
-				f.SetValue(c, go.AddComponent(t));
+				var go = Make(f.Name, parent: parent);
+				f.SetValue(target, go.AddComponent(t));
 				go.On();
 			}
 			else if (typeof(UnityEngine.Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
 			{
 				var asset = (UnityEngine.Object)Activator.CreateInstance(t);
 				asset.name = f.Name;
-				f.SetValue(c, asset);
+				f.SetValue(target, asset);
 			}
 			else if (t.IsClass && t.GetCustomAttribute<SerializableAttribute>() != null && t.GetConstructor(Type.EmptyTypes) != null)
-				f.SetValue(c, Activator.CreateInstance(t));
+			{
+				var nested = Activator.CreateInstance(t);
+				Wire(nested, Make(f.Name, parent: parent).On().transform);
+				f.SetValue(target, nested);
+			}
 		}
-		return c;
 	}
 
 	public static void NoErrors() => Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct()));

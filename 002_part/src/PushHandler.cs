@@ -8,13 +8,11 @@ public class PushHandler : MonoBehaviour {
 	bool notify = true;
 
     /// <summary>
-    /// "Notify" is set to 0 before it is read, so the check below always finds 0 and turns notify
-    /// off. The first-time branch never runs.
+    /// "Notify" keeps the player's choice; the first run turns reminders on.
     /// </summary>
     void Awake() {
 		instance = this;
 
-		PlayerPrefs.SetInt("Notify", 0); //on back
 		ELANManager.CancelRepeatingNotification();
 		ELANManager.CancelAllNotifications();
 		
@@ -61,14 +59,14 @@ public class PushHandler : MonoBehaviour {
 
 
 	/// <summary>
-	/// Both branches save "Notify" as 0.
+	/// Saves "Notify" as 1 (on) or 0 (off).
 	/// </summary>
 	public void NotifySwitch(bool control)
 	{
 		notify = control;
 
 		if (notify) {
-			PlayerPrefs.SetInt("Notify", 0); //on back
+			PlayerPrefs.SetInt("Notify", 1); //on back
 			ELANManager.CancelRepeatingNotification();
 			ELANManager.CancelAllNotifications();
 			

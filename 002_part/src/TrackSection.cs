@@ -133,6 +133,7 @@ public class TrackSection : MonoBehaviour
   /// </summary>
   public void InitSection()
   {
+    MotionPathHACK();
     // A static section is already in the scene. It starts generation itself, counts as placed
     // (which spawns its decorations) and registers as deployed.
     if (staticSection)

@@ -47,26 +47,26 @@ public class UIMusic : MonoBehaviour
     void OnMusicOn(GameObject button)
     {
         AudioManager.instance.MuteMusic(false);
-        // PlayerPrefs keys "MusicMute" and "SFXMute" store 1 for muted and 0 for unmuted.
-        PlayerPrefs.SetInt("MusicMute", 0);
+        // Saved as UI_SettingsMenu reads them: "MusicMute" and "SoundMute" hold "True" while on.
+        PlayerPrefs.SetString("MusicMute", "True");
     }
 
     void OnMusicOff(GameObject button)
     {
         AudioManager.instance.MuteMusic(true);
-        PlayerPrefs.SetInt("MusicMute", 1);
+        PlayerPrefs.SetString("MusicMute", "False");
     }
 
     void OnSoundOn(GameObject button)
     {
         AudioManager.instance.MuteSFX(false);
-        PlayerPrefs.SetInt("SFXMute", 0);
+        PlayerPrefs.SetString("SoundMute", "True");
     }
 
     void OnSoundOff(GameObject button)
     {
         AudioManager.instance.MuteSFX(true);
-        PlayerPrefs.SetInt("SFXMute", 1);
+        PlayerPrefs.SetString("SoundMute", "False");
     }
 
 }

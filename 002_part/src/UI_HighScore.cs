@@ -8,8 +8,9 @@ public class UI_HighScore : MonoBehaviour
 
 	public UI_HighscoreHolder[] UIscores;
 
-	private int[] scoreList;
-	private int[] distanceList;
+	// Allocated here, so the manager can fill the table before this Awake runs.
+	private int[] scoreList = new int[10];
+	private int[] distanceList = new int[10];
 
 
 	void Awake()

@@ -31,8 +31,7 @@ public class UI_SettingsMenu : MonoBehaviour {
 
     void Start()
     {
-        // Reads "Notify", while the push buttons write "PushOn", so a press here does not change
-        // what this line reads next time.
+        // PushHandler saves "Notify" whenever the push buttons switch it.
         Pushes = PlayerPrefs.GetInt("Notify") == 1;
 
         PushOn.Select(Pushes, false);
@@ -81,13 +80,11 @@ public class UI_SettingsMenu : MonoBehaviour {
 
     public void PushOnPress()
     {
-        PlayerPrefs.SetInt("PushOn", 1);
         PushHandler.instance.NotifySwitch(true);
     }
 
     public void PushOffPress()
     {
-        PlayerPrefs.SetInt("PushOn", 0);
         PushHandler.instance.NotifySwitch(false);
     }
 

@@ -15,11 +15,11 @@ public class UI_SongPrefab : MonoBehaviour {
 	public string OffSFX = "SFX_FE_back03";
 	
 	/// <summary>
-	/// The prefs key is built from the SongTitle label object itself, not from its text.
+	/// The prefs key is the song's file name, as Song.unlocked uses.
 	/// </summary>
 	public bool Unlocked {
-		get {return (PlayerPrefs.HasKey(SongTitle + "Unlocked")) && (PlayerPrefs.GetInt(SongTitle + "Unlocked") == 1);}
-		set {if (value) {PlayerPrefs.SetInt(SongTitle + "Unlocked", 1);} else {PlayerPrefs.SetInt(SongTitle + "Unlocked", 0);}}
+		get {return (PlayerPrefs.HasKey(fileName + "Unlocked")) && (PlayerPrefs.GetInt(fileName + "Unlocked") == 1);}
+		set {if (value) {PlayerPrefs.SetInt(fileName + "Unlocked", 1);} else {PlayerPrefs.SetInt(fileName + "Unlocked", 0);}}
 	}
 	
 	

@@ -59,12 +59,14 @@ public class UI_Title_Screen_Manager : MonoBehaviour {
         UIEventListener.Get(HorseStartButton.gameObject).onClick += HorseStartClicked;
         UIEventListener.Get(MenuButton.gameObject).onClick += MenuClicked;
         UIEventListener.Get(CheckpointsButton.gameObject).onClick += CheckpointClick;
+        UIEventListener.Get(MapBack.gameObject).onClick += MapBackClicked;
     }
     void OnDisable()
     {
          UIEventListener.Get(HorseStartButton.gameObject).onClick -= HorseStartClicked;
         UIEventListener.Get(MenuButton.gameObject).onClick -= MenuClicked;
         UIEventListener.Get(CheckpointsButton.gameObject).onClick -= CheckpointClick;
+        UIEventListener.Get(MapBack.gameObject).onClick -= MapBackClicked;
     }
 
     public void OpenMainMenu()
