@@ -66,7 +66,14 @@ class HorseRunScene
 		Host.RegisterLevel("Splash");
 		Host.RegisterLevel("HorseRun");
 		if (!AudioManager.SharedInstance) Manager<AudioManager>("AudioManager", a => { for (int i = 0; i < 8; i++) a.gameObject.AddComponent<AudioSource>(); });
-		if (!MusicManager.Instance) Manager<MusicManager>("MusicManager");
+		if (!MusicManager.Instance) Manager<MusicManager>("MusicManager", m =>
+		{
+			var row = Scene.Make("SongRow");
+			m.SongPrefab = Scene.Wire(Scene.Add<UI_SongPrefab>(row));
+			Host.Prefab(row);
+			m.MenuMusic = new Song { Name = "MENU_SONG", DisplayName = "Menu", Artist = "", unlockedByDefault = true };
+			m.Playlist = new[] { new Song { Name = "FREE_AT_LAST_NORMAL", DisplayName = "Free", Artist = "", unlockedByDefault = true }, new Song { Name = "DIE_YOUNG_ORCH", DisplayName = "Die Young", Artist = "" } };
+		});
 		s.Game = AiGameManager.Instance ? AiGameManager.Instance : Manager<AiGameManager>("AiGameManager", g =>
 		{
 			g.startTargetPos = new Vector3[10]; g.startTargetRot = new Vector3[10];

@@ -134,7 +134,6 @@ public class Part002StageAndItemTests
 	{
 		Host.RegisterResource("DIE_YOUNG_ORCH", AudioClip.Blank("DIE_YOUNG_ORCH", 120f));
 		var scene = HorseRunScene.Build();
-		MusicManager.Instance.Playlist = new[] { new Song { Name = "FREE_AT_LAST_NORMAL", Artist = "" }, new Song { Name = "DIE_YOUNG_ORCH", Artist = "" } };
 		scene.Track.artChangeDistances[0] = 60;
 		Host.Run(0.5f);
 		Assert.Equal(TrackStyle.Field, scene.Track.currentStyle);

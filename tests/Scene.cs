@@ -99,6 +99,19 @@ static class Scene
 		}
 	}
 
+	/// <summary>Steps frames in real time too, so HTTP requests in flight can finish.</summary>
+	public static bool Await(Func<bool> done, float seconds = 10f)
+	{
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!done())
+		{
+			if (clock.Elapsed.TotalSeconds > seconds) return false;
+			Host.Step(0.02f);
+			System.Threading.Thread.Sleep(2);
+		}
+		return true;
+	}
+
 	public static void NoErrors() => Assert.True(Debug.Errors.Count == 0, string.Join("\n", Debug.Errors.Distinct()));
 
 	public static int Count(string name) => UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name == name);

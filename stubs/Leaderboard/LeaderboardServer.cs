@@ -22,6 +22,7 @@ public sealed class LeaderboardServer : IDisposable
 	public readonly Dictionary<string, string[]> Bundles = new Dictionary<string, string[]>();
 	public string Address { get; }
 	public int Requests;
+	public int Players { get { lock (players) return players.Count; } }
 
 	public LeaderboardServer(int port = 0)
 	{

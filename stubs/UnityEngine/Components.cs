@@ -140,20 +140,35 @@ namespace UnityEngine
 		public static AudioClip Blank(string name, float length = 1f) => new AudioClip { name = name, length = length };
 	}
 
+	/// <summary>Plays nothing: a clip "plays" on the unscaled clock until its length has passed (unless looping),
+	/// it is stopped or paused; Play after Pause resumes where it was.</summary>
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip { get; set; }
+		AudioClip current;
+		public AudioClip clip { get => current; set { if (value != current) { playing = false; position = 0; } current = value; } }
 		public float volume { get; set; } = 1f;
 		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public int priority { get; set; } = 128;
 		public bool playOnAwake { get; set; }
-		public bool isPlaying { get; private set; }
-		public float time { get; set; }
-		public void Play() { if (clip != null) isPlaying = true; }
-		public void Stop() { isPlaying = false; time = 0; }
-		public void Pause() => isPlaying = false;
+		bool playing;
+		float startedAt, position;
+		public float time
+		{
+			get => playing ? Time.realtimeSinceStartup - startedAt : position;
+			set { position = value; startedAt = Time.realtimeSinceStartup - value; }
+		}
+		public bool isPlaying => playing && current != null && (loop || time < current.length);
+		public void Play()
+		{
+			if (current == null) return;
+			if (playing || !(position > 0 && position < current.length)) position = 0;
+			startedAt = Time.realtimeSinceStartup - position;
+			playing = true;
+		}
+		public void Stop() { playing = false; position = 0; }
+		public void Pause() { if (playing) { position = time; playing = false; } }
 		public void PlayOneShot(AudioClip c) { }
 	}
 

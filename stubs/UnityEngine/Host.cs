@@ -32,7 +32,7 @@ namespace UnityEngine
 			Objects.Clear(); Routines.Clear(); invokes.Clear(); destroys.Clear(); builders.Clear(); levelNames.Clear();
 			resources.Clear(); LevelRequests.Clear(); guiClicks.Clear(); pendingLevel = null; Trace = null;
 			Time.Reset(); Input.Reset(); PlayerPrefs.DeleteAll(); Application.Reset(); RenderSettings.Reset(); Debug.Errors.Clear();
-			Screen.lockCursor = false; AudioListener.volume = 1f; ELANManager.Scheduled.Clear();
+			Screen.lockCursor = false; AudioListener.volume = 1f; SystemInfo.Reset(); QualitySettings.level = 3; ELANManager.Scheduled.Clear();
 		}
 
 		/// <summary>Names the levels of the build in index order, and what builds each in code.</summary>

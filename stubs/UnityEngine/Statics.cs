@@ -132,18 +132,25 @@ namespace UnityEngine
 		static RenderSettings() => Reset();
 	}
 
+	/// <summary>The device's description; the host sets it to play a given device.</summary>
 	public static class SystemInfo
 	{
-		public static string deviceModel { get; set; } = "Stand-in PC";
-		public static string operatingSystem { get; set; } = Environment.OSVersion.ToString();
-		public static int processorCount { get; set; } = Environment.ProcessorCount;
-		public static int systemMemorySize { get; set; } = 4096;
-		public static int graphicsMemorySize { get; set; } = 1024;
+		public static string deviceModel { get; set; }
+		public static string operatingSystem { get; set; }
+		public static int processorCount { get; set; }
+		public static int systemMemorySize { get; set; }
+		public static int graphicsMemorySize { get; set; }
+		internal static void Reset()
+		{
+			deviceModel = "Stand-in PC"; operatingSystem = Environment.OSVersion.ToString(); processorCount = Environment.ProcessorCount;
+			systemMemorySize = 4096; graphicsMemorySize = 1024;
+		}
+		static SystemInfo() => Reset();
 	}
 
 	public static class QualitySettings
 	{
-		public static int level { get; private set; } = 3;
+		public static int level { get; internal set; } = 3;
 		public static void IncreaseLevel() { if (level < 5) level++; }
 		public static void DecreaseLevel() { if (level > 0) level--; }
 	}
