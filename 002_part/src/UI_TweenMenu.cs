@@ -72,7 +72,7 @@ public class UI_TweenMenu : MonoBehaviour
 	IEnumerator Slide (Vector3 to)
 	{
 		Vector3 from = transform.localPosition;
-		for (float t = 0; t < tweenTime; t += Time.deltaTime)
+		for (float t = 0; t < tweenTime; t += Time.unscaledDeltaTime)
 		{
 			transform.localPosition = Vector3.Lerp(from, to, t / tweenTime);
 			yield return null;
