@@ -17,7 +17,7 @@ public class Part002ScreenTests
 		return c;
 	}
 
-	static UI_InGameOptionsMenu Options(HorseRunScene scene)
+	internal static UI_InGameOptionsMenu Options(HorseRunScene scene)
 	{
 		var menu = Scene.Make("Options");
 		var options = Scene.Add<UI_InGameOptionsMenu>(menu);
