@@ -338,7 +338,9 @@ public class Part002ScreenTests
 		Assert.Equal("1", table.UIscores[0].RankLabel.text);
 		Assert.Equal(123456.ToString("n0"), table.UIscores[0].ScoreLabel.text);
 
+		scene.Game.SetDifficulty(Difficulty.Hard);
 		Host.Click(scene.Ui.HomeButton.gameObject);
+		Assert.Equal(Difficulty.Easy, scene.Hazards.currentDifficulty);
 		Assert.True(Host.RunUntil(() => Host.LevelRequests.Contains("HorseRun"), 2f));
 		Assert.False(scene.Game.CheckpointUsed);
 		Assert.Equal(0f, Distance.Instance.count);
