@@ -10,6 +10,7 @@ public class Part002BuildTests
 	{
 		Assert.Equal(0, Part002.Run());
 		Assert.Contains("HorseRun", Host.LevelRequests);
+		Assert.Equal("Factionless", PlayerPrefs.GetString("Country"));
 	}
 
 	static void Runner(float speed)

@@ -218,8 +218,26 @@ public class Part002StageAndItemTests
 		missed.transform.position = scene.Runner.transform.position + new Vector3(5, 0, 1);
 		Host.Run(0.5f);
 		Assert.False(missed.gameObject.activeSelf);
+		PlayerPrefs.SetInt("SpeedLevel", 0);
+		scene.Items.AssignPowerLevels();
+		float speed = scene.Runner.currentSpeed;
+		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.Speed)) as GameObject, scene.Runner.gameObject);
+		Assert.True(scene.Runner.speedOn && scene.Runner.speedFX.emitting);
+		Assert.Equal(speed + 20f, scene.Runner.currentSpeed);
+		Host.Run(5.5f);
+		Assert.False(scene.Runner.speedOn);
+
+		var chest = Scene.Live<UI_TreasureChest>("Chest", set: c => Scene.Wire(c));
+		scene.Game.shouldSpawnGoal = true;
+		int reward = Mathf.FloorToInt(5000 + scene.Distance.countSinceDeath * 0.5f);
+		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.Goal)) as GameObject, scene.Runner.gameObject);
+		Assert.False(scene.Game.shouldSpawnGoal);
+		Host.Run(1.1f);
+		Assert.Equal(reward.ToString(), chest.scoreLabel.text);
+		Assert.True(chest.chestTween.entered);
+
 		scene.Items.EndOfRun();
-		Assert.Equal(3, PlayerPrefs.GetInt("Coins"));
+		Assert.Equal(scene.Items.CoinCount, PlayerPrefs.GetInt("Coins"));
 		Scene.NoErrors();
 	}
 
