@@ -9,14 +9,21 @@ public class MotionPath : MonoBehaviour
 	public Vector3[] controlPoints = new Vector3[0];
 	const int Samples = 100;
 	Vector3[] lut;
+	float[] cumulative;
 	Vector3[] lutFor;
 
+	/// <summary>Sampled local points of the path and the length up to each, made again when the points change.</summary>
 	Vector3[] Lut()
 	{
 		if (lut != null && lutFor == controlPoints) return lut;
 		lutFor = controlPoints;
 		lut = new Vector3[Samples + 1];
-		for (int i = 0; i <= Samples; i++) lut[i] = controlPoints.Length == 0 ? Vector3.zero : iTween.PointOnPath(controlPoints, i / (float)Samples);
+		cumulative = new float[Samples + 1];
+		for (int i = 0; i <= Samples; i++)
+		{
+			lut[i] = controlPoints.Length == 0 ? Vector3.zero : iTween.PointOnPath(controlPoints, i / (float)Samples);
+			if (i > 0) cumulative[i] = cumulative[i - 1] + Vector3.Distance(lut[i - 1], lut[i]);
+		}
 		return lut;
 	}
 
@@ -35,8 +42,6 @@ public class MotionPath : MonoBehaviour
 	public Vector3 PointOnNormalizedPath(float uv)
 	{
 		var p = Lut();
-		var cumulative = new float[p.Length];
-		for (int i = 1; i < p.Length; i++) cumulative[i] = cumulative[i - 1] + Vector3.Distance(p[i - 1], p[i]);
 		float target = Mathf.Clamp01(uv) * cumulative[p.Length - 1];
 		int k = 1;
 		while (k < p.Length - 1 && cumulative[k] < target) k++;
