@@ -21,20 +21,13 @@ public class UISprite : UIWidget
 	public UIAtlas atlas;
 }
 
-public class UITexture : UIWidget
-{
-	public Texture mainTexture;
-}
+public class UITexture : UIWidget { }
 
-public class UIButton : MonoBehaviour
-{
-	public bool isEnabled = true;
-}
+public class UIButton : MonoBehaviour { }
 
 public class UIInput : MonoBehaviour
 {
 	public string value = "";
-	public UILabel label;
 }
 
 public class UIToggle : MonoBehaviour
@@ -51,7 +44,6 @@ public class UIForwardEvents : MonoBehaviour
 public class UIPanel : MonoBehaviour
 {
 	public Vector4 clipRange;
-	public float alpha = 1f;
 }
 
 public class UIRoot : MonoBehaviour

@@ -7,14 +7,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public class Texture : Object { public int width, height; }
-	public class Texture2D : Texture
-	{
-		public Texture2D() { }
-		public Texture2D(int width, int height) { this.width = width; this.height = height; }
-	}
-
-	public class Shader : Object { }
+	public class Texture : Object { }
+	public class Texture2D : Texture { }
 
 	public class Material : Object
 	{
@@ -32,16 +26,12 @@ namespace UnityEngine
 		public Vector3[] vertices = new Vector3[0];
 		public Vector3[] normals = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
-		public Vector4[] tangents = new Vector4[0];
-		public Color[] colors = new Color[0];
 		readonly List<int[]> submeshes = new List<int[]> { new int[0] };
 		public int subMeshCount { get => submeshes.Count; set { while (submeshes.Count < value) submeshes.Add(new int[0]); while (submeshes.Count > Math.Max(1, value)) submeshes.RemoveAt(submeshes.Count - 1); } }
 		public int[] triangles { get => submeshes.SelectMany(s => s).ToArray(); set { submeshes.Clear(); submeshes.Add(value ?? new int[0]); } }
 		public int[] GetTriangles(int submesh) => submeshes[submesh];
 		public void SetTriangles(int[] tris, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); submeshes[submesh] = tris; }
-		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; tangents = new Vector4[0]; colors = new Color[0]; triangles = new int[0]; }
-		public void RecalculateBounds() { }
-		public void RecalculateNormals() { }
+		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; }
 	}
 
 	public class MeshFilter : Component
@@ -56,7 +46,6 @@ namespace UnityEngine
 		Material[] mats = new Material[0];
 		bool instanced;
 		public Material[] sharedMaterials { get => mats; set { mats = value ?? new Material[0]; instanced = false; } }
-		public Material sharedMaterial { get => mats.FirstOrDefault(); set => sharedMaterials = new[] { value }; }
 		public Material[] materials
 		{
 			get
@@ -71,8 +60,6 @@ namespace UnityEngine
 			get { if (mats.Length == 0) { mats = new[] { new Material() }; instanced = true; } return materials[0]; }
 			set { mats = new[] { value }; instanced = true; }
 		}
-		public bool castShadows { get; set; }
-		public bool receiveShadows { get; set; }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -106,7 +93,6 @@ namespace UnityEngine
 		public void CrossFade(string name, float fadeLength) => Play(name);
 		public bool IsPlaying(string name) => playing == name;
 		public bool isPlaying => playing != null;
-		public void Stop() => playing = null;
 	}
 
 	public struct AnimatorStateInfo
@@ -122,11 +108,8 @@ namespace UnityEngine
 		public string state = "";
 		public float speed = 1f;
 		public void SetTrigger(string name) { parameters[name] = true; state = name; }
-		public void ResetTrigger(string name) => parameters[name] = false;
 		public void SetBool(string name, bool value) { parameters[name] = value; if (value) state = name; }
-		public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
 		public void SetFloat(string name, float value) => parameters[name] = value;
-		public void SetInteger(string name, int value) => parameters[name] = value;
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state };
 		public void CrossFade(string name, float transition) => state = name;
 		public void Play(string name) => state = name;
@@ -147,11 +130,9 @@ namespace UnityEngine
 		AudioClip current;
 		public AudioClip clip { get => current; set { if (value != current) { playing = false; position = 0; } current = value; } }
 		public float volume { get; set; } = 1f;
-		public float pitch { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public int priority { get; set; } = 128;
-		public bool playOnAwake { get; set; }
 		bool playing;
 		float startedAt, position;
 		public float time
@@ -169,7 +150,6 @@ namespace UnityEngine
 		}
 		public void Stop() { playing = false; position = 0; }
 		public void Pause() { if (playing) { position = time; playing = false; } }
-		public void PlayOneShot(AudioClip c) { }
 	}
 
 	public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
@@ -181,11 +161,9 @@ namespace UnityEngine
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public bool isKinematic { get; set; }
-		public bool useGravity { get; set; } = true;
 		public float mass { get; set; } = 1f;
 		/// <summary>Forces and torques added, summed; no physics integrates them.</summary>
 		public Vector3 force, torque;
-		public void AddForce(Vector3 f) => force += f;
 		public void AddRelativeForce(Vector3 f) => force += transform.TransformDirection(f);
 		public void AddTorque(Vector3 t) => torque += t;
 		public void AddRelativeTorque(Vector3 t) => torque += transform.TransformDirection(t);
@@ -197,11 +175,8 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public Rigidbody attachedRigidbody => GetComponent<Rigidbody>();
 	}
 	public class BoxCollider : Collider { public Vector3 size = Vector3.one, center; }
-	public class SphereCollider : Collider { public float radius = 0.5f; public Vector3 center; }
-	public class MeshCollider : Collider { }
 
 	[Flags] public enum CollisionFlags { None = 0, Sides = 1, Above = 2, Below = 4 }
 
@@ -227,7 +202,6 @@ namespace UnityEngine
 			velocity = Time.deltaTime > 0 ? (p - start) / Time.deltaTime : Vector3.zero;
 			return collisionFlags;
 		}
-		public bool SimpleMove(Vector3 speed) { Move(speed * Time.deltaTime + Vector3.down * 0.1f); return isGrounded; }
 	}
 
 	public class ControllerColliderHit
@@ -260,11 +234,6 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public bool isPlaying { get; private set; }
-		public bool enableEmission { get; set; } = true;
-		public float emissionRate { get; set; } = 10f;
-		public Color startColor { get; set; } = Color.white;
-		public bool loop { get; set; } = true;
-		public float duration { get; set; } = 1f;
 		public int particleCount { get; set; }
 		public void Play() { isPlaying = true; particleCount = Math.Max(particleCount, 1); }
 		public void Stop() => isPlaying = false;
@@ -273,12 +242,13 @@ namespace UnityEngine
 		public bool IsAlive() => isPlaying || particleCount > 0;
 	}
 
-	public class GUIText : Behaviour { public string text = ""; public Material material; }
+
+
+	public class GUIText : Behaviour { public string text = ""; }
 
 	public class Camera : Behaviour
 	{
 		public static Camera main => GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>();
-		public float fieldOfView = 60f;
 		public Rect pixelRect = new Rect(0, 0, Screen.width, Screen.height);
 		public int cullingMask = -1;
 	}
@@ -297,6 +267,5 @@ namespace UnityEngine
 		public Object Load(string name, Type type) => assets.TryGetValue(name, out var o) && type.IsInstanceOfType(o) ? o : null;
 		public Object Load(string name) => assets.TryGetValue(name, out var o) ? o : null;
 		public bool Contains(string name) => assets.ContainsKey(name);
-		public void Unload(bool all) { }
 	}
 }

@@ -149,7 +149,6 @@ namespace UnityEngine
 		internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat) =>
 			invokes.Add(new Pending { owner = mb, method = method, at = Time.time + time, repeat = repeat });
 		internal static void CancelInvoke(MonoBehaviour mb, string method) => invokes.RemoveAll(p => p.owner == (object)mb && (method == null || p.method == method));
-		internal static bool IsInvoking(MonoBehaviour mb, string method) => invokes.Any(p => p.owner == (object)mb && p.method == method);
 
 		static void RunInvokes()
 		{
@@ -247,7 +246,6 @@ namespace UnityEngine
 			foreach (var go in Objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(go);
 			Application.loadedLevel = index;
 			Application.loadedLevelName = name;
-			Time.timeSinceLevelLoadStart = Time.time;
 			var survivors = Live().ToList();
 			if (builders.TryGetValue(name, out var build)) build();
 			foreach (var mb in survivors) if (!mb.destroyed) Messages.Call(mb, "OnLevelWasLoaded", index);

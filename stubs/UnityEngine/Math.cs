@@ -31,11 +31,8 @@ namespace UnityEngine
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 forward => new Vector3(0, 0, 1);
-		public static Vector3 back => new Vector3(0, 0, -1);
 		public static Vector3 up => new Vector3(0, 1, 0);
-		public static Vector3 down => new Vector3(0, -1, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
-		public static Vector3 left => new Vector3(-1, 0, 0);
 		public float this[int i]
 		{
 			get => i == 0 ? x : i == 1 ? y : z;
@@ -44,8 +41,6 @@ namespace UnityEngine
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public float magnitude => (float)Math.Sqrt(sqrMagnitude);
 		public Vector3 normalized { get { float m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
-		public void Set(float nx, float ny, float nz) { x = nx; y = ny; z = nz; }
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
 		public static Vector3 operator -(Vector3 a) => new Vector3(-a.x, -a.y, -a.z);
@@ -71,17 +66,7 @@ namespace UnityEngine
 			Vector3 dir = rel.magnitude < 1e-5f ? na : na * (float)Math.Cos(angle) + rel.normalized * (float)Math.Sin(angle);
 			return dir * Mathf.Lerp(ma, mb, t);
 		}
-		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float maxDelta)
-		{
-			Vector3 d = b - a; float m = d.magnitude;
-			return m <= maxDelta || m < 1e-6f ? b : a + d / m * maxDelta;
-		}
 		public static Vector3 Project(Vector3 v, Vector3 n) { float s = Dot(n, n); return s < 1e-10f ? zero : n * (Dot(v, n) / s); }
-		public static float Angle(Vector3 a, Vector3 b)
-		{
-			float d = (float)Math.Sqrt(a.sqrMagnitude * b.sqrMagnitude);
-			return d < 1e-10f ? 0 : (float)Math.Acos(Mathf.Clamp(Dot(a, b) / d, -1, 1)) * Mathf.Rad2Deg;
-		}
 		public override bool Equals(object o) => o is Vector3 v && v.x == x && v.y == y && v.z == z;
 		public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
 		public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
@@ -168,7 +153,6 @@ namespace UnityEngine
 
 		public static Quaternion Inverse(Quaternion q) => new Quaternion(-q.x, -q.y, -q.z, q.w);
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		public static float Angle(Quaternion a, Quaternion b) => (float)Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1f)) * 2f * Mathf.Rad2Deg;
 
 		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
 		{
@@ -186,12 +170,6 @@ namespace UnityEngine
 			float th = (float)Math.Acos(d), s = (float)Math.Sin(th);
 			float wa = (float)Math.Sin((1 - t) * th) / s, wb = (float)Math.Sin(t * th) / s;
 			return new Quaternion(a.x * wa + b.x * wb, a.y * wa + b.y * wb, a.z * wa + b.z * wb, a.w * wa + b.w * wb);
-		}
-
-		public static Quaternion RotateTowards(Quaternion a, Quaternion b, float maxDegrees)
-		{
-			float angle = Angle(a, b);
-			return angle < 1e-4f ? b : Slerp(a, b, Math.Min(1f, maxDegrees / angle));
 		}
 
 		public static Quaternion operator *(Quaternion a, Quaternion b) => new Quaternion(
@@ -250,7 +228,6 @@ namespace UnityEngine
 			this[0, 0] * p.x + this[0, 1] * p.y + this[0, 2] * p.z + this[0, 3],
 			this[1, 0] * p.x + this[1, 1] * p.y + this[1, 2] * p.z + this[1, 3],
 			this[2, 0] * p.x + this[2, 1] * p.y + this[2, 2] * p.z + this[2, 3]);
-		public Vector3 MultiplyPoint3x4(Vector3 p) => MultiplyPoint(p);
 		public Vector3 MultiplyVector(Vector3 p) => new Vector3(
 			this[0, 0] * p.x + this[0, 1] * p.y + this[0, 2] * p.z,
 			this[1, 0] * p.x + this[1, 1] * p.y + this[1, 2] * p.z,
@@ -271,32 +248,18 @@ namespace UnityEngine
 		public static int Max(int a, int b) => Math.Max(a, b);
 		public static float Sin(float v) => (float)Math.Sin(v);
 		public static float Cos(float v) => (float)Math.Cos(v);
-		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 		public static float Sqrt(float v) => (float)Math.Sqrt(v);
 		public static float Pow(float a, float b) => (float)Math.Pow(a, b);
 		public static float Sign(float v) => v >= 0 ? 1f : -1f;
 		public static float Floor(float v) => (float)Math.Floor(v);
-		public static float Ceil(float v) => (float)Math.Ceiling(v);
 		public static float Round(float v) => (float)Math.Round(v, MidpointRounding.ToEven);
 		public static int FloorToInt(float v) => (int)Math.Floor(v);
-		public static int CeilToInt(float v) => (int)Math.Ceiling(v);
 		public static int RoundToInt(float v) => (int)Math.Round(v, MidpointRounding.ToEven);
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float MoveTowards(float a, float b, float d) => Math.Abs(b - a) <= d ? b : a + Math.Sign(b - a) * d;
-		public static float Repeat(float t, float length) => Clamp(t - Floor(t / length) * length, 0, length);
-		public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Math.Abs(t - length); }
-		public static bool Approximately(float a, float b) => Math.Abs(a - b) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-6f);
-		public static float SmoothDamp(float current, float target, ref float velocity, float smoothTime)
-		{
-			smoothTime = Math.Max(0.0001f, smoothTime);
-			float o = 2f / smoothTime, x = o * Time.deltaTime, e = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-			float c = current - target, t = (velocity + o * c) * Time.deltaTime;
-			velocity = (velocity - o * t) * e;
-			return target + (c + t) * e;
-		}
 	}
 
 	public struct Color
@@ -308,13 +271,11 @@ namespace UnityEngine
 		public static Color green => new Color(0, 1, 0);
 		public static Color blue => new Color(0, 0, 1);
 		public static Color white => new Color(1, 1, 1);
-		public static Color black => new Color(0, 0, 0);
 		public static Color yellow => new Color(1, 0.92156863f, 0.015686275f);
 		public static Color cyan => new Color(0, 1, 1);
 		public static Color magenta => new Color(1, 0, 1);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
 		public static Color grey => gray;
-		public static Color clear => new Color(0, 0, 0, 0);
 		public static Color Lerp(Color a, Color b, float t)
 		{
 			t = Mathf.Clamp01(t);
@@ -332,7 +293,6 @@ namespace UnityEngine
 	{
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-		public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
 	}
 
 	public struct LayerMask
@@ -345,10 +305,8 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-		public static int seed { set { rng = new System.Random(value); } }
 		public static float value => (float)rng.NextDouble();
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
-		public static Vector3 insideUnitSphere => new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f)).normalized * value;
 	}
 }

@@ -10,14 +10,12 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
 	public class Object
 	{
 		internal bool destroyed;
 		string _name = "";
 		public virtual string name { get => _name; set => _name = value ?? ""; }
-		public HideFlags hideFlags { get; set; }
 
 		public static implicit operator bool(Object o) => !IsNull(o);
 		static bool IsNull(Object o) => o is null || o.destroyed;
@@ -31,15 +29,12 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Object other ? this == other : o == null && IsNull(this);
 		public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 		public override string ToString() => name + " (" + GetType().FullName + ")";
-		public int GetInstanceID() => GetHashCode();
 
 		public static Object Instantiate(Object original) => Cloner.Clone(original, null, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation);
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
 
 		public static void Destroy(Object obj) => Host.QueueDestroy(obj, 0f);
 		public static void Destroy(Object obj, float t) => Host.QueueDestroy(obj, t);
-		public static void DestroyImmediate(Object obj) => Host.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj)
 		{
 			GameObject go = obj as GameObject ?? (obj as Component)?.gameObject;
@@ -164,7 +159,6 @@ namespace UnityEngine
 			return Host.Objects.FirstOrDefault(g => g.activeInHierarchy && g.name == name);
 		}
 		public static GameObject FindWithTag(string tag) => Host.Objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
-		public static GameObject FindGameObjectWithTag(string tag) => FindWithTag(tag);
 		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
 	}
 
@@ -225,7 +219,6 @@ namespace UnityEngine
 					Messages.Call(mb, value ? "OnEnable" : "OnDisable");
 			}
 		}
-		public bool isActiveAndEnabled => enabled && gameObject.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -257,7 +250,6 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddInvoke(this, methodName, time, repeatRate);
 		public void CancelInvoke() => Host.CancelInvoke(this, null);
 		public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
-		public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
 	}
 
 	/// <summary>Engine messages (Awake, OnEnable, OnDisable ...) and the order activation runs them in.</summary>

@@ -15,11 +15,10 @@ namespace UnityEngine
 		public static float timeScale { get; set; } = 1f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static int frameCount { get; internal set; }
-		internal static float fixedAccumulator, timeSinceLevelLoadStart;
-		public static float timeSinceLevelLoad => time - timeSinceLevelLoadStart;
+		internal static float fixedAccumulator;
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = fixedAccumulator = timeSinceLevelLoadStart = 0;
+			deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = fixedAccumulator = 0;
 			timeScale = 1; fixedDeltaTime = 0.02f; frameCount = 0;
 		}
 	}
@@ -33,15 +32,11 @@ namespace UnityEngine
 		internal static void Reset() { axes.Clear(); held.Clear(); down.Clear(); up.Clear(); }
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
 		public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0f;
-		public static float GetAxisRaw(string name) => GetAxis(name);
 		public static bool GetButton(string name) => held.Contains(name);
 		public static bool GetButtonDown(string name) => down.Contains(name);
 		public static bool GetButtonUp(string name) => up.Contains(name);
 		public static bool GetKey(KeyCode key) => held.Contains("key:" + key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains("key:" + key);
-		public static bool GetKeyUp(KeyCode key) => up.Contains("key:" + key);
-		public static bool GetMouseButtonDown(int button) => down.Contains("key:Mouse" + button);
-		public static int touchCount => 0;
 	}
 
 	public static class Screen
@@ -76,11 +71,9 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
-		public static bool isEditor => false;
 		public static bool quitRequested { get; private set; }
 		public static readonly List<string> openedUrls = new List<string>();
 		public static readonly List<string> screenshots = new List<string>();
-		public static string persistentDataPath => System.IO.Path.GetTempPath();
 		internal static void Reset() { loadedLevel = 0; loadedLevelName = ""; quitRequested = false; openedUrls.Clear(); screenshots.Clear(); }
 
 		public static void LoadLevel(int index) => Host.RequestLevel(index, Host.LevelName(index));

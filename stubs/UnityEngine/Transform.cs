@@ -47,7 +47,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string name) => Find(name);
 
 		internal IEnumerable<Transform> SelfAndDescendants(bool includeInactive)
 		{
@@ -106,7 +105,6 @@ namespace UnityEngine
 		public void Translate(Vector3 t, Space space) => position += space == Space.Self ? TransformDirection(t) : t;
 		public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z), Space.Self);
 		public void Translate(float x, float y, float z, Space space) => Translate(new Vector3(x, y, z), space);
-		public void Translate(Vector3 t, Transform relativeTo) => position += relativeTo != null ? relativeTo.TransformDirection(t) : t;
 
 		public void Rotate(Vector3 euler) => Rotate(euler, Space.Self);
 		public void Rotate(Vector3 euler, Space space)
@@ -123,17 +121,9 @@ namespace UnityEngine
 			if (space == Space.Self) localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
 			else rotation = Quaternion.AngleAxis(angle, axis) * rotation;
 		}
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
 
 		public void LookAt(Vector3 target) => LookAt(target, Vector3.up);
 		public void LookAt(Vector3 target, Vector3 worldUp) { if (target != position) rotation = Quaternion.LookRotation(target - position, worldUp); }
 		public void LookAt(Transform target) => LookAt(target.position);
-
-		public void DetachChildren() { foreach (var c in children.ToList()) c.parent = null; }
 	}
 }
