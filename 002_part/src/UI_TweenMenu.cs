@@ -45,38 +45,35 @@ public class UI_TweenMenu : MonoBehaviour
 
 	IEnumerator EnterSequence ()
 	{
-		StopCoroutine("ExitSequence");
-		exiting = false;
-		entering = true;
-		exited = false;
-		tweenInProgress = true;
-		yield return StartCoroutine(Slide(shownPosition));
-		entering = false;
-		entered = true;
-		tweenInProgress = false;
+		return Sequence(true);
 	}
 
 	IEnumerator ExitSequence ()
 	{
-		StopCoroutine("EnterSequence");
-		entering = false;
-		exiting = true;
-		entered = false;
-		tweenInProgress = true;
-		yield return StartCoroutine(Slide(hiddenPosition));
-		exiting = false;
-		exited = true;
-		tweenInProgress = false;
+		return Sequence(false);
 	}
 
-	IEnumerator Slide (Vector3 to)
+	// Slides to the shown (enter) or hidden position; starting one direction stops the other.
+	IEnumerator Sequence (bool enter)
 	{
+		StopCoroutine(enter ? "ExitSequence" : "EnterSequence");
+		entering = enter;
+		exiting = !enter;
+		entered = false;
+		exited = false;
+		tweenInProgress = true;
 		Vector3 from = transform.localPosition;
+		Vector3 to = enter ? shownPosition : hiddenPosition;
 		for (float t = 0; t < tweenTime; t += Time.unscaledDeltaTime)
 		{
 			transform.localPosition = Vector3.Lerp(from, to, t / tweenTime);
 			yield return null;
 		}
 		transform.localPosition = to;
+		entering = false;
+		exiting = false;
+		entered = enter;
+		exited = !enter;
+		tweenInProgress = false;
 	}
 }
