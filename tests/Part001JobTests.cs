@@ -54,16 +54,35 @@ public class Part001JobTests
 	}
 
 	[Fact]
-	public void TikiSwitcherSwapsWholeHeroesAtTheOldPlace()
+	public void TikiSwitcherSwapsWholeHeroesAtTheOldPlaceAndTheCameraFollows()
 	{
-		var left = Scene.Body("Left"); var active = Scene.Body("Active"); var right = Scene.Body("Right");
+		var camera = Scene.MainCamera(new Vector3(0, 5, -10)).transform;
+		var left = Part001Tests.Hero<TikiGodControllerTest2Broken>(out _, "Left").gameObject;
+		var active = Part001Tests.Hero<TikiGodControllerTest2Broken>(out var crossfade, "Active").gameObject;
+		var right = Part001Tests.Hero<TikiGodControllerTest2Broken>(out _, "Right").gameObject;
+		left.SetActive(false); right.SetActive(false);
 		active.transform.position = new Vector3(3, 0, 4);
-		var switcher = Scene.Live<TikiSwitcher>("Switcher", set: s => { s.charActive = active; s.charLeft = left; s.charRight = right; });
+		var switcher = Scene.Add<TikiSwitcher>(Scene.Make("Switcher"), s => { s.charActive = active; s.charLeft = left; s.charRight = right; });
+		Scene.Add<CameraFollow>(switcher.gameObject.On());
+		Host.SetAxis("Vertical", 1);
+		Host.Run(0.5f);
+		Assert.True(crossfade.heroAnimations[1].IsPlaying("run"), "the crossfade runs with this controller too");
+		var offset = new Vector3(-3, 5, -14);
+
 		Scene.Press("SwitchL");
 		Assert.Same(left, switcher.charActive);
-		Assert.Equal(new Vector3(3, 0, 4), left.transform.position);
 		Assert.False(active.activeSelf);
 		Assert.True(left.activeSelf);
+		Assert.True(Vector3.Distance(active.transform.position, left.transform.position) < 0.2f, "swapped in at the old place");
+		Host.Run(0.5f);
+		Assert.True(Vector3.Distance(camera.position, left.transform.position + offset) < 0.01f);
+
+		Scene.Press("SwitchR");
+		Host.Run(0.5f);
+		Assert.Same(right, switcher.charActive);
+		Assert.True(left.transform.position.z > 5f && right.transform.position.z > left.transform.position.z);
+		Assert.True(Vector3.Distance(camera.position, right.transform.position + offset) < 0.01f);
+		Scene.NoErrors();
 	}
 
 	[Fact]
@@ -331,7 +350,7 @@ public class Part001JobTests
 		AnimationClip Clip(string n) => new AnimationClip { name = n };
 		var shark = Scene.Add<SharkController>(go, s =>
 		{
-			s.animObj = anim; s.tikiObj = tiki; s.mainCam = cam; s.fadeDeath = fade; s.jumpSpeed = 10; s.turnSpeed = 90;
+			s.animObj = anim; s.tikiObj = tiki; s.mainCam = cam; s.fadeDeath = fade; s.jumpSpeed = 10; s.turnSpeed = 90; s.torqueSpeed = 60;
 			s.swimNorm = Clip("swim"); s.swimFast = Clip("fast"); s.jump1 = Clip("jump1"); s.jump2 = Clip("jump2");
 			s.surfCenter = Clip("c"); s.surfLeft = Clip("l"); s.surfRight = Clip("r");
 			s.emitterAir1 = Fx("a1"); s.emitterAir2 = Fx("a2"); s.emitterAir3 = Fx("a3");
@@ -383,6 +402,11 @@ public class Part001JobTests
 		Host.Run(2.5f);
 		Assert.Equal(1f, Time.timeScale);
 		Assert.InRange(shark.transform.position.x, -60f, -45f);
+
+		float yaw = shark.transform.eulerAngles.y;
+		Host.SetAxis("Horizontal", 1);
+		Host.Run(0.5f);
+		Assert.InRange(shark.transform.eulerAngles.y, yaw + 1f, yaw + 90f);
 	}
 
 	[Fact]

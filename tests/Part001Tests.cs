@@ -13,33 +13,39 @@ public class Part001Tests
 		Assert.Equal(new[] { "Level1" }, Host.LevelRequests);
 	}
 
-	static TikiGodControllerTest2 Hero(out AnimationCrossfade crossfade)
+	static readonly AnimationClip Land = new AnimationClip { name = "land", length = 0.5f };
+
+	/// <summary>A hero with either controller: three bodies with their animations, colour markers and the crossfade.</summary>
+	internal static T Hero<T>(out AnimationCrossfade crossfade, string name = "Hero") where T : MonoBehaviour
 	{
-		Scene.MainCamera(new Vector3(0, 5, -10));
-		var hero = Scene.Make("Hero", "Player");
+		var hero = Scene.Make(name, "Player");
 		Scene.Add<CharacterController>(hero);
 		var renderers = Enumerable.Range(0, 3).Select(i => Scene.Add<MeshRenderer>(Scene.Make("Body" + i, parent: hero.transform).On())).ToArray();
 		var indicators = Enumerable.Range(0, 3).Select(i => Scene.Add<ColorIndicator>(Scene.Make("Color" + i, parent: hero.transform).On(),
 			c => c.marker = Scene.Add<MeshRenderer>(c.gameObject, r => r.enabled = false))).ToArray();
-		crossfade = Scene.Add<AnimationCrossfade>(hero, a => a.charNum = 1);
-		var fx = Host.Prefab(Scene.Make("AirJumpFX"));
-		var controller = Scene.Add<TikiGodControllerTest2>(hero, c =>
+		crossfade = Scene.Add<AnimationCrossfade>(hero, a =>
 		{
-			c.charNum = 1;
-			c.speed = new[] { 4f, 5f, 6f };
-			c.jumpSpeed = new[] { 8f, 9f, 10f };
-			c.airJumpFX = new[] { fx, fx, fx };
-			c.colorIndicator = indicators;
-			c.charLeft = renderers[0]; c.charActive = renderers[1]; c.charRight = renderers[2];
+			a.charNum = 1;
+			a.heroAnimations = renderers.Select(r => Scene.Add<Animation>(r.gameObject)).ToArray();
+			a.idle = new AnimationClip { name = "idle" }; a.run = new AnimationClip { name = "run" }; a.land = Land;
 		});
+		var fx = Host.Prefab(Scene.Make("AirJumpFX"));
+		dynamic controller = Scene.Add<T>(hero);
+		controller.charNum = 1;
+		controller.speed = new[] { 4f, 5f, 6f };
+		controller.jumpSpeed = new[] { 8f, 9f, 10f };
+		controller.airJumpFX = new[] { fx, fx, fx };
+		controller.colorIndicator = indicators;
+		controller.charLeft = renderers[0]; controller.charActive = renderers[1]; controller.charRight = renderers[2];
 		hero.On();
-		return controller;
+		return (T)controller;
 	}
 
 	[Fact]
 	public void HeroWalksJumpsAirJumpsAndSwapsAgainAfterLanding()
 	{
-		var hero = Hero(out var crossfade);
+		Scene.MainCamera(new Vector3(0, 5, -10));
+		var hero = Hero<TikiGodControllerTest2>(out var crossfade);
 		Host.SetAxis("Vertical", 1);
 		Host.Run(0.5f);
 		Assert.True(hero.transform.position.z > 1f, "walks forward, away from the camera");
@@ -61,6 +67,11 @@ public class Part001Tests
 		Assert.Equal(1, hero.charNum);
 
 		Assert.True(Host.RunUntil(() => crossfade.canSwitch, 5f), "landing lets heroes swap again");
+		var animation = crossfade.heroAnimations[1];
+		Host.Run(0.3f);
+		Assert.True(animation.IsPlaying("land"), "the landing clip plays out");
+		Host.Run(0.3f);
+		Assert.True(animation.IsPlaying("idle"));
 		Host.SetButton("SwitchL", true); Host.Step(); Host.SetButton("SwitchL", false);
 		Assert.Equal(0, hero.charNum);
 		Assert.Equal(0, crossfade.charNum);

@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Plays the active hero's animations for the controller on the same object. The controller clears
+/// Plays the active hero's animations for the controller (either variant) on the same object. The controller clears
 /// canSwitch on an air jump; landing sets it again, so heroes can be swapped once back on the ground.
 /// charNum is the active hero, and heroAnimations holds one Animation per hero index.
 /// </summary>
@@ -20,18 +20,22 @@ public class AnimationCrossfade : MonoBehaviour
 	public AnimationClip land;
 	public float runThreshold = 0.1f;
 	private TikiGodControllerTest2 controller;
+	private TikiGodControllerTest2Broken brokenController;
 	private bool airborne;
+	private float landingEnd;
 
 	public virtual void Awake()
 	{
 		controller = GetComponent<TikiGodControllerTest2>();
+		brokenController = GetComponent<TikiGodControllerTest2Broken>();
 	}
 
-	// While on the ground, the hero runs or idles by the controller's speed.
+	// While on the ground, once the landing clip has played out, the hero runs or idles by the controller's speed.
 	public virtual void Update()
 	{
-		if (airborne || controller == null) return;
-		CrossFade(controller.GetSpeed() > runThreshold ? run : idle);
+		if (airborne || Time.time < landingEnd || controller == null && brokenController == null) return;
+		float speed = controller != null ? controller.GetSpeed() : brokenController.GetSpeed();
+		CrossFade(speed > runThreshold ? run : idle);
 	}
 
 	public virtual void Jump()
@@ -55,6 +59,7 @@ public class AnimationCrossfade : MonoBehaviour
 	{
 		airborne = false;
 		canSwitch = true;
+		if (land) landingEnd = Time.time + land.length;
 		Play(land);
 	}
 

@@ -162,7 +162,7 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get; set; }
 		public bool isKinematic { get; set; }
 		public float mass { get; set; } = 1f;
-		/// <summary>Forces and torques added, summed; no physics integrates them.</summary>
+		/// <summary>Forces and torques added, summed; the host's physics step turns the body by the torque.</summary>
 		public Vector3 force, torque;
 		public void AddRelativeForce(Vector3 f) => force += transform.TransformDirection(f);
 		public void AddTorque(Vector3 t) => torque += t;

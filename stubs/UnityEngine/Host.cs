@@ -90,6 +90,7 @@ namespace UnityEngine
 				float keep = Time.deltaTime;
 				Time.deltaTime = Time.fixedDeltaTime;
 				Each("FixedUpdate");
+				MoveBodies();
 				Time.deltaTime = keep;
 			}
 			Each("Update");
@@ -125,6 +126,22 @@ namespace UnityEngine
 				Step(dt);
 			}
 			return true;
+		}
+
+		/// <summary>Physics' part: each non-kinematic body moves by its velocity and turns by its angular velocity,
+		/// which the torque added since the last step changes; no gravity or collisions.</summary>
+		static void MoveBodies()
+		{
+			float dt = Time.fixedDeltaTime;
+			foreach (var body in Objects.ToArray().Where(g => !g.destroyed && g.activeInHierarchy).SelectMany(g => g.components.OfType<Rigidbody>()).ToList())
+			{
+				if (body.isKinematic) continue;
+				body.angularVelocity += body.torque / body.mass * dt;
+				body.torque = Vector3.zero;
+				body.transform.position += body.velocity * dt;
+				float turn = body.angularVelocity.magnitude;
+				if (turn > 0) body.transform.rotation = Quaternion.AngleAxis(turn * Mathf.Rad2Deg * dt, body.angularVelocity / turn) * body.transform.rotation;
+			}
 		}
 
 		static IEnumerable<MonoBehaviour> Live() =>
