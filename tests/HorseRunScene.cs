@@ -28,8 +28,9 @@ class HorseRunScene
 		return c;
 	}
 
-	/// <summary>A straight piece: three lanes 3 apart along local z, an endpoint at its end, a hazard spot halfway.</summary>
-	public static GameObject Piece(string name, string tag, bool isStatic, HazardTrack hazardTrack = HazardTrack.ThreeLanes)
+	/// <summary>A straight piece: three lanes 3 apart along local z, an endpoint at its end (a Y junction has two),
+	/// a hazard spot halfway.</summary>
+	public static GameObject Piece(string name, string tag, bool isStatic, HazardTrack hazardTrack = HazardTrack.ThreeLanes, TrackCurves curve = TrackCurves.straight)
 	{
 		var go = Scene.Make(name, tag);
 		var lanes = new MotionPath[3];
@@ -39,10 +40,14 @@ class HorseRunScene
 			float x = (i - 1) * 3f;
 			lanes[i].controlPoints = new[] { new Vector3(x, 0, 0), new Vector3(x, 0, PieceLength / 2), new Vector3(x, 0, PieceLength) };
 		}
-		var end = Scene.Make("endpoint_0", parent: go.transform);
-		end.transform.localPosition = new Vector3(0, 0, PieceLength);
-		var endpoint = Scene.Add<endPointScript>(end, e => e.pathTypeConnectable = PathTypes.three);
-		end.On();
+		var endpoints = Enumerable.Range(0, curve == TrackCurves.Yjunction ? 2 : 1).Select(i =>
+		{
+			var end = Scene.Make("endpoint_" + i, parent: go.transform);
+			end.transform.localPosition = new Vector3(0, 0, PieceLength);
+			var endpoint = Scene.Add<endPointScript>(end, e => e.pathTypeConnectable = PathTypes.three);
+			end.On();
+			return endpoint;
+		}).ToArray();
 		var spot = Scene.Make("HazardSpot", parent: go.transform);
 		spot.transform.localPosition = new Vector3(0, 0, PieceLength / 2);
 		Scene.Add<HazardSpawner>(spot, h => { h.trackType = hazardTrack; h.notAllowedHazards = new(); h.notAllowedGoodHazards = new(); });
@@ -53,14 +58,14 @@ class HorseRunScene
 		deco.On();
 		Scene.Add<TrackSection>(go, s =>
 		{
-			s.motionPath = lanes; s.endPoints = new[] { endpoint }; s.startingPaths = PathTypes.three; s.endingPaths = PathTypes.three;
-			s.curveType = TrackCurves.straight; s.staticSection = isStatic; s.safePath = 1;
+			s.motionPath = lanes; s.endPoints = endpoints; s.startingPaths = PathTypes.three; s.endingPaths = PathTypes.three;
+			s.curveType = curve; s.staticSection = isStatic; s.safePath = 1;
 		});
 		Scene.Wire(go.GetComponent<TrackSection>());
 		return go;
 	}
 
-	public static HorseRunScene Build(int trackPieces = 4, float hazardProbability = 0f, float runSpeed = 20f, bool fly = false)
+	public static HorseRunScene Build(int trackPieces = 4, float hazardProbability = 0f, float runSpeed = 20f, bool fly = false, TrackCurves curve = TrackCurves.straight)
 	{
 		var s = new HorseRunScene();
 		Host.RegisterLevel("Splash");
@@ -137,7 +142,7 @@ class HorseRunScene
 			if (fly) t.startPath = t.startPieces[9].On().GetComponent<TrackSection>();
 		});
 		Scene.Wire(s.Track);
-		s.Pieces = Enumerable.Range(0, trackPieces).Select(i => Piece("Track_3c_straight_" + i, "TrackPiece", false)).ToArray();
+		s.Pieces = Enumerable.Range(0, trackPieces).Select(i => Piece("Track_3c_" + curve + "_" + i, "TrackPiece", false, curve: curve)).ToArray();
 		var transition = Piece("Trans0", "TransitionPiece", false);
 
 		horse.On();

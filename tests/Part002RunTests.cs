@@ -15,7 +15,9 @@ public class Part002RunTests
 	[Fact]
 	public void TrackIsGeneratedAheadOfTheStartPieceCloningWhenNoneIsFree()
 	{
-		var scene = HorseRunScene.Build(trackPieces: 1);
+		var scene = HorseRunScene.Build(trackPieces: 1, hazardProbability: 1f);
+		scene.Game.hazardStartDistance = 0;
+		scene.Game.hazardsOff = false;
 		Host.Run(0.5f);
 		Scene.NoErrors();
 		Assert.Same(scene.Track.startPieces[9].GetComponent<TrackSection>(), scene.Track.startPath);
@@ -28,6 +30,15 @@ public class Part002RunTests
 			section = section.nextTrack[0];
 			Assert.Equal(new Vector3(0, 0, i * HorseRunScene.PieceLength), section.transform.position);
 		}
+
+		scene.StartRun();
+		Host.Run(2.5f);
+		var source = Object.FindObjectsOfType<Hazard>().Single().currentTrack;
+		var clone = scene.Track.CloneTrackSection(source.gameObject);
+		Host.Step();
+		Assert.Empty(clone.GetComponentsInChildren<Hazard>(true));
+		Assert.Empty(clone.GetComponentsInChildren<DecorationSpawner>(true).Where(d => d.myDecoration != null));
+		Assert.Equal(1, Scene.Count("WallHazard"));
 	}
 
 	[Fact]
@@ -48,9 +59,14 @@ public class Part002RunTests
 	public void RunnerChangesLanesUnlessWalledJumpsAndSlides()
 	{
 		var scene = HorseRunScene.Build();
+		scene.Runner.mechanimRig = true;
+		scene.Runner.dodgeTime = 0.3f;
+		scene.Runner.vehicleAnimator.state = "Idle";
+		Host.RegisterResource("SFX_Run_runHorse", AudioClip.Blank("SFX_Run_runHorse"));
 		Host.Run(0.5f);
 		scene.StartRun();
 		Host.Run(0.5f);
+		Assert.Contains(AudioManager.SharedInstance.GetComponents<AudioSource>(), c => c.isPlaying && c.clip.name == "SFX_Run_runHorse");
 		Swipe(EasyTouch.SwipeType.Left);
 		Host.Run(1f);
 		Assert.Equal(0, scene.Follower.laneNum);
@@ -71,6 +87,7 @@ public class Part002RunTests
 		Assert.False(scene.Runner.jumping);
 		Swipe(EasyTouch.SwipeType.Down);
 		Assert.True(scene.Runner.sliding);
+		Assert.True(scene.Runner.downFX.emitting, "the slide's dust runs in the slide state");
 		Scene.NoErrors();
 	}
 
@@ -81,18 +98,22 @@ public class Part002RunTests
 		scene.Game.speedUpDist = 50;
 		scene.Game.hazardStartDistance = 30;
 		scene.Game.difficultyMediumDistance = 80;
+		scene.Game.hazardProbDistances = new[] { 0, 20, 60 };
+		scene.Game.hazardProbAmounts = new[] { 0.1f, 0.5f, 0.9f };
 		Host.Run(0.5f);
 		Assert.True(scene.Game.hazardsOff);
 		scene.StartRun();
 		Host.Run(2f);
 		Assert.Equal(40f, scene.Distance.count, 0);
 		Assert.False(scene.Game.hazardsOff, "hazards start at hazardStartDistance");
+		Assert.Equal(0.5f, scene.Hazards.hazardSpawnProbability);
 		Host.Run(1f);
 		Assert.Equal(40f, scene.Runner.currentSpeed);
 		Assert.True(scene.Game.hazardsOff, "each speed-up gives a hazard-free stretch");
 		Host.Run(2f);
 		Assert.False(scene.Game.hazardsOff);
 		Assert.Equal(Difficulty.Medium, scene.Hazards.currentDifficulty);
+		for (int i = 0; i < 3; i++, Host.Step()) Assert.Equal(0.9f, scene.Hazards.hazardSpawnProbability);
 		Scene.NoErrors();
 	}
 
@@ -133,11 +154,12 @@ public class Part002StageAndItemTests
 	public void StagesChangeArtFogSongAndCheckpointByDistance()
 	{
 		Host.RegisterResource("DIE_YOUNG_ORCH", AudioClip.Blank("DIE_YOUNG_ORCH", 120f));
-		var scene = HorseRunScene.Build();
+		var scene = HorseRunScene.Build(curve: TrackCurves.Yjunction);
 		scene.Track.artChangeDistances[0] = 60;
 		Host.Run(0.5f);
 		Assert.Equal(TrackStyle.Field, scene.Track.currentStyle);
 		scene.StartRun();
+		EasyTouch.Swipe(EasyTouch.SwipeType.Right);
 		Host.Run(3.2f);
 		Assert.Equal(1, scene.Track.currentArtNum);
 		Assert.Equal(1, PlayerPrefs.GetInt("Checkpoint"));
@@ -147,6 +169,10 @@ public class Part002StageAndItemTests
 		Assert.Equal(TrackStyle.ForestClear, scene.Track.currentStyle);
 		Assert.True(Host.RunUntil(() => scene.Track.currentPath == CurrentPathStatus.Run, 20f));
 		Assert.Contains(scene.Track.DeployedTrackPieces, p => p.name.StartsWith("Trans0"));
+		Assert.Equal(2, scene.Follower.laneNum);
+		float z = scene.Runner.transform.position.z;
+		Host.Run(1f);
+		Assert.True(scene.Runner.transform.position.z > z + 10f, "the runner on the fork's other branch runs on past the transition");
 		Assert.Contains(scene.Track.DeployedTrackPieces, p => p.GetComponent<TrackSection>().currentArtStyle == 2);
 
 		float fog = RenderSettings.fogDensity;
@@ -174,6 +200,7 @@ public class Part002StageAndItemTests
 		PlayerPrefs.SetInt("MutiplierLevel", 0);
 		PlayerPrefs.SetInt("MagnetLevel", 0);
 		var scene = HorseRunScene.Build();
+		scene.Runner.speedFX.trail = true;
 		scene.Items.coinObj = Item(global::Item.ItemType.Coin);
 		var lerp = Scene.Make("LerpGem"); Scene.Add<MeshRenderer>(lerp); Scene.Add<LerpGem>(lerp);
 		Host.RegisterResource("LerpGem", Host.Prefab(lerp));
@@ -222,7 +249,7 @@ public class Part002StageAndItemTests
 		scene.Items.AssignPowerLevels();
 		float speed = scene.Runner.currentSpeed;
 		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.Speed)) as GameObject, scene.Runner.gameObject);
-		Assert.True(scene.Runner.speedOn && scene.Runner.speedFX.emitting);
+		Assert.True(scene.Runner.speedOn && scene.Runner.speedFX.emitting && scene.Runner.speedFX.gameObject.activeSelf, "the speed trail shows");
 		Assert.Equal(speed + 20f, scene.Runner.currentSpeed);
 		Host.Run(5.5f);
 		Assert.False(scene.Runner.speedOn);

@@ -90,7 +90,7 @@ public class AiGameManager : MonoBehaviour {
 			// the highest passed distance wins. Index 0 is never applied; it is left to the start
 			// value restored in ResetGameManager. Both arrays must have the same length.
 			for (int i = hazardProbDistances.Length-1; i > 0; i--) {
-				if (dist > hazardProbDistances[i] && currentHazardProb != hazardProbAmounts[i]){
+				if (dist > hazardProbDistances[i]){
 					currentHazardProb = hazardProbAmounts[i];
 					HazardManager.SharedInstance.hazardSpawnProbability = currentHazardProb;
 					break;

@@ -16,6 +16,11 @@ public class FXManager : FXController
 			Start();
 		}
 		emitting = true;
+		// Start switched a trail off, and an inactive object runs no coroutine.
+		if (trail)
+		{
+			gameObject.SetActive(true);
+		}
 		StartCoroutine(Emit());
 	}
 

@@ -550,17 +550,18 @@ public class TrackSection : MonoBehaviour
         CreatedDownstreamTracks = true;
         nextTrack = new TrackSection[endPoints.Length];
         GameObject newSection = null;
-        // During a transition only endpoint 0 is connected; the other nextTrack slots stay null.
+        // During a transition endpoint 0 takes the transition piece; the other endpoints take the
+        // normal selection.
         if (pathStatus == CurrentPathStatus.Transition)
         {
           newSection = endPoints[0].SelectConnectingSection(pathStatus);
           TrackManager.SharedInstance.GenerateFollowingTrackSection(endPoints[0].transform, newSection);
           nextTrack[0] = newSection.GetComponent<TrackSection>();
           nextTrack[0].UpstreamPath = this;
+          pathStatus = CurrentPathStatus.Run;
         }
-        else
         {
-          for (int i = 0; i < endPoints.Length; i++)
+          for (int i = nextTrack[0] != null ? 1 : 0; i < endPoints.Length; i++)
           {
             newSection = endPoints[i].SelectConnectingSection(pathStatus);
             // Picks again while the curve is in temporaryForbiddenCurves, up to
@@ -895,6 +896,14 @@ public class TrackSection : MonoBehaviour
 	/// </summary>
 	public void MakeCloneReady()
 	{
+		// Only placed sections are cloned: the source's hazards and decorations came along, and
+		// none of them belongs to a pool, so the clone starts without them.
+		CycleDecorations(false);
+		foreach (HazardSpawner hS in myHazardSpawners)
+		{
+			if (hS.myHazard != null) Destroy(hS.myHazard.gameObject);
+			hS.myHazard = null;
+		}
 		RestoreAllPaths();
 		temporaryForbiddenCurves.Clear();
 		CreatedDownstreamTracks = false;

@@ -98,13 +98,16 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string state;
-		public bool IsName(string name) => state == name;
+		/// <summary>The state's name, bare or with its layer's path, as the engine answers.</summary>
+		public bool IsName(string name) => state == name || "Base Layer." + state == name;
 	}
 
 	public class Animator : Behaviour
 	{
 		/// <summary>Parameters as last set; triggers and bools alike.</summary>
 		public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+		/// <summary>The current state: the trigger or bool last set on, or what the host sets where the
+		/// controller's own transitions would lead (such as "Idle").</summary>
 		public string state = "";
 		public float speed = 1f;
 		public void SetTrigger(string name) { parameters[name] = true; state = name; }
