@@ -18,16 +18,6 @@ class HorseRunScene
 	public GameObject[] Pieces;
 	public const float PieceLength = 100f;
 
-	static T Manager<T>(string name, System.Action<T> set = null) where T : Component
-	{
-		var go = Scene.Make(name);
-		var c = Scene.Add<T>(go);
-		set?.Invoke(c);
-		Scene.Wire(c);
-		go.On();
-		return c;
-	}
-
 	/// <summary>A straight piece: three lanes 3 apart along local z, an endpoint at its end (a Y junction has two),
 	/// a hazard spot halfway.</summary>
 	public static GameObject Piece(string name, string tag, bool isStatic, HazardTrack hazardTrack = HazardTrack.ThreeLanes, TrackCurves curve = TrackCurves.straight)
@@ -70,8 +60,8 @@ class HorseRunScene
 		var s = new HorseRunScene();
 		Host.RegisterLevel("Splash");
 		Host.RegisterLevel("HorseRun");
-		if (!AudioManager.SharedInstance) Manager<AudioManager>("AudioManager", a => { for (int i = 0; i < 8; i++) a.gameObject.AddComponent<AudioSource>(); });
-		if (!MusicManager.Instance) Manager<MusicManager>("MusicManager", m =>
+		if (!AudioManager.SharedInstance) Scene.Screen<AudioManager>("AudioManager", a => { for (int i = 0; i < 8; i++) a.gameObject.AddComponent<AudioSource>(); });
+		if (!MusicManager.Instance) Scene.Screen<MusicManager>("MusicManager", m =>
 		{
 			var row = Scene.Make("SongRow");
 			m.SongPrefab = Scene.Wire(Scene.Add<UI_SongPrefab>(row));
@@ -79,7 +69,7 @@ class HorseRunScene
 			m.MenuMusic = new Song { Name = "MENU_SONG", DisplayName = "Menu", Artist = "", unlockedByDefault = true };
 			m.Playlist = new[] { new Song { Name = "FREE_AT_LAST_NORMAL", DisplayName = "Free", Artist = "", unlockedByDefault = true }, new Song { Name = "DIE_YOUNG_ORCH", DisplayName = "Die Young", Artist = "" } };
 		});
-		s.Game = AiGameManager.Instance ? AiGameManager.Instance : Manager<AiGameManager>("AiGameManager", g =>
+		s.Game = AiGameManager.Instance ? AiGameManager.Instance : Scene.Screen<AiGameManager>("AiGameManager", g =>
 		{
 			g.startTargetPos = new Vector3[10]; g.startTargetRot = new Vector3[10];
 			g.baseSpeed = g.currentSpeed = runSpeed;
@@ -93,9 +83,9 @@ class HorseRunScene
 			Scene.Add<AdBanner>(banner);
 			g.AdBanner = banner.On();
 		});
-		s.Distance = Distance.Instance ? Distance.Instance : Manager<Distance>("Distance");
-		s.Score = ScoreManager.Instance ? ScoreManager.Instance : Manager<ScoreManager>("ScoreManager");
-		s.Hazards = Manager<HazardManager>("HazardManager", h =>
+		s.Distance = Distance.Instance ? Distance.Instance : Scene.Screen<Distance>("Distance");
+		s.Score = ScoreManager.Instance ? ScoreManager.Instance : Scene.Screen<ScoreManager>("ScoreManager");
+		s.Hazards = Scene.Screen<HazardManager>("HazardManager", h =>
 		{
 			h.shouldManageProb = true;
 			h.hazardSpawnProbability = hazardProbability;
@@ -105,10 +95,10 @@ class HorseRunScene
 			Scene.Add<BoxCollider>(trig); Scene.Add<HitTrigger>(trig);
 			trig.On(); wall.On();
 		});
-		s.Ui = Manager<UI_IngameManager>("UI_IngameManager");
-		s.Items = Manager<ItemManager>("ItemManager", i => i.gameObject.tag = "ItemManager");
-		if (!AssetBundleDownloader.Instance) Manager<AssetBundleDownloader>("AssetBundleDownloader");
-		Manager<SocialHandler>("SocialHandler");
+		s.Ui = Scene.Screen<UI_IngameManager>("UI_IngameManager");
+		s.Items = Scene.Screen<ItemManager>("ItemManager", i => i.gameObject.tag = "ItemManager");
+		if (!AssetBundleDownloader.Instance) Scene.Screen<AssetBundleDownloader>("AssetBundleDownloader");
+		Scene.Screen<SocialHandler>("SocialHandler");
 
 		var horse = Scene.Make("Horse", "Player");
 		Scene.Add<Rigidbody>(horse); Scene.Add<BoxCollider>(horse);

@@ -126,7 +126,7 @@ public class Part002RunTests
 		Host.Run(0.5f);
 		scene.StartRun();
 		Host.Run(2.5f);
-		var hazard = scene.Hazards.pool[0];
+		var hazard = Object.FindObjectsOfType<Hazard>().Single();
 		Assert.True(hazard.IsPlaced && hazard.gameObject.activeSelf);
 		var spawner = hazard.transform.parent.GetComponent<HazardSpawner>();
 		Assert.Same(hazard, spawner.myHazard);

@@ -6,23 +6,17 @@ public class Part002ScreenTests
 {
 	public Part002ScreenTests() { Host.Reset(); }
 
-	static AudioSource[] Channels => AudioManager.SharedInstance.GetComponents<AudioSource>();
+	/// <summary>What a tab or toggle shows: its highlight in the selected colour.</summary>
+	static bool Lit(UI_Selection s) => s.highlight.color == s.selectedColor;
 
-	static T Screen<T>(string name, System.Action<T> set = null, Transform parent = null) where T : Component
-	{
-		var go = Scene.Make(name, parent: parent);
-		var c = Scene.Add(go, set);
-		Scene.Wire(c);
-		go.On();
-		return c;
-	}
+	static AudioSource[] Channels => AudioManager.SharedInstance.GetComponents<AudioSource>();
 
 	internal static UI_InGameOptionsMenu Options(HorseRunScene scene)
 	{
 		var menu = Scene.Make("Options");
 		var options = Scene.Add<UI_InGameOptionsMenu>(menu);
 		foreach (var name in new[] { "PowerUpsButton", "OutfitsButton", "MusicButton", "AchivementsButton", "BookButton", "SettingsButton", "BackButton", "CreditsButton", "WebPageButton" })
-			typeof(UI_InGameOptionsMenu).GetField(name).SetValue(options, Scene.Add<UI_Selection>(Scene.Make(name, parent: menu.transform).On()));
+			typeof(UI_InGameOptionsMenu).GetField(name).SetValue(options, Scene.Wire(Scene.Add<UI_Selection>(Scene.Make(name, parent: menu.transform).On())));
 		Scene.Wire(options);
 		options.CostumeOne.PrefName = "Costume1"; options.CostumeOne.CostToBuy = 100;
 		options.CostumeTwo.PrefName = "Costume2"; options.CostumeTwo.CostToBuy = 300;
@@ -59,9 +53,9 @@ public class Part002ScreenTests
 	[Fact]
 	public void PersistantManagersCreateEachMissingManagerOnceAndTheySurviveLoads()
 	{
-		Host.RegisterLevel("HorseRun", () => { Screen<UI_IngameManager>("UI"); Screen<PersistantManagers>("PersistantManagers", Prefabs); });
-		Screen<UI_IngameManager>("UI");
-		Screen<PersistantManagers>("PersistantManagers", Prefabs);
+		Host.RegisterLevel("HorseRun", () => { Scene.Screen<UI_IngameManager>("UI"); Scene.Screen<PersistantManagers>("PersistantManagers", Prefabs); });
+		Scene.Screen<UI_IngameManager>("UI");
+		Scene.Screen<PersistantManagers>("PersistantManagers", Prefabs);
 		Host.Step();
 		var game = AiGameManager.Instance;
 		Assert.NotNull(game);
@@ -86,7 +80,7 @@ public class Part002ScreenTests
 		p.score = Prefab<ScoreManager>("Score").GetComponent<ScoreManager>();
 	}
 
-	static UI_Title_Screen_Manager Title(HorseRunScene scene) => Screen<UI_Title_Screen_Manager>("Title", t =>
+	static UI_Title_Screen_Manager Title(HorseRunScene scene) => Scene.Screen<UI_Title_Screen_Manager>("Title", t =>
 	{
 		t.MotionCamera = scene.Camera;
 		t.FMP = scene.Follower;
@@ -112,6 +106,7 @@ public class Part002ScreenTests
 		Assert.False(options.InOptions);
 		Assert.True(title.TitleScreenTween.entered);
 
+		scene.Game.AdBanner.SetActive(false);
 		Host.Click(title.HorseStartButton.gameObject);
 		Host.Run(1.5f);
 		Assert.True(scene.Distance.running && !scene.Follower.paused && !scene.Camera.paused);
@@ -136,7 +131,7 @@ public class Part002ScreenTests
 	{
 		var scene = HorseRunScene.Build();
 		var title = Title(scene);
-		UI_Checkpoint Point(int n) => Screen<UI_Checkpoint>("Checkpoint" + n, c => c.CheckpointNumber = n, title.transform);
+		UI_Checkpoint Point(int n) => Scene.Screen<UI_Checkpoint>("Checkpoint" + n, c => c.CheckpointNumber = n, title.transform);
 		var reached = Point(2);
 		var locked = Point(7);
 		PlayerPrefs.SetInt("Checkpoint", 4);
@@ -166,17 +161,17 @@ public class Part002ScreenTests
 		var scene = HorseRunScene.Build();
 		var title = Title(scene);
 		var options = Options(scene);
-		var back = Screen<UI_AndroidBack_HorseRun>("AndroidBack");
+		var back = Scene.Screen<UI_AndroidBack_HorseRun>("AndroidBack");
 		Host.Step();
 		options.OpenOptions();
 		Host.Run(1.2f);
-		Assert.True(options.PowerUpsButton.selected);
+		Assert.True(Lit(options.PowerUpsButton));
 
 		Host.Click(options.MusicButton.gameObject);
 		Host.Run(1.2f);
 		Assert.Same(options.MusicTween, options.currentMenu);
 		Assert.True(options.MusicTween.entered && options.PowerUpTween.exited);
-		Assert.True(options.MusicButton.selected && !options.PowerUpsButton.selected);
+		Assert.True(Lit(options.MusicButton) && !Lit(options.PowerUpsButton));
 		Host.Click(options.SettingsButton.gameObject);
 		Host.Run(1.2f);
 		Assert.True(options.SettingsTween.entered && options.MusicTween.exited);
@@ -197,7 +192,7 @@ public class Part002ScreenTests
 		Assert.True(Application.quitRequested, "back on the title screen quits");
 
 		Host.Reset();
-		Screen<UI_AndroidBackButtonSplash>("SplashBack");
+		Scene.Screen<UI_AndroidBackButtonSplash>("SplashBack");
 		Host.SetKey(KeyCode.Escape, true); Host.Step();
 		Assert.True(Application.quitRequested);
 		Scene.NoErrors();
@@ -215,7 +210,7 @@ public class Part002ScreenTests
 	public void ShopBuysALevelForItsPriceUpToFive()
 	{
 		var scene = HorseRunScene.Build();
-		var shop = Screen<UIPowerups>("Shop", p =>
+		var shop = Scene.Screen<UIPowerups>("Shop", p =>
 		{
 			p.ShieldBar = Bar("ShieldBar").GetComponent<UIPowerupBar>();
 			foreach (var f in typeof(UIPowerups).GetFields().Where(f => f.FieldType == typeof(UIPowerupBar) && f.GetValue(p) == null)) f.SetValue(p, Bar(f.Name).GetComponent<UIPowerupBar>());
@@ -282,14 +277,14 @@ public class Part002ScreenTests
 		Scene.NoErrors();
 	}
 
-	static UI_ScoreSumit Leaderboard(string address) => Screen<UI_ScoreSumit>("ScoreSumit", u => u.serverAddress = address);
+	static UI_ScoreSumit Leaderboard(string address) => Scene.Screen<UI_ScoreSumit>("ScoreSumit", u => u.serverAddress = address);
 
 	static UI_HighScore HighScores()
 	{
 		var table = Scene.Make("HighScores");
 		var scores = Scene.Add<UI_HighScore>(table, t => t.UIscores = Enumerable.Range(0, 10).Select(i => Scene.Wire(Scene.Add<UI_HighscoreHolder>(Scene.Make("Row" + i, parent: table.transform).On()))).ToArray());
 		table.On();
-		Screen<UI_HighscoreManager>("HighscoreManager", m => m.Tables = new[] { scores });
+		Scene.Screen<UI_HighscoreManager>("HighscoreManager", m => m.Tables = new[] { scores });
 		return scores;
 	}
 
@@ -302,9 +297,12 @@ public class Part002ScreenTests
 	public void EndOfRunPausesShowsTheEndScreenCountsUpKeepsHighScoresAndGoesHome()
 	{
 		using var server = new LeaderboardServer();
+		PlayerPrefs.SetString("Country", "Chile");
 		var scene = HorseRunScene.Build();
 		Leaderboard(server.Address);
 		var table = HighScores();
+		var rewards = Scene.Screen<UI_RewardsScreen>("Rewards", r => r.Leaderboard = Part002ServiceTests.Rows(1));
+		Scene.Screen<UI_MapParent>("Map");
 		Host.Run(0.5f);
 		Assert.Equal("100,000".Replace(",", 1000.ToString("n0").Substring(1, 1)), table.UIscores[0].ScoreLabel.text);
 		scene.StartRun();
@@ -331,7 +329,14 @@ public class Part002ScreenTests
 		Host.Run(0.6f);
 		Assert.True(scene.Ui.EmailTween.entered, "the e-mail offer comes first once");
 		Host.Click(scene.Ui.EndHomeButton.gameObject);
-		Assert.True(Scene.Await(() => server.Players == 1 && scene.Ui.RewardScore.text == 123456.ToString("n0")));
+		int most = 0;
+		Assert.True(Scene.Await(() =>
+		{
+			if (int.TryParse(scene.Ui.RewardScore.text, System.Globalization.NumberStyles.Number, null, out int shown)) most = System.Math.Max(most, shown);
+			return rewards.Leaderboard[0].Score.text == "123456" && scene.Ui.RewardScore.text == 123456.ToString("n0");
+		}));
+		Assert.Equal(123456, most);
+		Assert.Equal("Chile", rewards.Leaderboard[0].Flag.spriteName);
 		Assert.True(scene.Ui.RewardsTween.entered);
 		Assert.Equal(123456, PlayerPrefs.GetInt("Highscore0"));
 		Assert.Equal(100000, PlayerPrefs.GetInt("Highscore1"));
@@ -374,9 +379,11 @@ public class Part002ScreenTests
 		Assert.Single(sfx, c => c.clip != null && c.clip.name == "A");
 		foreach (var n in new[] { "B", "C", "D", "E", "F" }) audio.SoundName(n, 0.5f);
 		Assert.All(sfx, c => Assert.True(c.isPlaying));
-		Assert.Null(audio.SoundName("G", 0.5f, false, 100));
-		Assert.NotNull(audio.SoundName("G", 0.5f, false, 128));
-		Assert.Equal("G", sfx[0].clip.name);
+		int[] priorities = { 128, 100, 128, 60, 128, 128 };
+		for (int i = 0; i < sfx.Length; i++) sfx[i].priority = priorities[i];
+		Assert.Null(audio.SoundName("G", 0.5f, false, 50));
+		Assert.NotNull(audio.SoundName("G", 0.5f, false, 80));
+		Assert.Equal("G", sfx[3].clip.name);
 		Host.Run(10.5f);
 		Assert.All(sfx, c => Assert.False(c.isPlaying));
 
@@ -438,12 +445,12 @@ public class Part002ScreenTests
 	{
 		Host.RegisterResource("SONG", AudioClip.Blank("SONG", 100f));
 		var scene = HorseRunScene.Build();
-		var push = Screen<PushHandler>("Push");
-		var settings = Screen<UI_SettingsMenu>("Settings");
+		var push = Scene.Screen<PushHandler>("Push");
+		var settings = Scene.Screen<UI_SettingsMenu>("Settings");
 		Host.Step();
 		Assert.Equal(2, ELANManager.Scheduled.Count);
-		Assert.True(settings.MusicOn.selected && !settings.MusicOff.selected);
-		Assert.True(settings.PushOn.selected);
+		Assert.True(Lit(settings.MusicOn) && !Lit(settings.MusicOff));
+		Assert.True(Lit(settings.PushOn));
 
 		settings.MusicPressOff();
 		settings.SoundPressOff();
@@ -456,22 +463,22 @@ public class Part002ScreenTests
 		Object.Destroy(settings.gameObject);
 		Object.Destroy(push.gameObject);
 		Host.Step();
-		Screen<PushHandler>("Push2");
-		var next = Screen<UI_SettingsMenu>("Settings2");
+		Scene.Screen<PushHandler>("Push2");
+		var next = Scene.Screen<UI_SettingsMenu>("Settings2");
 		Host.Step();
-		Assert.True(next.MusicOff.selected && next.SoundOff.selected && next.PushOff.selected);
+		Assert.True(Lit(next.MusicOff) && Lit(next.SoundOff) && Lit(next.PushOff));
 		Assert.Empty(ELANManager.Scheduled);
 		next.PushOnPress();
 		Assert.Equal(2, ELANManager.Scheduled.Count);
 		Assert.Contains(ELANManager.Scheduled, n => n.repetitionTypeTime == EnumTimeType.EnumTimeType_days && n.repetition == 1);
 
-		var toggles = Screen<UIMusic>("Toggles");
+		var toggles = Scene.Screen<UIMusic>("Toggles");
 		Host.Click(toggles.MusicOn.gameObject);
 		Host.Click(toggles.SoundOn.gameObject);
 		Assert.False(Channels[0].mute);
-		var third = Screen<UI_SettingsMenu>("Settings3");
+		var third = Scene.Screen<UI_SettingsMenu>("Settings3");
 		Host.Step();
-		Assert.True(third.MusicOn.selected && third.SoundOn.selected, "both screens save one meaning");
+		Assert.True(Lit(third.MusicOn) && Lit(third.SoundOn), "both screens save one meaning");
 		Scene.NoErrors();
 	}
 
@@ -481,7 +488,7 @@ public class Part002ScreenTests
 		using var server = new LeaderboardServer();
 		var scene = HorseRunScene.Build();
 		Leaderboard(server.Address);
-		var map = Screen<UI_MapParent>("Map");
+		var map = Scene.Screen<UI_MapParent>("Map");
 		var inGame = Scene.Make("InGameFlag"); Scene.Add<UISprite>(inGame); map.InGame = Scene.Add<UI_FlagSwitch>(inGame, f => f.Flag = Scene.Add<UIAtlas>(Scene.Make("AI_Game_MapScreen").On())); inGame.On();
 		map.FE = null;
 		var europe = Scene.Make("Europe", parent: map.transform);
@@ -508,7 +515,7 @@ public class Part002ScreenTests
 		Assert.Equal("France", map.InGame.GetComponent<UISprite>().spriteName);
 
 		map.europe.Exit();
-		var check = Screen<UI_Regioncheck>("RegionCheck", r => r.europe = map.europe);
+		var check = Scene.Screen<UI_Regioncheck>("RegionCheck", r => r.europe = map.europe);
 		Host.Run(0.6f);
 		Host.Click(check.gameObject);
 		Host.Run(0.6f);
@@ -522,12 +529,12 @@ public class Part002ScreenTests
 		var scene = HorseRunScene.Build();
 		SystemInfo.systemMemorySize = 256;
 		SystemInfo.deviceModel = "iPad2,1";
-		Screen<QualitySwitcher>("Quality");
+		Scene.Screen<QualitySwitcher>("Quality");
 		Assert.Equal(2, QualitySettings.level);
 		var heavy = Scene.Body("Heavy");
 		var light = Scene.Make("Light");
 		RenderSettings.fog = true;
-		Screen<QualitySwitcherScene>("QualityScene", q => { q.removeOnLowQuality = new[] { heavy }; q.turnOnLowQuality = new[] { light }; });
+		Scene.Screen<QualitySwitcherScene>("QualityScene", q => { q.removeOnLowQuality = new[] { heavy }; q.turnOnLowQuality = new[] { light }; });
 		Host.Step();
 		Host.Step();
 		Assert.Equal(-1, scene.Game.qualityRating);

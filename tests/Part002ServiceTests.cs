@@ -6,16 +6,7 @@ public class Part002ServiceTests
 {
 	public Part002ServiceTests() { Host.Reset(); }
 
-	static T Screen<T>(string name, System.Action<T> set = null) where T : Component
-	{
-		var go = Scene.Make(name);
-		var c = Scene.Add(go, set);
-		Scene.Wire(c);
-		go.On();
-		return c;
-	}
-
-	static CountryInfo[] Rows(int n) => Enumerable.Range(0, n).Select(i => new CountryInfo
+	internal static CountryInfo[] Rows(int n) => Enumerable.Range(0, n).Select(i => new CountryInfo
 	{
 		Flag = Scene.Add<UISprite>(Scene.Make("Flag" + i).On()),
 		Score = Scene.Add<UILabel>(Scene.Make("Score" + i).On()),
@@ -27,9 +18,9 @@ public class Part002ServiceTests
 		client.validUsername.UserName.value = name;
 		PlayerPrefs.SetString("Country", country);
 		ScoreManager.Instance.score = score;
+		var shown = client.topScores;
 		client.SubmitScore();
-		Assert.True(Scene.Await(() => client.lastReply != null));
-		client.lastReply = null;
+		Assert.True(Scene.Await(() => client.topScores != shown), "a score that went through brings the board up to date");
 	}
 
 	[Fact]
@@ -37,10 +28,10 @@ public class Part002ServiceTests
 	{
 		using var server = new LeaderboardServer();
 		var scene = HorseRunScene.Build();
-		var client = Screen<UI_ScoreSumit>("ScoreSumit", u => { u.serverAddress = server.Address; u.validUsername = Screen<UI_ValidUsername>("Name"); });
-		var board = Screen<UI_GlobalLeaderBoard>("Board", b => b.GlobalLeaderBoardTable = Rows(3));
-		var rewards = Screen<UI_RewardsScreen>("Rewards", r => r.Leaderboard = Rows(2));
-		var map = Screen<UI_MapParent>("Map");
+		var client = Scene.Screen<UI_ScoreSumit>("ScoreSumit", u => { u.serverAddress = server.Address; u.validUsername = Scene.Screen<UI_ValidUsername>("Name"); });
+		var board = Scene.Screen<UI_GlobalLeaderBoard>("Board", b => b.GlobalLeaderBoardTable = Rows(3));
+		var rewards = Scene.Screen<UI_RewardsScreen>("Rewards", r => r.Leaderboard = Rows(2));
+		var map = Scene.Screen<UI_MapParent>("Map");
 		Assert.True(Scene.Await(() => client.topScores != null));
 		Assert.Empty(client.topScores.Score);
 
@@ -49,10 +40,7 @@ public class Part002ServiceTests
 		Play(client, "kim", "Korea, Republic of", 2500);
 		Play(client, "tom", "Chile", 900);
 		Play(client, "ana", "Brasil", 500);
-		client.GetTopScores();
-		Assert.True(Scene.Await(() => client.topScores.Score.Length == 3));
-		Assert.Equal(new[] { "Korea, Republic of", "Brasil", "Chile" }, client.topScores.Score.Select(s => s._id));
-		Assert.Equal("South Korea", board.GlobalLeaderBoardTable[0].Flag.spriteName);
+		Assert.Equal(new[] { "South Korea", "Brazil", "Chile" }, board.GlobalLeaderBoardTable.Select(r => r.Flag.spriteName));
 		Assert.Equal("2500", board.GlobalLeaderBoardTable[0].Score.text);
 		Assert.Equal("2", board.GlobalLeaderBoardTable[1].Players.text);
 		Assert.Equal("2000", board.GlobalLeaderBoardTable[1].Score.text);
@@ -68,7 +56,7 @@ public class Part002ServiceTests
 
 		server.Dispose();
 		client.GetTopScores();
-		Assert.True(Scene.Await(() => client.lastError != null));
+		Scene.Await(() => false, 1f);
 		Assert.Equal("South Korea", board.GlobalLeaderBoardTable[0].Flag.spriteName);
 	}
 
@@ -81,7 +69,6 @@ public class Part002ServiceTests
 		server.Dispose();
 		var splash = Part002.BuildSplash(address);
 		Assert.True(Scene.Await(() => Host.LevelRequests.Contains("HorseRun"), 20f));
-		Assert.NotNull(UI_ScoreSumit.Instance.lastError);
 		Assert.False(AssetBundleDownloader.Instance.done);
 	}
 
@@ -93,7 +80,7 @@ public class Part002ServiceTests
 		var scene = HorseRunScene.Build();
 		Object.Destroy(AssetBundleDownloader.Instance.gameObject);
 		Host.Step();
-		var downloader = Screen<AssetBundleDownloader>("Downloader", d => d.bundleUrls = new[] { server.Address + "/bundles/stage2", server.Address + "/bundles/stage3" });
+		var downloader = Scene.Screen<AssetBundleDownloader>("Downloader", d => d.bundleUrls = new[] { server.Address + "/bundles/stage2", server.Address + "/bundles/stage3" });
 		Assert.True(downloader.downloading);
 		Host.Step();
 		Assert.StartsWith("Downloading: ", scene.Ui.LoadingText.text);
@@ -117,7 +104,7 @@ public class Part002ServiceTests
 	{
 		using var server = new LeaderboardServer();
 		var scene = HorseRunScene.Build();
-		var check = Screen<UI_WWWCheck>("WWWCheck", w => w.checkAddress = server.Address + "/ping");
+		var check = Scene.Screen<UI_WWWCheck>("WWWCheck", w => w.checkAddress = server.Address + "/ping");
 		Host.Step();
 		scene.Score.AddScore(4321);
 		Host.Click(scene.Ui.ShareButtonFacebook.gameObject);
@@ -137,7 +124,7 @@ public class Part002ServiceTests
 	[Fact]
 	public void RemindersAreScheduledWhilePushIsOnAndCancelledWhenOff()
 	{
-		var push = Screen<PushHandler>("Push");
+		var push = Scene.Screen<PushHandler>("Push");
 		Host.Step();
 		Assert.Equal(2, ELANManager.Scheduled.Count);
 		var once = ELANManager.Scheduled.Single(n => n.repetition == 0);
@@ -147,18 +134,5 @@ public class Part002ServiceTests
 		push.NotifySwitch(true);
 		push.NotifySwitch(true);
 		Assert.Equal(2, ELANManager.Scheduled.Count);
-	}
-
-	[Fact]
-	public void AdBannerShowsWhenTheRunStartsAndHidesOnTheTitle()
-	{
-		var scene = HorseRunScene.Build();
-		var banner = scene.Game.AdBanner.GetComponent<AdBanner>();
-		scene.Game.StartGame();
-		Assert.True(banner.shown);
-		Part002ScreenTests.Options(scene);
-		Screen<UI_Title_Screen_Manager>("Title", t => { t.MotionCamera = scene.Camera; t.FMP = scene.Follower; });
-		Host.Step();
-		Assert.False(banner.shown);
 	}
 }

@@ -37,6 +37,16 @@ static class Scene
 		return c;
 	}
 
+	/// <summary>A screen or manager: one behaviour with its inspector fields wired, then switched on.</summary>
+	public static T Screen<T>(string name, Action<T> set = null, Transform parent = null) where T : Component
+	{
+		var go = Make(name, parent: parent);
+		var c = Add(go, set);
+		Wire(c);
+		go.On();
+		return c;
+	}
+
 	/// <summary>A plain object with a collider, such as the player a trigger checks for.</summary>
 	public static GameObject Body(string name, string tag = "Untagged", Transform parent = null)
 	{
@@ -57,7 +67,7 @@ static class Scene
 
 	/// <summary>
 	/// What the inspector wires: every empty public field of an engine, NGUI, panel or effect type gets its own
-	/// object under the component; assets get a blank one named after the field; strings, arrays, lists and
+	/// object under the component (a selection with its highlight); assets get a blank one named after the field; strings, arrays, lists and
 	/// serializable classes are never null, as the engine serializes them.
 	/// </summary>
 	public static T Wire<T>(T c) where T : Component
@@ -81,7 +91,9 @@ static class Scene
 			else if (typeof(Component).IsAssignableFrom(t) && Widget(t))
 			{
 				var go = Make(f.Name, parent: parent);
-				f.SetValue(target, go.AddComponent(t));
+				var widget = go.AddComponent(t);
+				if (t == typeof(UI_Selection)) Wire(widget, go.transform);
+				f.SetValue(target, widget);
 				go.On();
 			}
 			else if (typeof(UnityEngine.Object).IsAssignableFrom(t) && !typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)

@@ -668,29 +668,29 @@ public class AudioManager : MonoBehaviour
 		int lowestPriority = sfxSource1.priority;
 		AudioSource lowestSource = sfxSource1;
 
-		// Only the first channel found lower than channel 1 is picked, because the chain stops at
-		// the first match. For example, priorities 128, 100, 50 give channel 2, not channel 3.
+		// Every channel is compared, so the lowest number wins. For example, priorities 128, 100, 50
+		// give channel 3.
 		if (sfxSource2.priority < lowestPriority)
 		{
 			lowestPriority = sfxSource2.priority;
 			lowestSource = sfxSource2;
 		}
-		else if (sfxSource3.priority < lowestPriority)
+		if (sfxSource3.priority < lowestPriority)
 		{
 			lowestPriority = sfxSource3.priority;
 			lowestSource = sfxSource3;
 		}
-		else if (sfxSource4.priority < lowestPriority)
+		if (sfxSource4.priority < lowestPriority)
 		{
 			lowestPriority = sfxSource4.priority;
 			lowestSource = sfxSource4;
 		}
-		else if (sfxSource5.priority < lowestPriority)
+		if (sfxSource5.priority < lowestPriority)
 		{
 			lowestPriority = sfxSource5.priority;
 			lowestSource = sfxSource5;
 		}
-		else if (sfxSource6.priority < lowestPriority)
+		if (sfxSource6.priority < lowestPriority)
 		{
 			lowestPriority = sfxSource6.priority;
 			lowestSource = sfxSource6;

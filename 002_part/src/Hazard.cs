@@ -9,7 +9,6 @@ public class Hazard : MonoBehaviour
 {
 	public HazardTrack trackType;
 	public Difficulty difficulty;
-	public HazardTypes hazardType;
 	public bool leftWall, centerWall, rightWall;
 	public bool leftUp, centerUp, rightUp;
 	public bool leftDown, centerDown, rightDown;

@@ -25,7 +25,7 @@ public class HazardManager : MonoBehaviour
 	public bool shouldManageProb;
 	public float hazardSpawnProbability = 0.4f;
 	public Difficulty currentDifficulty = Difficulty.Easy;
-	public List<Hazard> pool = new List<Hazard>();
+	private List<Hazard> pool = new List<Hazard>();
 
 	void Awake ()
 	{

@@ -308,7 +308,6 @@ public class UI_InGameOptionsMenu : MonoBehaviour {
 		UIEventListener.Get(BackButton.gameObject).onClick += new UIEventListener.VoidDelegate(BackOnClick);
 		UIEventListener.Get(SettingsButton.gameObject).onClick += new UIEventListener.VoidDelegate(SettingsOnClick);
 		UIEventListener.Get(CreditsButton.gameObject).onClick += new UIEventListener.VoidDelegate(CreditsOnClick);
-		UIEventListener.Get(WebPageButton.gameObject).onClick += new UIEventListener.VoidDelegate(WebPageOnClick);
 		UIEventListener.Get(CostumeZero.Button.gameObject).onClick += new UIEventListener.VoidDelegate(Costume0onclick);
 		UIEventListener.Get(CostumeOne.Button.gameObject).onClick += new UIEventListener.VoidDelegate(Costume1onclick);
 		UIEventListener.Get(CostumeTwo.Button.gameObject).onClick += new UIEventListener.VoidDelegate(Costume2onclick);
@@ -324,7 +323,6 @@ public class UI_InGameOptionsMenu : MonoBehaviour {
 		UIEventListener.Get(BackButton.gameObject).onClick -= new UIEventListener.VoidDelegate(BackOnClick);
 		UIEventListener.Get(SettingsButton.gameObject).onClick -= new UIEventListener.VoidDelegate(SettingsOnClick);
 		UIEventListener.Get(CreditsButton.gameObject).onClick -= new UIEventListener.VoidDelegate(CreditsOnClick);
-		UIEventListener.Get(WebPageButton.gameObject).onClick -= new UIEventListener.VoidDelegate(WebPageOnClick);
 		UIEventListener.Get(CostumeZero.Button.gameObject).onClick -= new UIEventListener.VoidDelegate(Costume0onclick);
 		UIEventListener.Get(CostumeOne.Button.gameObject).onClick -= new UIEventListener.VoidDelegate(Costume1onclick);
 		UIEventListener.Get(CostumeTwo.Button.gameObject).onClick -= new UIEventListener.VoidDelegate(Costume2onclick);

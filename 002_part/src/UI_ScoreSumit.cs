@@ -5,8 +5,9 @@ using Newtonsoft.Json;
 
 /// <summary>
 /// The global leaderboard client. Requests go to serverAddress as JSON; replies come back in the
-/// shapes of Json (log-in and submit), Score (a profile) and scoreSet (the top countries). A failed
-/// request leaves what was shown, and the splash continues to load either way.
+/// shapes of Score (a profile) and scoreSet (the top countries). A failed request leaves what was
+/// shown, and the splash continues to load either way; a score that went through brings the board
+/// up to date.
 /// </summary>
 public class UI_ScoreSumit : MonoBehaviour
 {
@@ -15,8 +16,6 @@ public class UI_ScoreSumit : MonoBehaviour
 	public UI_ValidUsername validUsername;
 	public scoreSet topScores;
 	public Score profile;
-	public Json lastReply;
-	public string lastError;
 
 	void Awake ()
 	{
@@ -69,12 +68,11 @@ public class UI_ScoreSumit : MonoBehaviour
 
 	bool Failed (WWW www)
 	{
-		lastError = www.error;
-		if (lastError != null)
+		if (www.error != null)
 		{
-			Debug.LogWarning("Leaderboard: " + www.url + ": " + lastError);
+			Debug.LogWarning("Leaderboard: " + www.url + ": " + www.error);
 		}
-		return lastError != null;
+		return www.error != null;
 	}
 
 	public void InitialLogIn ()
@@ -86,10 +84,7 @@ public class UI_ScoreSumit : MonoBehaviour
 	{
 		WWW www = Request("/login", Player());
 		yield return www;
-		if (!Failed(www))
-		{
-			lastReply = JsonConvert.DeserializeObject<Json>(www.text);
-		}
+		Failed(www);
 		UI_SplashTransfer.Instance.StartCoroutine("ContinueLoad");
 	}
 
@@ -150,7 +145,7 @@ public class UI_ScoreSumit : MonoBehaviour
 		yield return www;
 		if (!Failed(www))
 		{
-			lastReply = JsonConvert.DeserializeObject<Json>(www.text);
+			yield return StartCoroutine(TopScores());
 		}
 	}
 }

@@ -9,11 +9,9 @@ public class UI_Selection : MonoBehaviour
 	public UISprite highlight;
 	public Color selectedColor = Color.white;
 	public Color unselectedColor = Color.gray;
-	public bool selected;
 
 	public void Select (bool isSelected, bool deselectOthers)
 	{
-		selected = isSelected;
 		if (highlight != null)
 		{
 			highlight.color = isSelected ? selectedColor : unselectedColor;

@@ -80,11 +80,13 @@ public class UI_SettingsMenu : MonoBehaviour {
 
     public void PushOnPress()
     {
+        PlayerPrefs.SetInt("PushOn", 1);
         PushHandler.instance.NotifySwitch(true);
     }
 
     public void PushOffPress()
     {
+        PlayerPrefs.SetInt("PushOn", 0);
         PushHandler.instance.NotifySwitch(false);
     }
 
