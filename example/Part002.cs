@@ -92,7 +92,16 @@ public static class Part002
 		splash.LoadingScreen = Tween("LoadingScreen", root);
 		splash.CountrySelectTween = Tween("CountryPicker", root);
 		splash.TopScoreTween = Tween("TopScores", root);
-		splash.aiDressObjects = new SkinnedMeshRenderer[0];
+		SkinnedMeshRenderer Outfit(string name)
+		{
+			var go = Make(name, root);
+			var outfit = go.AddComponent<SkinnedMeshRenderer>();
+			outfit.sharedMesh = new Mesh { name = name };
+			go.SetActive(true);
+			return outfit;
+		}
+		splash.aiDress1 = Outfit("Outfit1"); splash.aiDress2 = Outfit("Outfit2"); splash.aiDress3 = Outfit("Outfit3");
+		splash.aiDressObjects = new[] { Outfit("AiModel") };
 		var confirm = Make("ConfirmCountry", splash.CountrySelectTween.transform);
 		var message = confirm.AddComponent<UIButtonMessage>();
 		message.target = splash.gameObject;

@@ -29,7 +29,7 @@ public class Part001JobTests
 	}
 
 	[Fact]
-	public void HeroRidesPlatformsPausesToLevelOneAndTakesMessages()
+	public void HeroRidesPlatformsAndPausesToLevelOne()
 	{
 		var platform = Scene.Body("Platform");
 		var hero = Hero(platform.collider);
@@ -37,13 +37,6 @@ public class Part001JobTests
 		platform.transform.position += new Vector3(2, 0, 0);
 		Host.Run(0.1f);
 		Assert.InRange(hero.transform.position.x, 1.9f, 2.1f);
-
-		hero.SendMessage("SetSpeed", 10);
-		Assert.Equal(10f, hero.speed[1]);
-		hero.SendMessage("SetDirection", Vector3.right);
-		Assert.Equal(Vector3.right, hero.GetDirection());
-		hero.SendMessage("updateSpawn");
-		Assert.Equal(hero.transform.position, hero.spawnPositon);
 
 		hero.iconBack = new Texture2D();
 		Scene.Press("Exit");

@@ -9,8 +9,10 @@ public class Part001Tests
 	[Fact]
 	public void SplashSwapsTheLogoFadesItInAndLoadsLevelOne()
 	{
+		var seen = new System.Collections.Generic.List<string>();
+		Host.Trace = seen.Add;
 		Assert.Equal(0, Part001.Run());
-		Assert.Equal(new[] { "Level1" }, Host.LevelRequests);
+		Assert.Equal(new[] { "logo screen shows texture GameLogo", "logo screen hidden; logo fades in", "logo fully shown (alpha 1)", "load level 1 \"Level1\"" }, seen);
 	}
 
 	static readonly AnimationClip Land = new AnimationClip { name = "land", length = 0.5f };

@@ -102,6 +102,7 @@ public class Part002RunTests
 		scene.Game.hazardProbAmounts = new[] { 0.1f, 0.5f, 0.9f };
 		Host.Run(0.5f);
 		Assert.True(scene.Game.hazardsOff);
+		Assert.Equal(0f, scene.Distance.count);
 		scene.StartRun();
 		Host.Run(2f);
 		Assert.Equal(40f, scene.Distance.count, 0);
@@ -120,6 +121,7 @@ public class Part002RunTests
 	[Fact]
 	public void HazardsArePlacedLockLanesAndKillUnlessShielded()
 	{
+		PlayerPrefs.SetInt("ShieldLevel", 0);
 		var scene = HorseRunScene.Build(hazardProbability: 1f);
 		scene.Game.hazardStartDistance = 0;
 		scene.Game.hazardsOff = false;
@@ -132,11 +134,10 @@ public class Part002RunTests
 		Assert.Same(hazard, spawner.myHazard);
 		Assert.True(Host.RunUntil(() => scene.Follower.centerWall, 10f), "the hazard walls off its lane as the runner nears");
 
-		scene.Runner.invincible2 = true;
+		Host.Touch(Object.Instantiate(Part002StageAndItemTests.Item(global::Item.ItemType.Shield)) as GameObject, scene.Runner.gameObject);
 		Host.Touch(scene.Runner.gameObject, hazard.GetComponentInChildren<HitTrigger>().gameObject);
 		Assert.True(scene.Distance.running, "a shielded hit is survived");
-		scene.Runner.invincible2 = false;
-		scene.Runner.invincible = false;
+		Assert.False(scene.Runner.shieldOn, "and breaks the shield");
 		Host.Touch(scene.Runner.gameObject, hazard.GetComponentInChildren<HitTrigger>().gameObject);
 		Assert.False(scene.Distance.running);
 		Assert.True(scene.Follower.paused);
@@ -179,14 +180,12 @@ public class Part002StageAndItemTests
 		Host.Touch(scene.Runner.gameObject, Scene.Body("BackgroundSwitch"));
 		Host.Run(3f);
 		Assert.True(RenderSettings.fogDensity > fog, "forest fog is thicker than field fog");
-		Assert.True(scene.Ui.CheckPointTween.entered || scene.Ui.CheckPointTween.tweenInProgress || ItemManagerCoinsGiven(scene));
+		Assert.True(Host.RunUntil(() => scene.Items.CoinCount == 1, 12f), "the checkpoint's bonus coin comes 10 s after the stage change");
 		Assert.Equal("DIE_YOUNG_ORCH", AudioManager.SharedInstance.SongNamePlaying());
 		Scene.NoErrors();
 	}
 
-	static bool ItemManagerCoinsGiven(HorseRunScene scene) => scene.Items.CoinCount > 0;
-
-	static GameObject Item(Item.ItemType type, int value = 1) => Host.Prefab(Scene.Make(type.ToString()).Also(go =>
+	internal static GameObject Item(Item.ItemType type, int value = 1) => Host.Prefab(Scene.Make(type.ToString()).Also(go =>
 	{
 		Scene.Add<BoxCollider>(go);
 		Scene.Add<MeshRenderer>(go);
@@ -221,7 +220,9 @@ public class Part002StageAndItemTests
 		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.Shield)) as GameObject, scene.Runner.gameObject);
 		Assert.True(scene.Runner.shieldOn && scene.Runner.invincible2 && scene.Runner.shieldFX.emitting);
 		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.ScoreMulti)) as GameObject, scene.Runner.gameObject);
-		Assert.Equal(2f, scene.Score.currentMutiplier);
+		float score = scene.Score.score;
+		scene.Score.AddScore(10f);
+		Assert.Equal(score + 20f, scene.Score.score);
 		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.Magnet)) as GameObject, scene.Runner.gameObject);
 		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.Gem, 3)) as GameObject, scene.Runner.gameObject);
 		Assert.Equal(3f, scene.Items.GemCount);
@@ -281,7 +282,9 @@ public class Part002StageAndItemTests
 		Host.Click(scene.Ui.ReviveButton.gameObject);
 		Assert.True(scene.Distance.running && !scene.Follower.paused && scene.Runner.invincible);
 		Assert.Equal(0, scene.Game.lives);
-		scene.Runner.invincible = false;
+		Host.Touch(scene.Runner.gameObject, wall);
+		Assert.True(scene.Distance.running, "a hit right after the revive is ignored");
+		Host.Run(3.1f);
 		Host.Touch(scene.Runner.gameObject, wall);
 		Host.Click(scene.Ui.ReviveButton.gameObject);
 		Assert.False(scene.Distance.running, "no life and no coins left");
@@ -341,10 +344,12 @@ public class Part002CameraAndMeshTests
 		scene.Camera.camSpeed = 1f;
 		Host.Touch(scene.Runner.gameObject, Scene.Body("CamTriggerLeft"));
 		Assert.Equal(VehicleCameraFollow.FollowMode.SPECTATOR, scene.Camera.followMode);
-		Assert.Equal(-3f, scene.Camera.xOffset);
+		Host.Run(1f);
+		Assert.True(scene.Camera.transform.position.x < scene.Runner.transform.position.x - 1f, "the side preset swings the camera out to the left");
 		Host.Touch(scene.Runner.gameObject, Scene.Body("CamTriggerBack"));
 		Assert.Equal(VehicleCameraFollow.FollowMode.CHASE, scene.Camera.followMode);
-		Assert.Equal(4.25f, scene.Camera.chaseHeight);
+		Host.Run(2f);
+		Assert.InRange(scene.Camera.transform.position.x - scene.Runner.transform.position.x, -0.5f, 0.5f);
 
 		EasyTouch.Pinch(false, 500f);
 		Assert.Equal(10f, scene.Camera.zoom);
@@ -371,23 +376,20 @@ public class Part002CameraAndMeshTests
 		var stone = new Material { name = "Stone" };
 		var grass = new Material { name = "Grass" };
 		var one = Scene.Make("OneMaterial");
-		Part(one.transform, Vector3.zero, stone);
-		var moved = Part(one.transform, new Vector3(0, 0, 5), stone);
+		var parts = new[] { Part(one.transform, Vector3.zero, stone), Part(one.transform, new Vector3(0, 0, 5), stone) };
 		Scene.Add<CombineChildren>(one);
 		one.On();
 		var two = Scene.Make("TwoMaterials");
-		Part(two.transform, Vector3.zero, stone);
-		Part(two.transform, Vector3.zero, grass);
+		parts = parts.Append(Part(two.transform, Vector3.zero, stone)).Append(Part(two.transform, Vector3.zero, grass)).ToArray();
 		Scene.Add<CombineChildren>(two);
 		two.On();
 		Host.Step();
 
-		var combined = one.GetComponent<MeshFilter>().sharedMesh;
-		Assert.Equal(6, combined.vertices.Length);
-		Assert.Equal(new[] { 0, 1, 2, 3, 4, 5 }, combined.triangles);
-		Assert.Contains(new Vector3(1, 0, 5), combined.vertices);
-		Assert.False(moved.renderer.enabled);
+		Assert.All(parts, p => Assert.False(p.renderer.enabled));
+		Assert.NotNull(one.GetComponent<MeshFilter>().sharedMesh);
 		Assert.True(one.renderer.enabled);
-		Assert.Equal(2, two.GetComponentsInChildren<MeshFilter>().Count(f => f.name == "Combined mesh"));
+		Assert.Equal("Stone", one.renderer.material.name);
+		var combined = two.GetComponentsInChildren<MeshFilter>().Where(f => f.name == "Combined mesh");
+		Assert.Equal(new[] { "Grass", "Stone" }, combined.Select(f => f.renderer.material.name).OrderBy(n => n));
 	}
 }

@@ -30,19 +30,13 @@ public class Part002ScreenTests
 		PlayerPrefs.SetString("Country", "Brazil");
 		PlayerPrefs.SetInt("LastDress", 0);
 		using var server = new LeaderboardServer();
-		var dress = Scene.Add<SkinnedMeshRenderer>(Scene.Make("Dressed").On());
 		var splash = Part002.BuildSplash(server.Address);
-		var outfit = splash.aiDress1;
-		Assert.Null(outfit);
-		splash.aiDress1 = Scene.Add<SkinnedMeshRenderer>(Scene.Make("Outfit0").On(), r => r.sharedMesh = new Mesh { name = "Outfit0" });
-		splash.aiDressObjects = new[] { dress };
-		splash.ChangeDress(PlayerPrefs.GetInt("LastDress"));
-		Assert.Equal("Outfit0", dress.sharedMesh.name);
+		Assert.Equal("Outfit1", splash.aiDressObjects[0].sharedMesh.name);
 
 		Host.Run(0.6f);
 		Host.Click(splash.ScreenButton.gameObject);
-		Assert.True(splash.Ai.entered || splash.Ai.tweenInProgress, "a tap after 0.5 s skips the first splash");
 		Host.Run(0.6f);
+		Assert.True(splash.Ai.entered, "a tap after 0.5 s skips the first splash");
 		Host.Click(splash.ScreenButton.gameObject);
 		Assert.False(splash.CountrySelectTween.entered);
 		Assert.True(Scene.Await(() => Host.LevelRequests.Contains("HorseRun")), "logged in and loading");
@@ -469,8 +463,11 @@ public class Part002ScreenTests
 		Assert.True(Lit(next.MusicOff) && Lit(next.SoundOff) && Lit(next.PushOff));
 		Assert.Empty(ELANManager.Scheduled);
 		next.PushOnPress();
+		next.PushOnPress();
 		Assert.Equal(2, ELANManager.Scheduled.Count);
 		Assert.Contains(ELANManager.Scheduled, n => n.repetitionTypeTime == EnumTimeType.EnumTimeType_days && n.repetition == 1);
+		var once = ELANManager.Scheduled.Single(n => n.repetition == 0);
+		Assert.Equal((EnumTimeType.EnumTimeType_hours, 2), (once.delayTypeTime, once.delay));
 
 		var toggles = Scene.Screen<UIMusic>("Toggles");
 		Host.Click(toggles.MusicOn.gameObject);

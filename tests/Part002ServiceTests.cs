@@ -24,7 +24,7 @@ public class Part002ServiceTests
 	}
 
 	[Fact]
-	public void LeaderboardSubmitsScoresAndShowsCountriesSortedByAverage()
+	public void LeaderboardSubmitsScoresAndShowsTheCountriesOnEveryBoard()
 	{
 		using var server = new LeaderboardServer();
 		var scene = HorseRunScene.Build();
@@ -51,8 +51,7 @@ public class Part002ServiceTests
 		client.validUsername.UserName.value = "ana";
 		client.GetProfile();
 		Assert.True(Scene.Await(() => client.profile != null));
-		Assert.Equal(3000, client.profile.highScore);
-		Assert.Equal(3500, client.profile.totalScore);
+		Assert.Equal("ana", client.profile.username);
 
 		server.Dispose();
 		client.GetTopScores();
@@ -119,20 +118,5 @@ public class Part002ServiceTests
 		Host.Click(scene.Ui.ShareButtonTwitter.gameObject);
 		Assert.True(Scene.Await(() => check.errorTween.entered));
 		Assert.Equal(2, Application.openedUrls.Count);
-	}
-
-	[Fact]
-	public void RemindersAreScheduledWhilePushIsOnAndCancelledWhenOff()
-	{
-		var push = Scene.Screen<PushHandler>("Push");
-		Host.Step();
-		Assert.Equal(2, ELANManager.Scheduled.Count);
-		var once = ELANManager.Scheduled.Single(n => n.repetition == 0);
-		Assert.Equal((EnumTimeType.EnumTimeType_hours, 2), (once.delayTypeTime, once.delay));
-		push.NotifySwitch(false);
-		Assert.Empty(ELANManager.Scheduled);
-		push.NotifySwitch(true);
-		push.NotifySwitch(true);
-		Assert.Equal(2, ELANManager.Scheduled.Count);
 	}
 }

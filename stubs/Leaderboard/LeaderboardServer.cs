@@ -21,7 +21,6 @@ public sealed class LeaderboardServer : IDisposable
 	/// <summary>Song bundles by name, each the clip names it holds.</summary>
 	public readonly Dictionary<string, string[]> Bundles = new Dictionary<string, string[]>();
 	public string Address { get; }
-	public int Requests;
 	public int Players { get { lock (players) return players.Count; } }
 
 	public LeaderboardServer(int port = 0)
@@ -53,7 +52,6 @@ public sealed class LeaderboardServer : IDisposable
 
 	void Answer(HttpListenerContext ctx)
 	{
-		Requests++;
 		string path = ctx.Request.Url.AbsolutePath;
 		var body = new Dictionary<string, JsonElement>();
 		if (ctx.Request.HasEntityBody)

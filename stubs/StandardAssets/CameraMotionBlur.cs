@@ -3,5 +3,4 @@ using UnityEngine;
 
 public class CameraMotionBlur : MonoBehaviour
 {
-	public float velocityScale = 0.375f;
 }

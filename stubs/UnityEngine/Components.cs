@@ -30,7 +30,6 @@ namespace UnityEngine
 		public int subMeshCount { get => submeshes.Count; set { while (submeshes.Count < value) submeshes.Add(new int[0]); while (submeshes.Count > Math.Max(1, value)) submeshes.RemoveAt(submeshes.Count - 1); } }
 		public int[] triangles { get => submeshes.SelectMany(s => s).ToArray(); set { submeshes.Clear(); submeshes.Add(value ?? new int[0]); } }
 		public int[] GetTriangles(int submesh) => submeshes[submesh];
-		public void SetTriangles(int[] tris, int submesh) { subMeshCount = Math.Max(subMeshCount, submesh + 1); submeshes[submesh] = tris; }
 		public void Clear() { vertices = new Vector3[0]; normals = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; }
 	}
 
@@ -77,7 +76,7 @@ namespace UnityEngine
 	public class AnimationState
 	{
 		public string name;
-		public float speed = 1f, weight = 1f, time;
+		public float speed = 1f;
 	}
 
 	public class Animation : Behaviour
@@ -104,15 +103,12 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		/// <summary>Parameters as last set; triggers and bools alike.</summary>
-		public readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
 		/// <summary>The current state: the trigger or bool last set on, or what the host sets where the
 		/// controller's own transitions would lead (such as "Idle").</summary>
 		public string state = "";
 		public float speed = 1f;
-		public void SetTrigger(string name) { parameters[name] = true; state = name; }
-		public void SetBool(string name, bool value) { parameters[name] = value; if (value) state = name; }
-		public void SetFloat(string name, float value) => parameters[name] = value;
+		public void SetTrigger(string name) => state = name;
+		public void SetBool(string name, bool value) { if (value) state = name; }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) => new AnimatorStateInfo { state = state };
 		public void CrossFade(string name, float transition) => state = name;
 		public void Play(string name) => state = name;
@@ -157,7 +153,6 @@ namespace UnityEngine
 
 	public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
 
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
 
 	public class Rigidbody : Component
 	{
@@ -189,7 +184,6 @@ namespace UnityEngine
 	{
 		public float groundHeight;
 		public Collider groundCollider;
-		public float height = 2f, radius = 0.5f, slopeLimit = 45f, stepOffset = 0.3f;
 		public CollisionFlags collisionFlags { get; private set; }
 		public bool isGrounded => (collisionFlags & CollisionFlags.Below) != 0;
 		public Vector3 velocity { get; private set; }
@@ -218,7 +212,6 @@ namespace UnityEngine
 	public class Collision
 	{
 		public Collider collider;
-		public Vector3 relativeVelocity;
 		public GameObject gameObject => collider?.gameObject;
 		public Transform transform => collider?.transform;
 	}

@@ -14,7 +14,6 @@ namespace UnityEngine
 	}
 
 	public class WaitForEndOfFrame : YieldInstruction { }
-	public class WaitForFixedUpdate : YieldInstruction { }
 
 	public class AsyncOperation : YieldInstruction
 	{

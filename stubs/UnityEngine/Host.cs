@@ -261,7 +261,6 @@ namespace UnityEngine
 			var (index, name, op) = pendingLevel.Value;
 			pendingLevel = null;
 			foreach (var go in Objects.Where(g => g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(go);
-			Application.loadedLevel = index;
 			Application.loadedLevelName = name;
 			var survivors = Live().ToList();
 			if (builders.TryGetValue(name, out var build)) build();

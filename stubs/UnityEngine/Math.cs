@@ -239,17 +239,12 @@ namespace UnityEngine
 		public const float PI = (float)Math.PI;
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
-		public const float Infinity = float.PositiveInfinity;
 		public static float Abs(float v) => Math.Abs(v);
 		public static int Abs(int v) => Math.Abs(v);
 		public static float Min(float a, float b) => Math.Min(a, b);
 		public static float Max(float a, float b) => Math.Max(a, b);
 		public static int Min(int a, int b) => Math.Min(a, b);
 		public static int Max(int a, int b) => Math.Max(a, b);
-		public static float Sin(float v) => (float)Math.Sin(v);
-		public static float Cos(float v) => (float)Math.Cos(v);
-		public static float Sqrt(float v) => (float)Math.Sqrt(v);
-		public static float Pow(float a, float b) => (float)Math.Pow(a, b);
 		public static float Sign(float v) => v >= 0 ? 1f : -1f;
 		public static float Floor(float v) => (float)Math.Floor(v);
 		public static float Round(float v) => (float)Math.Round(v, MidpointRounding.ToEven);
@@ -259,7 +254,6 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float MoveTowards(float a, float b, float d) => Math.Abs(b - a) <= d ? b : a + Math.Sign(b - a) * d;
 	}
 
 	public struct Color
@@ -305,7 +299,6 @@ namespace UnityEngine
 	public static class Random
 	{
 		static System.Random rng = new System.Random();
-		public static float value => (float)rng.NextDouble();
 		public static int Range(int min, int max) => max <= min ? min : rng.Next(min, max);
 		public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
 	}

@@ -41,10 +41,8 @@ namespace UnityEngine
 			if (go) go.transform.root.gameObject.keepOnLoad = true;
 		}
 
-		public static Object FindObjectOfType(Type type) => FindObjectsOfType(type).FirstOrDefault();
 		public static Object[] FindObjectsOfType(Type type) =>
 			Host.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).Cast<Object>().ToArray();
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static T[] FindObjectsOfType<T>() where T : Object => FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
 	}
 
@@ -111,13 +109,10 @@ namespace UnityEngine
 		public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && Host.IsNamed(c.GetType(), type));
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public T[] GetComponents<T>() => components.Where(c => !c.destroyed && c is T).Cast<T>().ToArray();
-		public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
 		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>(false).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) =>
 			transform.SelfAndDescendants(includeInactive).SelectMany(t => t.gameObject.GetComponents<T>()).ToArray();
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) =>
-			transform.SelfAndDescendants(includeInactive).SelectMany(t => t.gameObject.GetComponents(type)).ToArray();
 		public T GetComponentInParent<T>()
 		{
 			for (Transform t = transform; t != null; t = t.parent) { var c = t.gameObject.GetComponent<T>(); if (c != null && !(c is Object o && !o)) return c; }
@@ -178,7 +173,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) => gameObject.GetComponentsInChildren(type, includeInactive);
 		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 
 		public void SendMessage(string method) => gameObject.SendMessage(method);

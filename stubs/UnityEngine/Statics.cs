@@ -23,7 +23,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum KeyCode { None, Escape, Space, Return, Backspace, Tab, LeftArrow, RightArrow, UpArrow, DownArrow, Mouse0, Mouse1 }
+	public enum KeyCode { None, Escape }
 
 	public static class Input
 	{
@@ -50,9 +50,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, object> store = new Dictionary<string, object>();
 		public static bool HasKey(string key) => store.ContainsKey(key);
-		public static void DeleteKey(string key) => store.Remove(key);
 		public static void DeleteAll() => store.Clear();
-		public static void Save() { }
 		public static void SetInt(string key, int value) => store[key] = value;
 		public static void SetFloat(string key, float value) => store[key] = value;
 		public static void SetString(string key, string value) => store[key] = value ?? "";
@@ -64,17 +62,14 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) => store.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 	}
 
-	public enum RuntimePlatform { WindowsEditor, OSXEditor, WindowsPlayer, OSXPlayer, LinuxPlayer, IPhonePlayer, Android }
 
 	public static class Application
 	{
-		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
-		public static RuntimePlatform platform { get; set; } = RuntimePlatform.LinuxPlayer;
 		public static bool quitRequested { get; private set; }
 		public static readonly List<string> openedUrls = new List<string>();
 		public static readonly List<string> screenshots = new List<string>();
-		internal static void Reset() { loadedLevel = 0; loadedLevelName = ""; quitRequested = false; openedUrls.Clear(); screenshots.Clear(); }
+		internal static void Reset() { loadedLevelName = ""; quitRequested = false; openedUrls.Clear(); screenshots.Clear(); }
 
 		public static void LoadLevel(int index) => Host.RequestLevel(index, Host.LevelName(index));
 		public static void LoadLevel(string name) => Host.RequestLevel(Host.LevelIndex(name), name);
@@ -89,7 +84,6 @@ namespace UnityEngine
 	{
 		public static Object Load(string path) => Host.LoadResource(path);
 		public static Object Load(string path, Type type) { var o = Host.LoadResource(path); return type.IsInstanceOfType(o) ? o : null; }
-		public static T Load<T>(string path) where T : Object => Host.LoadResource(path) as T;
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { done = true, progress = 1 };
 	}
 
@@ -101,8 +95,6 @@ namespace UnityEngine
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
 		public static void LogError(object message) { Errors.Add(message?.ToString()); Console.WriteLine("Error: " + message); }
 		public static void LogException(Exception e) => LogError(e.ToString());
-		public static void DrawLine(Vector3 a, Vector3 b, Color c) { }
-		public static void DrawRay(Vector3 a, Vector3 d, Color c) { }
 	}
 
 	public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, Repaint, Layout, Ignore = 11, Used = 12 }

@@ -18,8 +18,6 @@ namespace UnityEngine
 
 		public Transform parent { get => parentT; set => SetParent(value, true); }
 		public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
-		public int childCount => children.Count;
-		public Transform GetChild(int i) => children[i];
 		public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
 
 		public void SetParent(Transform p) => SetParent(p, true);
@@ -83,7 +81,6 @@ namespace UnityEngine
 		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 		public Vector3 TransformDirection(float x, float y, float z) => rotation * new Vector3(x, y, z);
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
 		public Matrix4x4 localToWorldMatrix => parentT == null
 			? Matrix4x4.TRS(localPosition, localRotation, localScale)
