@@ -37,7 +37,7 @@ public class Part002RunTests
 		var clone = scene.Track.CloneTrackSection(source.gameObject);
 		Host.Step();
 		Assert.Empty(clone.GetComponentsInChildren<Hazard>(true));
-		Assert.Empty(clone.GetComponentsInChildren<DecorationSpawner>(true).Where(d => d.myDecoration != null));
+		Assert.DoesNotContain(clone.GetComponentsInChildren<DecorationSpawner>(true), d => d.myDecoration != null);
 		Assert.Equal(1, Scene.Count("WallHazard"));
 	}
 
