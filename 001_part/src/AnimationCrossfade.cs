@@ -3,8 +3,9 @@ using System.Collections;
 using UnityEngine;
 
 /// <summary>
-/// Plays the active hero's animations for the controller (either variant) on the same object. The controller clears
-/// canSwitch on an air jump; landing sets it again, so heroes can be swapped once back on the ground.
+/// Plays the active hero's animations for the controller (either variant) on the same object. The
+/// controller clears canSwitch on an air jump; landing sets it again, so heroes can be swapped once
+/// back on the ground.
 /// charNum is the active hero, and heroAnimations holds one Animation per hero index.
 /// </summary>
 [Serializable]
@@ -30,7 +31,8 @@ public class AnimationCrossfade : MonoBehaviour
 		brokenController = GetComponent<TikiGodControllerTest2Broken>();
 	}
 
-	// While on the ground, once the landing clip has played out, the hero runs or idles by the controller's speed.
+	// While on the ground, once the landing clip has played out, the hero runs or idles by the
+	// controller's speed.
 	public virtual void Update()
 	{
 		if (airborne || Time.time < landingEnd || controller == null && brokenController == null) return;

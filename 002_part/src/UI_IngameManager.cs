@@ -397,9 +397,9 @@ public class UI_IngameManager : MonoBehaviour {
 		// Points count logic
 		// For each ten the powerOfTen is updated making the numbers scale
 		if(countUpPoints){
-			// Adds 131 per frame, never past the total, and stops once within 10 of it; the final label always
-			// shows the exact totalPoints. For example, a total of 400 shows 131, 262, 393, then
-			// 400.
+			// Adds 131 per frame, never past the total, and stops once within 10 of it; the final
+			// label always shows the exact totalPoints. For example, a total of 400 shows 131, 262,
+			// 393, then 400.
 			if(!endCountUP && tempPoints + 10 < totalPoints){
 				tempPoints = Mathf.Min(tempPoints + 131, totalPoints);
 				

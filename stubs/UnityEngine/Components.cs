@@ -153,7 +153,6 @@ namespace UnityEngine
 
 	public class AudioListener : Behaviour { public static float volume { get; set; } = 1f; }
 
-
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity { get; set; }
@@ -237,7 +236,6 @@ namespace UnityEngine
 		public void Emit(int count) => particleCount += count;
 		public bool IsAlive() => isPlaying || particleCount > 0;
 	}
-
 
 
 	public class GUIText : Behaviour { public string text = ""; }

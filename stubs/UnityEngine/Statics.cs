@@ -62,7 +62,6 @@ namespace UnityEngine
 		public static string GetString(string key, string defaultValue) => store.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
 	}
 
-
 	public static class Application
 	{
 		public static string loadedLevelName { get; internal set; } = "";
