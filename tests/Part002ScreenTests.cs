@@ -100,7 +100,7 @@ public class Part002ScreenTests
 		Assert.False(options.InOptions);
 		Assert.True(title.TitleScreenTween.entered);
 
-		scene.Game.AdBanner.SetActive(false);
+		scene.Game.AdBanner.SetActive(false); // a banner left switched off is switched on by the start
 		Host.Click(title.HorseStartButton.gameObject);
 		Host.Run(1.5f);
 		Assert.True(scene.Distance.running && !scene.Follower.paused && !scene.Camera.paused);
