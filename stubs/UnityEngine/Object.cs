@@ -124,23 +124,17 @@ namespace UnityEngine
 		public void SendMessage(string method, SendMessageOptions options) => Messages.Send(this, method, null, false, options);
 		public void SendMessage(string method, object value, SendMessageOptions options) => Messages.Send(this, method, value, true, options);
 		public void SendMessageUpwards(string method) => Messages.Upwards(this, method, null, false, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string method, object value) => Messages.Upwards(this, method, value, true, SendMessageOptions.RequireReceiver);
-		public void SendMessageUpwards(string method, SendMessageOptions options) => Messages.Upwards(this, method, null, false, options);
 		public void SendMessageUpwards(string method, object value, SendMessageOptions options) => Messages.Upwards(this, method, value, true, options);
-		public void BroadcastMessage(string method) => Messages.Broadcast(this, method, null, false, SendMessageOptions.RequireReceiver);
 		public void BroadcastMessage(string method, object value) => Messages.Broadcast(this, method, value, true, SendMessageOptions.RequireReceiver);
 		public void BroadcastMessage(string method, SendMessageOptions options) => Messages.Broadcast(this, method, null, false, options);
-		public void BroadcastMessage(string method, object value, SendMessageOptions options) => Messages.Broadcast(this, method, value, true, options);
 
 		public Renderer renderer => GetComponent<Renderer>();
 		public Animation animation => GetComponent<Animation>();
 		public Rigidbody rigidbody => GetComponent<Rigidbody>();
 		public Collider collider => GetComponent<Collider>();
-		public AudioSource audio => GetComponent<AudioSource>();
 		public GUIText guiText => GetComponent<GUIText>();
 		public ParticleEmitter particleEmitter => GetComponent<ParticleEmitter>();
 		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
-		public Camera camera => GetComponent<Camera>();
 
 		public static GameObject Find(string name)
 		{
@@ -173,30 +167,19 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
 		public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 		public T[] GetComponentsInChildren<T>(bool includeInactive) => gameObject.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 
 		public void SendMessage(string method) => gameObject.SendMessage(method);
 		public void SendMessage(string method, object value) => gameObject.SendMessage(method, value);
 		public void SendMessage(string method, SendMessageOptions options) => gameObject.SendMessage(method, options);
 		public void SendMessage(string method, object value, SendMessageOptions options) => gameObject.SendMessage(method, value, options);
-		public void SendMessageUpwards(string method) => gameObject.SendMessageUpwards(method);
-		public void SendMessageUpwards(string method, object value) => gameObject.SendMessageUpwards(method, value);
-		public void SendMessageUpwards(string method, SendMessageOptions options) => gameObject.SendMessageUpwards(method, options);
-		public void SendMessageUpwards(string method, object value, SendMessageOptions options) => gameObject.SendMessageUpwards(method, value, options);
-		public void BroadcastMessage(string method) => gameObject.BroadcastMessage(method);
-		public void BroadcastMessage(string method, object value) => gameObject.BroadcastMessage(method, value);
-		public void BroadcastMessage(string method, SendMessageOptions options) => gameObject.BroadcastMessage(method, options);
-		public void BroadcastMessage(string method, object value, SendMessageOptions options) => gameObject.BroadcastMessage(method, value, options);
 
 		public Renderer renderer => gameObject.renderer;
 		public Animation animation => gameObject.animation;
 		public Rigidbody rigidbody => gameObject.rigidbody;
 		public Collider collider => gameObject.collider;
-		public AudioSource audio => gameObject.audio;
 		public GUIText guiText => gameObject.guiText;
 		public ParticleEmitter particleEmitter => gameObject.particleEmitter;
 		public ParticleSystem particleSystem => gameObject.particleSystem;
-		public Camera camera => gameObject.camera;
 	}
 
 	public class Behaviour : Component
