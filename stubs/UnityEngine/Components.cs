@@ -1,6 +1,7 @@
 // Stand-in for the engine's built-in components and assets (renderers, materials, meshes, legacy Animation,
 // Animator, audio, physics bodies and colliders, legacy particles, GUIText, Camera, TextAsset, AssetBundle).
-// Nothing is rendered, simulated or heard: each holds the values the code sets and reports them back.
+// Nothing is rendered or heard: each holds the values the code sets and reports them back (Host's physics
+// step moves rigid bodies).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -236,7 +237,6 @@ namespace UnityEngine
 		public void Emit(int count) => particleCount += count;
 		public bool IsAlive() => isPlaying || particleCount > 0;
 	}
-
 
 	public class GUIText : Behaviour { public string text = ""; }
 

@@ -21,7 +21,6 @@ namespace UnityEngine
 		public bool isDone => done;
 		public float progress { get; internal set; }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public sealed class Coroutine : YieldInstruction

@@ -37,15 +37,14 @@ public class iTween : MonoBehaviour
 	{
 		var renderers = Renderers(target);
 		var from = Array.ConvertAll(renderers, r => r.material.color);
+		var to = Array.ConvertAll(from, f =>
+		{
+			Color c = args.Contains("color") ? (Color)args["color"] : f;
+			return new Color(Num(args, "r", c.r), Num(args, "g", c.g), Num(args, "b", c.b), Num(args, "alpha", Num(args, "a", c.a)));
+		});
 		return t =>
 		{
-			for (int i = 0; i < renderers.Length; i++)
-			{
-				Color f = from[i], to = f;
-				if (args.Contains("color")) to = (Color)args["color"];
-				to = new Color(Num(args, "r", to.r), Num(args, "g", to.g), Num(args, "b", to.b), Num(args, "alpha", Num(args, "a", to.a)));
-				renderers[i].material.color = Color.Lerp(f, to, t);
-			}
+			for (int i = 0; i < renderers.Length; i++) renderers[i].material.color = Color.Lerp(from[i], to[i], t);
 		};
 	});
 
