@@ -9,15 +9,9 @@ public class Part001JobTests
 	static TikiGodControllerTest2 Hero(Collider ground = null)
 	{
 		Scene.MainCamera(new Vector3(0, 5, -10));
-		var hero = Scene.Make("Hero", "Player");
-		Scene.Add<CharacterController>(hero, c => c.groundCollider = ground);
-		Scene.Add<AnimationCrossfade>(hero);
-		var fade = Scene.Add<MeshRenderer>(Scene.Make("Fade", parent: hero.transform).On(), r => r.enabled = false);
-		var controller = Scene.Add<TikiGodControllerTest2>(hero, c =>
-		{
-			c.charNum = 1; c.speed = new[] { 4f, 5f, 6f }; c.jumpSpeed = new[] { 8f, 9f, 10f }; c.fadeDeath = fade;
-		});
-		hero.On();
+		var controller = Part001Tests.Hero<TikiGodControllerTest2>(out _);
+		controller.GetComponent<CharacterController>().groundCollider = ground;
+		controller.fadeDeath = Scene.Add<MeshRenderer>(Scene.Make("Fade", parent: controller.transform).On(), r => r.enabled = false);
 		return controller;
 	}
 

@@ -185,12 +185,14 @@ public class Part002StageAndItemTests
 		Scene.NoErrors();
 	}
 
-	internal static GameObject Item(Item.ItemType type, int value = 1) => Host.Prefab(Scene.Make(type.ToString()).Also(go =>
+	internal static GameObject Item(Item.ItemType type, int value = 1)
 	{
+		var go = Scene.Make(type.ToString());
 		Scene.Add<BoxCollider>(go);
 		Scene.Add<MeshRenderer>(go);
 		Scene.Add<ItemTrigger>(go, i => { i.itemtype = type; i.itemValue = value; });
-	}));
+		return Host.Prefab(go);
+	}
 
 	[Fact]
 	public void ItemsAreSpawnedAndPickedUpByType()
@@ -316,11 +318,6 @@ public class Part002StageAndItemTests
 		Assert.True(AiGameManager.Instance.transferDistDelta > 0, "the flight counted distance");
 		Scene.NoErrors();
 	}
-}
-
-static class Fluent
-{
-	public static T Also<T>(this T value, System.Action<T> act) { act(value); return value; }
 }
 
 public class Part002CameraAndMeshTests
