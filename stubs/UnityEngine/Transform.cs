@@ -31,7 +31,7 @@ namespace UnityEngine
 			if (worldPositionStays) { position = pos; rotation = rot; }
 			if (gameObject == null) return;
 			bool nowActive = gameObject.activeInHierarchy;
-			if (wasActive && !nowActive) { gameObject.activeSelfFlag = true; Lifecycle.Deactivate(gameObject); }
+			if (wasActive && !nowActive) Lifecycle.Deactivate(gameObject);
 			else if (!wasActive && nowActive) Lifecycle.Activate(gameObject);
 		}
 
