@@ -35,9 +35,14 @@ public class Part002RunTests
 		Host.Run(2.5f);
 		var source = Object.FindObjectsOfType<Hazard>().Single().currentTrack;
 		var clone = scene.Track.CloneTrackSection(source.gameObject);
+		clone.SetActive(true);
+		var cloneOfClone = scene.Track.CloneTrackSection(clone);
 		Host.Step();
-		Assert.Empty(clone.GetComponentsInChildren<Hazard>(true));
-		Assert.DoesNotContain(clone.GetComponentsInChildren<DecorationSpawner>(true), d => d.myDecoration != null);
+		foreach (var c in new[] { clone, cloneOfClone })
+		{
+			Assert.Empty(c.GetComponentsInChildren<Hazard>(true));
+			Assert.All(c.GetComponentsInChildren<DecorationSpawner>(true), d => Assert.Empty(d.transform));
+		}
 		Assert.Equal(1, Scene.Count("WallHazard"));
 	}
 

@@ -896,13 +896,23 @@ public class TrackSection : MonoBehaviour
 	/// </summary>
 	public void MakeCloneReady()
 	{
-		// Only placed sections are cloned: the source's hazards and decorations came along, and
-		// none of them belongs to a pool, so the clone starts without them.
-		CycleDecorations(false);
-		foreach (HazardSpawner hS in myHazardSpawners)
+		// Only placed sections are cloned: the source's hazards and decorations came along (from a
+		// clone made earlier in the same frame, copies still waiting for Destroy too), and none of
+		// them belongs to a pool. They leave the hierarchy at once, so neither this clone nor a
+		// clone made from it keeps them.
+		var copies = new List<Transform>();
+		foreach (Hazard h in GetComponentsInChildren<Hazard>(true)) copies.Add(h.transform);
+		foreach (DecorationSpawner dS in GetComponentsInChildren<DecorationSpawner>(true))
 		{
-			if (hS.myHazard != null) Destroy(hS.myHazard.gameObject);
-			hS.myHazard = null;
+			foreach (Transform t in dS.transform) copies.Add(t);
+			dS.myDecoration = null;
+		}
+		foreach (HazardSpawner hS in myHazardSpawners) hS.myHazard = null;
+		foreach (Transform t in copies)
+		{
+			t.gameObject.SetActive(false);
+			t.parent = null;
+			Destroy(t.gameObject);
 		}
 		RestoreAllPaths();
 		temporaryForbiddenCurves.Clear();
