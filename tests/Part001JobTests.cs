@@ -70,6 +70,18 @@ public class Part001JobTests
 		Assert.True(left.transform.position.z > 5f && right.transform.position.z > left.transform.position.z);
 		Assert.True(Vector3.Distance(camera.position, right.transform.position + offset) < 0.01f);
 		Scene.NoErrors();
+
+		var hero = right.GetComponent<TikiGodControllerTest2Broken>();
+		Host.SetAxis("Vertical", 0);
+		Host.Run(0.2f);
+		right.transform.position += Vector3.up * 5;
+		Host.Run(0.1f);
+		Scene.Press("Jump");
+		Assert.True(Host.RunUntil(() => !hero.IsJumping(), 5f), "walks off a ledge, air-jumps and lands");
+		float z = right.transform.position.z;
+		Host.SetAxis("Vertical", 1);
+		Host.Run(0.5f);
+		Assert.True(right.transform.position.z > z + 1f, "walks again after that landing");
 	}
 
 	[Fact]
@@ -102,6 +114,19 @@ public class Part001JobTests
 		Host.Step();
 		Assert.False(cube);
 		Assert.Equal(1, Scene.Count("Explosion(Clone)"));
+
+		var carried = Scene.Live<CubeBrain>("Carried", "Cube");
+		Scene.Add<Rigidbody>(carried.gameObject);
+		Host.Touch(action.gameObject, carried.gameObject);
+		action.GrabOn();
+		Host.Touch(action.gameObject, carried.gameObject, false);
+		action.GrabOff();
+		var next = Scene.Live<CubeBrain>("Next", "Cube");
+		Scene.Add<Rigidbody>(next.gameObject);
+		Host.Touch(action.gameObject, next.gameObject);
+		action.Kick();
+		Assert.Equal(10f, next.rigidbody.velocity.z, 3);
+		Assert.Equal(Vector3.zero, carried.rigidbody.velocity);
 	}
 
 	static GameObject Attack(System.Action<AttackController> set)
@@ -126,6 +151,9 @@ public class Part001JobTests
 		Assert.Equal(10f, hero.speed[1]);
 		Host.Run(0.6f);
 		Assert.Equal(5f, hero.speed[1]);
+		Attack(a => a.speed = true);
+		Host.Run(0.1f);
+		Assert.Equal(10f, hero.speed[1]);
 
 		var stunFx = Scene.Body("Stun");
 		var imp = Scene.Live<ImpAI>("Imp", "Enemy", i => i.hitEmitter = stunFx);
@@ -364,6 +392,11 @@ public class Part001JobTests
 		Scene.Press("Fire1");
 		Host.Step();
 		Assert.Equal(40f, shark.swimSpeed, 2);
+
+		Scene.Press("Fire2");
+		Assert.Equal(25f, shark.swimSpeed, 2);
+		Host.Run(0.2f);
+		Assert.Equal(0f, shark.transform.position.y, 3);
 
 		Scene.Press("Jump");
 		Host.Run(0.2f);

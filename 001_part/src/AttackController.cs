@@ -16,6 +16,7 @@ public class AttackController : MonoBehaviour {
 	
 	private bool collided;
 	private bool hit;
+	private bool ended;
 
 	public virtual void Awake () {
 		player = GameObject.FindWithTag("Player");
@@ -72,7 +73,9 @@ public class AttackController : MonoBehaviour {
 	}
 
 	public virtual void Destroy() {
-		if (speed) {
+		// The dash ends once, however often Destroy runs before the parent goes.
+		if (speed && !ended) {
+			ended = true;
 			player.SendMessage("DashEnd");
 			player.SendMessage("SetSpeed", 5);
 		}

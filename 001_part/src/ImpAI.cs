@@ -129,10 +129,10 @@ public class ImpAI : MonoBehaviour {
 			dashing = false;
 			speed = baseSpeed;
 
-			if (dashingEmitter && dashChargeEmitter) {
+			if (dashChargeEmitter)
 				dashChargeEmitter.active = false;
+			if (dashingEmitter)
 				dashingEmitter.active = false;
-			}
 
 			if (Vector3.Distance(transform.position, moveLoc) < 1) {
 				currentLoc = moveLoc;
@@ -152,7 +152,7 @@ public class ImpAI : MonoBehaviour {
 			
 				forward = transform.TransformDirection(Vector3.forward);
 
-				controller.Move (forward * Time.deltaTime * speed + gravity);
+				controller.Move ((forward * speed + gravity) * Time.deltaTime);
 			}
 		}
 	}
@@ -173,10 +173,10 @@ public class ImpAI : MonoBehaviour {
 				player.transform.position.z) + 2 * transform.forward;
 			chase = false;
 			speed = dashSpeed;
-			if (dashingEmitter && dashChargeEmitter) {
+			if (dashChargeEmitter)
 				dashChargeEmitter.active = false;
+			if (dashingEmitter)
 				dashingEmitter.active = true;
-			}
 		}
 		else {
 			// If the player left during the charge, give up the dash and restart the wait.

@@ -154,10 +154,10 @@ public class SharkBossAI : MonoBehaviour {
 			aiCurrent = 0;
 			aiGoing = false;
 
-			if (dashingEmitter && dashChargeEmitter) {
+			if (dashChargeEmitter)
 				dashChargeEmitter.active = false;
+			if (dashingEmitter)
 				dashingEmitter.active = false;
-			}
 
 			if (Vector3.Distance(transform.position, moveLoc) < 1) {
 				currentLoc = moveLoc;
@@ -175,7 +175,7 @@ public class SharkBossAI : MonoBehaviour {
 			
 				forward = transform.TransformDirection(Vector3.forward);
 
-				controller.Move (forward * Time.deltaTime * speed + gravity);
+				controller.Move ((forward * speed + gravity) * Time.deltaTime);
 			}
 		}
 	}

@@ -378,7 +378,7 @@ public class SharkController : MonoBehaviour
         }
         if (!isFalling)
         {
-            if (Input.GetButtonDown("Jump") || Input.GetButtonDown("Fire2"))
+            if (Input.GetButtonDown("Jump"))
             {
                 // While the second jump animation plays, the return skips the rest of Update for
                 // this frame, including the climb.

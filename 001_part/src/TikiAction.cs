@@ -9,6 +9,8 @@ public class TikiAction : MonoBehaviour
 
     public Transform grabSpot;
 
+    private bool blockOutside;
+
     public TikiAction()
     {
     }
@@ -30,6 +32,7 @@ public class TikiAction : MonoBehaviour
             {
                 activeBlock = other.gameObject;
             }
+            if (activeBlock == other.gameObject) blockOutside = false;
         }
     }
 
@@ -41,6 +44,10 @@ public class TikiAction : MonoBehaviour
             if (!grabbing)
             {
                 activeBlock = null;
+            }
+            else
+            {
+                blockOutside = true;
             }
         }
     }
@@ -79,9 +86,14 @@ public class TikiAction : MonoBehaviour
 
     public virtual void GrabOff()
     {
-        // activeBlock must not be null here. After GrabOff, the block is released only when it
-        // leaves the trigger.
+        // activeBlock must not be null here. After GrabOff, the block is released when it leaves
+        // the trigger, or at once if it was carried out of it.
         activeBlock.SendMessage("UnGrab");
         grabbing = false;
+        if (blockOutside)
+        {
+            activeBlock = null;
+            blockOutside = false;
+        }
     }
 }
