@@ -85,6 +85,13 @@ public class Part002RunTests
 		scene.Follower.centerWall = true;
 		Swipe(EasyTouch.SwipeType.Left);
 		Assert.Equal(2, scene.Follower.laneNum);
+		scene.Follower.centerWall = false;
+		Host.Run(0.3f);
+		EasyTouch.Swipe(EasyTouch.SwipeType.Left, false);
+		Host.Run(0.5f);
+		Swipe(EasyTouch.SwipeType.Left);
+		Host.Run(1f);
+		Assert.Equal(1, scene.Follower.laneNum);
 
 		Swipe(EasyTouch.SwipeType.Up);
 		Assert.True(scene.Runner.jumping);
@@ -163,6 +170,7 @@ public class Part002StageAndItemTests
 		var scene = HorseRunScene.Build(curve: TrackCurves.Yjunction);
 		scene.Track.artChangeDistances[0] = 60;
 		Host.Run(0.5f);
+		Assert.Null(MusicManager.Instance.AmIPlaying());
 		Assert.Equal(TrackStyle.Field, scene.Track.currentStyle);
 		scene.StartRun();
 		EasyTouch.Swipe(EasyTouch.SwipeType.Right);
@@ -187,6 +195,23 @@ public class Part002StageAndItemTests
 		Assert.True(RenderSettings.fogDensity > fog, "forest fog is thicker than field fog");
 		Assert.True(Host.RunUntil(() => scene.Items.CoinCount == 1, 12f), "the checkpoint's bonus coin comes 10 s after the stage change");
 		Assert.Equal("DIE_YOUNG_ORCH", AudioManager.SharedInstance.SongNamePlaying());
+		Assert.Equal("DIE_YOUNG_ORCH", MusicManager.Instance.AmIPlaying());
+		Scene.NoErrors();
+	}
+
+	[Fact]
+	public void AStageWithoutItsTransitionPieceGoesOnWithTheUsualTrack()
+	{
+		var scene = HorseRunScene.Build();
+		scene.Track.artChangeDistances[0] = 60;
+		scene.Track.transNames[0] = "NoSuchPiece";
+		Host.Run(0.5f);
+		scene.StartRun();
+		Assert.True(Host.RunUntil(() => scene.Track.currentPath == CurrentPathStatus.Transition, 20f));
+		Assert.True(Host.RunUntil(() => scene.Track.currentPath == CurrentPathStatus.Run, 20f));
+		float z = scene.Runner.transform.position.z;
+		Host.Run(1f);
+		Assert.True(scene.Runner.transform.position.z > z + 10f);
 		Scene.NoErrors();
 	}
 

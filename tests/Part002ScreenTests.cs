@@ -277,8 +277,8 @@ public class Part002ScreenTests
 	{
 		var table = Scene.Make("HighScores");
 		var scores = Scene.Add<UI_HighScore>(table, t => t.UIscores = Enumerable.Range(0, 10).Select(i => Scene.Wire(Scene.Add<UI_HighscoreHolder>(Scene.Make("Row" + i, parent: table.transform).On()))).ToArray());
-		table.On();
 		Scene.Screen<UI_HighscoreManager>("HighscoreManager", m => m.Tables = new[] { scores });
+		table.On();
 		return scores;
 	}
 
@@ -298,6 +298,7 @@ public class Part002ScreenTests
 		var rewards = Scene.Screen<UI_RewardsScreen>("Rewards", r => r.Leaderboard = Part002ServiceTests.Rows(1));
 		Scene.Screen<UI_MapParent>("Map");
 		Host.Run(0.5f);
+		Scene.NoErrors();
 		Assert.Equal("100,000".Replace(",", 1000.ToString("n0").Substring(1, 1)), table.UIscores[0].ScoreLabel.text);
 		scene.StartRun();
 		Host.Run(1f);
@@ -363,7 +364,7 @@ public class Part002ScreenTests
 	[Fact]
 	public void SoundChannelsReusePickIdleStealByPriorityAndPause()
 	{
-		foreach (var n in new[] { "A", "B", "C", "D", "E", "F", "G", "SONG" }) Host.RegisterResource(n, AudioClip.Blank(n, 10f));
+		foreach (var n in new[] { "A", "B", "C", "D", "E", "F", "G", "SONG", "SFX_Run_EndFF" }) Host.RegisterResource(n, AudioClip.Blank(n, 10f));
 		var scene = HorseRunScene.Build();
 		var audio = AudioManager.SharedInstance;
 		Host.Step();
@@ -378,6 +379,11 @@ public class Part002ScreenTests
 		Assert.Null(audio.SoundName("G", 0.5f, false, 50));
 		Assert.NotNull(audio.SoundName("G", 0.5f, false, 80));
 		Assert.Equal("G", sfx[3].clip.name);
+		audio.EndScreenPause(true);
+		Assert.True(Channels[1].isPlaying && Channels[1].clip.name == "SFX_Run_EndFF");
+		Assert.All(sfx, c => Assert.False(c.isPlaying));
+		audio.EndScreenPause(false);
+		Assert.All(sfx, c => Assert.True(c.isPlaying));
 		Host.Run(10.5f);
 		Assert.All(sfx, c => Assert.False(c.isPlaying));
 
@@ -393,6 +399,9 @@ public class Part002ScreenTests
 		Assert.False(audio.musicPlaying);
 		audio.Pause(false);
 		Assert.True(audio.musicPlaying);
+		audio.musicVolume = 0.3f;
+		audio.maxVolume = 0.8f;
+		Assert.Equal(0.3f, audio.musicVolume, 2);
 		audio.muted = true;
 		Assert.Equal(0f, AudioListener.volume);
 		audio.MusicFadeOut(1f);

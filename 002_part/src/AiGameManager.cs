@@ -64,10 +64,10 @@ public class AiGameManager : MonoBehaviour {
             // Difficulty climbs one step at a time, Easy to Medium to Hard, and only while hazards
             // are on, since HazardSwitch forces Easy when it turns them off. Hard is withheld when
             // qualityRating is -2 or lower.
-            if (dist > difficultyHardDistance && HazardManager.SharedInstance.currentDifficulty == Difficulty.Medium && qualityRating > -2)
+            if (!hazardsOff && dist > difficultyHardDistance && HazardManager.SharedInstance.currentDifficulty == Difficulty.Medium && qualityRating > -2)
             {
                 SetDifficulty(Difficulty.Hard);
-            } else if (dist > difficultyMediumDistance && HazardManager.SharedInstance.currentDifficulty == Difficulty.Easy)
+            } else if (!hazardsOff && dist > difficultyMediumDistance && HazardManager.SharedInstance.currentDifficulty == Difficulty.Easy)
             {
                 SetDifficulty(Difficulty.Medium);
             }

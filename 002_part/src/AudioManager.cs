@@ -74,6 +74,8 @@ public class AudioManager : MonoBehaviour
 
 	private AudioSource sfxSourceTemp;
 
+	private bool musicWasPlaying;
+
 	[Range(0,1)]
 	public float initialMusicVolume = 0.5f;
 
@@ -109,6 +111,7 @@ public class AudioManager : MonoBehaviour
 		}
 		set {
 			musicSource.volume = value;
+			SaveAudioSourceVolume(musicSource, value);
 		}
 	}
 	
@@ -455,44 +458,44 @@ public class AudioManager : MonoBehaviour
 			return;
 		}
 		
-		// Only a playing source is checked, so clip.name is never read from a source left without
-		// a clip.
-		if (sfxSource1.isPlaying && sfxSource1.clip.name == clipName)
+		// Every source holding the clip is stopped, a paused one too; a source left without a clip
+		// is skipped.
+		if (sfxSource1.clip != null && sfxSource1.clip.name == clipName)
 		{
 			sfxSource1.loop = false;
 			sfxSource1.Stop();
 			sfxSource1.clip = null;
 		}
 
-		if (sfxSource2.isPlaying && sfxSource2.clip.name == clipName)
+		if (sfxSource2.clip != null && sfxSource2.clip.name == clipName)
 		{
 			sfxSource2.loop = false;
 			sfxSource2.Stop();
 			sfxSource2.clip = null;
 		}
 
-		if (sfxSource3.isPlaying && sfxSource3.clip.name == clipName)
+		if (sfxSource3.clip != null && sfxSource3.clip.name == clipName)
 		{
 			sfxSource3.loop = false;
 			sfxSource3.Stop();
 			sfxSource3.clip = null;
 		}
 
-		if (sfxSource4.isPlaying && sfxSource4.clip.name == clipName)
+		if (sfxSource4.clip != null && sfxSource4.clip.name == clipName)
 		{
 			sfxSource4.loop = false;
 			sfxSource4.Stop();
 			sfxSource4.clip = null;
 		}
 
-		if (sfxSource5.isPlaying && sfxSource5.clip.name == clipName)
+		if (sfxSource5.clip != null && sfxSource5.clip.name == clipName)
 		{
 			sfxSource5.loop = false;
 			sfxSource5.Stop();
 			sfxSource5.clip = null;
 		}
 
-		if (sfxSource6.isPlaying && sfxSource6.clip.name == clipName)
+		if (sfxSource6.clip != null && sfxSource6.clip.name == clipName)
 		{
 			sfxSource6.loop = false;
 			sfxSource6.Stop();
@@ -781,6 +784,7 @@ public class AudioManager : MonoBehaviour
 			
 			paused = true;
 			
+			musicWasPlaying = musicSource.isPlaying;
 			musicSource.Pause();
 			sfxSource1.Pause();
 			sfxSource2.Pause();
@@ -794,8 +798,9 @@ public class AudioManager : MonoBehaviour
 			paused = false;
 			
 			// Play resumes a paused source where it stopped, but it also restarts a stopped source
-			// that still holds a clip.
-			musicSource.Play();
+			// that still holds a clip, so music plays again only if it was playing at the pause.
+			if (musicWasPlaying)
+				musicSource.Play();
 			sfxSource1.Play();
 			sfxSource2.Play();
 			sfxSource3.Play();
@@ -812,9 +817,11 @@ public class AudioManager : MonoBehaviour
 			string clipName = "SFX_Run_EndFF";
 			AudioClip clip = Resources.Load(rootName + clipName) as AudioClip;
 
-			// This is taken before the pause. If all six channels are busy it is null, and the
-			// Play below throws.
+			// This is taken before the pause. If all six channels are busy, the pause channel
+			// plays it, so the paused effects keep their clips.
 			sfxSourceTemp = GetIdleSFXSource();
+			if (sfxSourceTemp == null)
+				sfxSourceTemp = pauseSource;
 
 			
 			if (!sfxSource1.isPlaying)

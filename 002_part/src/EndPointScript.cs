@@ -112,8 +112,8 @@ public class endPointScript : MonoBehaviour {
 		}
 		if (pathStatus == CurrentPathStatus.Transition)
 		{
-			// If several transitions share currentTransName, the last one wins. A transition that
-			// is already placed is cloned rather than reused.
+			// If several transitions share currentTransName, the last one wins, and none gives null.
+			// A transition that is already placed is cloned rather than reused.
 			for (int i = 0; i < connectableTransitions.Length; i++)
 			{
 				if (connectableTransitions[i].name == TrackManager.currentTransName)
@@ -122,7 +122,7 @@ public class endPointScript : MonoBehaviour {
 				}
 			}
 
-			if (connectingSection.GetComponent<TrackSection>().IsPlaced)
+			if (connectingSection && connectingSection.GetComponent<TrackSection>().IsPlaced)
 			{
 				connectingSection = TrackManager.SharedInstance.CloneTrackSection(connectingSection, true);
 			}

@@ -283,7 +283,7 @@ public class MusicManager : MonoBehaviour
 
     public string AmIPlaying()
     {
-        // Throws if nothing has been set, or if the last song set was not in Playlist.
-        return currentSongPlaying.Name;
+        // Null if nothing has been set, or if the last song set was not in Playlist.
+        return currentSongPlaying == null ? null : currentSongPlaying.Name;
     }
 }

@@ -550,14 +550,17 @@ public class TrackSection : MonoBehaviour
         CreatedDownstreamTracks = true;
         nextTrack = new TrackSection[endPoints.Length];
         GameObject newSection = null;
-        // During a transition endpoint 0 takes the transition piece; the other endpoints take the
-        // normal selection.
+        // During a transition endpoint 0 takes the transition piece; the other endpoints, and
+        // endpoint 0 when no transition piece is found, take the normal selection.
         if (pathStatus == CurrentPathStatus.Transition)
         {
           newSection = endPoints[0].SelectConnectingSection(pathStatus);
-          TrackManager.SharedInstance.GenerateFollowingTrackSection(endPoints[0].transform, newSection);
-          nextTrack[0] = newSection.GetComponent<TrackSection>();
-          nextTrack[0].UpstreamPath = this;
+          if (newSection)
+          {
+            TrackManager.SharedInstance.GenerateFollowingTrackSection(endPoints[0].transform, newSection);
+            nextTrack[0] = newSection.GetComponent<TrackSection>();
+            nextTrack[0].UpstreamPath = this;
+          }
           pathStatus = CurrentPathStatus.Run;
         }
         {
@@ -567,7 +570,7 @@ public class TrackSection : MonoBehaviour
             // Picks again while the curve is in temporaryForbiddenCurves, up to
             // maxNewTrackSectionAttempts times. After that the last pick is used even if it is
             // still forbidden.
-            for (int iter = 0; iter < TrackManager.SharedInstance.maxNewTrackSectionAttempts && temporaryForbiddenCurves.Contains(newSection.GetComponent<TrackSection>().curveType); iter++)
+            for (int iter = 0; iter < TrackManager.SharedInstance.maxNewTrackSectionAttempts && newSection && temporaryForbiddenCurves.Contains(newSection.GetComponent<TrackSection>().curveType); iter++)
             {
               newSection = endPoints[i].SelectConnectingSection(pathStatus);
             }
@@ -703,6 +706,7 @@ public class TrackSection : MonoBehaviour
     if (endPoints.Length == 0)
     {
       Debug.Log("missing endpoints");
+      return;
     }
     switch (endPath.ToLower())
     {
@@ -839,7 +843,7 @@ public class TrackSection : MonoBehaviour
 		{
 			foreach(TrackSection tS in nextTrack)
 			{
-				tS.ResetRecyclingStatus();
+				if (tS) tS.ResetRecyclingStatus();
 			}
 		}
 	}
@@ -854,7 +858,7 @@ public class TrackSection : MonoBehaviour
     {
       foreach (TrackSection tS in nextTrack)
       {
-        if (tS != preserveSection)
+        if (tS && tS != preserveSection)
         {
           tS.AdvanceRecycling(this);
         }
@@ -940,7 +944,7 @@ public class TrackSection : MonoBehaviour
 			// reach back into this recycled section.
 			foreach(TrackSection tS in nextTrack)
 			{
-				tS.UpstreamPath = null;
+				if (tS) tS.UpstreamPath = null;
 			}
 		}
     // Static sections stay marked as placed.

@@ -163,16 +163,18 @@ public class UIPowerups : MonoBehaviour
 	void GiveMoneyOnClick (GameObject Button)
 	{
 		ItemManager.Instance.GemCount+=1000;
-		GemDisplay.text=Mathf.RoundToInt(ItemManager.Instance.GemCount).ToString();
+		GemDisplay.text=Mathf.Floor(ItemManager.Instance.GemCount).ToString();
 		PlayerPrefs.SetFloat("Gems",ItemManager.Instance.GemCount);
 		setUpAllColor();
 	}
 	void ResetPrefsOnClick (GameObject Button)
 	{
 		// Clears every PlayerPrefs key, not only the power-up levels; SetUpPrefs then writes each
-		// level back as MinItemLevel.
+		// level back as MinItemLevel, and the item manager drops its gems and takes those levels.
 		PlayerPrefs.DeleteAll();
+		ItemManager.Instance.GemCount = 0;
 		SetUpPrefs();
+		ItemManager.Instance.AssignPowerLevels();
 		setUpAllColor();
 	}
 

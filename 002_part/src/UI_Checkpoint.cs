@@ -128,7 +128,6 @@ public class UI_Checkpoint : MonoBehaviour
 			CheckpointLabel.enabled = true;
 			CheckpointLabel.text = ("X " + cost);
 			Button.enabled = true;
-			Button.enabled = false;
 			}
 
 			if(CheckpointNumber == 0)

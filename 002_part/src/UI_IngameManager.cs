@@ -357,8 +357,9 @@ public class UI_IngameManager : MonoBehaviour {
 	}
 	void Update() {
 		if(!AssetBundleDownloader.Instance.done && AssetBundleDownloader.Instance.downloading){
-			// Once the download reports 100%, scene load progress is shown instead.
-			if(Mathf.Round(AssetBundleDownloader.Instance.progress * 100) == 100)
+			// Once the download reports 100% and the scene load has started, its progress is shown
+			// instead.
+			if(Mathf.Round(AssetBundleDownloader.Instance.progress * 100) == 100 && async != null)
 				LoadingText.text = "Loading: " + Mathf.Round(async.progress * 100) + "%";
 			else
 				LoadingText.text = "Downloading: " + Mathf.Round(AssetBundleDownloader.Instance.progress * 100) + "%";

@@ -277,11 +277,11 @@ public class VehicleCameraFollow : MonoBehaviour
 		chaseHeight = -100;
 		while (Time.time - tempTime < time) {
 			// Starting at -100 and lerping back to the saved height makes the camera sweep up into
-			// place over the given time; after the loop the height may stop a frame short of the
-			// saved value.
+			// place over the given time; after the loop the height is the saved value again.
 			chaseHeight = Mathf.Lerp(-100, tempHeight, (Time.time - tempTime) / time);
 			yield return null;
 		}
+		chaseHeight = tempHeight;
 	}
 
 	public IEnumerator GroundToFly (float time) {

@@ -285,9 +285,9 @@ public class VehicleController : MonoBehaviour {
     
     void On_Swipe( Gesture gesture){
         if(motionFollow.paused == false){
-            // Only the first second of a gesture is acted on. A long drag does not retrigger moves
-            // after that.
-            if(gesture.actionTime < 1){
+            // Only a gesture's first event, within its first second, is acted on; a long drag
+            // moves once, and On_SwipeEnd opens the next gesture.
+            if(gesture.actionTime < 1 && canTakeSwipe){
                 canTakeSwipe = false;
                 // No new jump starts while one is in the air. While flying, up and down swipes are
                 // ignored and only lane switches work.

@@ -24,12 +24,12 @@ public class EasyTouch : MonoBehaviour
 	public static event PinchOutHandler On_PinchOut;
 	public static event PinchEndHandler On_PinchEnd;
 
-	/// <summary>The host's swipe: On_Swipe while it moves, then On_SwipeEnd.</summary>
-	public static void Swipe(SwipeType type)
+	/// <summary>The host's swipe: On_Swipe while it moves, then On_SwipeEnd unless the finger stays down.</summary>
+	public static void Swipe(SwipeType type, bool end = true)
 	{
 		var g = new Gesture { swipe = type, actionTime = 0.1f };
 		On_Swipe?.Invoke(g);
-		On_SwipeEnd?.Invoke(g);
+		if (end) On_SwipeEnd?.Invoke(g);
 	}
 
 	/// <summary>The host's pinch: two fingers closing (in) or opening to this distance.</summary>
