@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 [Serializable]
 public class CubeBrain : MonoBehaviour
@@ -8,9 +7,6 @@ public class CubeBrain : MonoBehaviour
 	public Transform follow;
 	public float yDif;
 	public bool destroy;
-	public CubeBrain()
-	{
-	}
 
 	public virtual void Start()
 	{
@@ -41,7 +37,7 @@ public class CubeBrain : MonoBehaviour
 		if (!follow)
 		{
 			GameObject explosion = (GameObject)Instantiate(blockExplosion, transform.position, Quaternion.identity);
-			Destroy(((Component)this).gameObject);
+			Destroy(gameObject);
 		}
 		else
 		{
@@ -69,9 +65,5 @@ public class CubeBrain : MonoBehaviour
 		Vector3 v = transform.position;
 		v.y = num;
 		transform.position = v;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

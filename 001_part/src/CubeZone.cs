@@ -1,13 +1,8 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 [Serializable]
 public class CubeZone : MonoBehaviour
 {
-	public CubeZone()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}
@@ -30,9 +25,5 @@ public class CubeZone : MonoBehaviour
 		{
 			other.gameObject.SendMessage("UnDestroyCube");
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -1,13 +1,8 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 [Serializable]
 public class DamageBounceZone : MonoBehaviour
 {
-	public DamageBounceZone()
-	{
-	}
-
 	public virtual void OnTriggerEnter(Collider other)
 	{
 		if (other.gameObject.tag == "Player")
@@ -16,9 +11,5 @@ public class DamageBounceZone : MonoBehaviour
 			other.gameObject.SendMessage("BounceBack", gameObject.transform);
 			gameObject.SendMessageUpwards("HitPlayer", gameObject.transform, SendMessageOptions.DontRequireReceiver);
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 [Serializable]
 public class DamageProjectile : MonoBehaviour
@@ -18,7 +17,7 @@ public class DamageProjectile : MonoBehaviour
 		if (other.gameObject.tag == "Player")
 		{
 			other.gameObject.SendMessage("BounceBack", gameObject.transform);
-			Destroy(((Component)this).gameObject);
+			Destroy(gameObject);
 		}
 	}
 
@@ -32,7 +31,7 @@ public class DamageProjectile : MonoBehaviour
 		}
 		else
 		{
-			Destroy(((Component)this).gameObject);
+			Destroy(gameObject);
 		}
 		if (isThrower)
 		{
@@ -47,9 +46,5 @@ public class DamageProjectile : MonoBehaviour
 	{
 		transform.LookAt(loc);
 		moveLoc = loc;
-	}
-
-	public virtual void Main()
-	{
 	}
 }

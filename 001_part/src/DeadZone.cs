@@ -1,13 +1,8 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 [Serializable]
 public class DeadZone : MonoBehaviour
 {
-	public DeadZone()
-	{
-	}
-
 	/// <summary>
 	/// Players and enemies both get Respawn, so each needs a receiver for it.
 	/// </summary>
@@ -21,9 +16,5 @@ public class DeadZone : MonoBehaviour
 		{
 			other.gameObject.SendMessage("Respawn");
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
 /// <summary>
 /// Drives the legacy emitters and particle systems found under this object. When trail is set, it
@@ -38,7 +37,7 @@ public class FXController : MonoBehaviour
 		particlesNew = gameObject.GetComponentsInChildren<ParticleSystem>();
 		if (trail)
 		{
-			((GameObject)gameObject).active = false;
+			gameObject.active = false;
 		}
 	}
 
@@ -50,21 +49,21 @@ public class FXController : MonoBehaviour
 	{
 		if (trail)
 		{
-			((GameObject)gameObject).active = true;
+			gameObject.active = true;
 		}
 		else
 		{
 			int i;
 			for (i = default(int), i = 0; i < particles.Length; i++)
 			{
-				if ((bool)particles[i])
+				if (particles[i])
 				{
 					particles[i].emit = true;
 				}
 			}
 			for (i = 0; i < particlesNew.Length; i++)
 			{
-				if ((bool)particlesNew[i])
+				if (particlesNew[i])
 				{
 					particlesNew[i].Play();
 				}
@@ -79,14 +78,14 @@ public class FXController : MonoBehaviour
 				yield return new WaitForSeconds(emitLength);
 				for (x = 0; x < particles.Length; x++)
 				{
-					if ((bool)particles[x])
+					if (particles[x])
 					{
 						particles[x].emit = false;
 					}
 				}
 				for (x = 0; x < particlesNew.Length; x++)
 				{
-					if ((bool)particlesNew[x])
+					if (particlesNew[x])
 					{
 						particlesNew[x].Stop();
 					}
@@ -102,21 +101,21 @@ public class FXController : MonoBehaviour
 	{
 		if (trail)
 		{
-			((GameObject)gameObject).active = false;
+			gameObject.active = false;
 		}
 		else
 		{
 			int x;
 			for (x = default(int), x = 0; x < particles.Length; x++)
 			{
-				if ((bool)particles[x])
+				if (particles[x])
 				{
 					particles[x].emit = false;
 				}
 			}
 			for (x = 0; x < particlesNew.Length; x++)
 			{
-				if ((bool)particlesNew[x])
+				if (particlesNew[x])
 				{
 					particlesNew[x].Stop();
 				}
@@ -164,28 +163,24 @@ public class FXController : MonoBehaviour
 			int num2 = color;
 			if (num2 == 1)
 			{
-				((Component)particlesNew[i]).renderer.material.SetColor("_TintColor", red);
+				particlesNew[i].renderer.material.SetColor("_TintColor", red);
 			}
 			else if (num2 == 2)
 			{
-				((Component)particlesNew[i]).renderer.material.SetColor("_TintColor", blue);
+				particlesNew[i].renderer.material.SetColor("_TintColor", blue);
 			}
 			else if (num2 == 3)
 			{
-				((Component)particlesNew[i]).renderer.material.SetColor("_TintColor", green);
+				particlesNew[i].renderer.material.SetColor("_TintColor", green);
 			}
 			else if (num2 == 4)
 			{
-				((Component)particlesNew[i]).renderer.material.SetColor("_TintColor", white);
+				particlesNew[i].renderer.material.SetColor("_TintColor", white);
 			}
 			else if (num2 == 5)
 			{
-				((Component)particlesNew[i]).renderer.material.SetColor("_TintColor", brown);
+				particlesNew[i].renderer.material.SetColor("_TintColor", brown);
 			}
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -3,10 +3,6 @@ using UnityEngine;
 [Serializable]
 public class FXKiller : MonoBehaviour
 {
-	public FXKiller()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}
@@ -19,11 +15,7 @@ public class FXKiller : MonoBehaviour
 	{
 		if (!particleSystem.IsAlive())
 		{
-			Destroy(((Component)this).gameObject);
+			Destroy(gameObject);
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

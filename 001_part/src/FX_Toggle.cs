@@ -28,7 +28,7 @@ public class FX_Toggle : MonoBehaviour
 	public virtual IEnumerator DestroySequence()
 	{
 		yield return new WaitForSeconds(time);
-		Destroy(((Component)this).gameObject);
+		Destroy(gameObject);
 	}
 
 	/// <summary>
@@ -59,9 +59,5 @@ public class FX_Toggle : MonoBehaviour
 		{
 			particles[i].emit = false;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -4,9 +4,6 @@ using UnityEngine;
 public class FireParticles : MonoBehaviour
 {
 	public GameObject parentObj;
-	public FireParticles()
-	{
-	}
 
 	public virtual void Start()
 	{
@@ -18,9 +15,5 @@ public class FireParticles : MonoBehaviour
 	public virtual void OnDestroy()
 	{
 		Destroy(parentObj);
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 [Serializable]
 public class FramesPerSecond : MonoBehaviour
@@ -18,9 +17,9 @@ public class FramesPerSecond : MonoBehaviour
 	/// </summary>
 	public virtual void Start()
 	{
-		if (!(bool)((Component)this).guiText)
+		if (!guiText)
 		{
-			((Behaviour)this).enabled = false;
+			enabled = false;
 		}
 		else
 		{
@@ -38,14 +37,10 @@ public class FramesPerSecond : MonoBehaviour
 		// The display refreshes every updateInterval seconds, then the sums reset.
 		if (!(timeleft > 0f))
 		{
-			((Component)this).guiText.text = RuntimeServices.op_Addition(string.Empty, (accum / frames).ToString("f2"));
+			guiText.text = (accum / frames).ToString("f2");
 			timeleft = updateInterval;
 			accum = 0f;
 			frames = 0;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

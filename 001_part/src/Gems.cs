@@ -7,9 +7,6 @@ public class Gems : MonoBehaviour
 	public int gemColor;
 	public bool grabbed;
 	public GameObject grabSFX;
-	public Gems()
-	{
-	}
 
 	public virtual void Update()
 	{
@@ -33,10 +30,6 @@ public class Gems : MonoBehaviour
 	/// </summary>
 	public virtual void Destroy()
 	{
-		Destroy(((Component)this).gameObject);
-	}
-
-	public virtual void Main()
-	{
+		Destroy(gameObject);
 	}
 }

@@ -4,9 +4,6 @@ using UnityEngine;
 public class JellyBounceScript : MonoBehaviour
 {
 	public TikiGodControllerTest2 target;
-	public JellyBounceScript()
-	{
-	}
 
 	/// <summary>
 	/// Sets the target's upwardForce to 2 while the player is inside and to 0 on exit. target must
@@ -26,9 +23,5 @@ public class JellyBounceScript : MonoBehaviour
 		{
 			target.upwardForce = 0;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -29,8 +29,4 @@ public class JellyGenerator_Script : MonoBehaviour
 			timeTally = 0f;
 		}
 	}
-
-	public virtual void Main()
-	{
-	}
 }

@@ -16,18 +16,14 @@ public class JellyMovement : MonoBehaviour
 	{
 		// Rises along local up at speed times 0.6, which is 1.5 units per second by default. After
 		// killTime (40 seconds) it is about 60 units up and removed.
-		Vector3 move = new Vector3((float)0, 1f, (float)0);
+		Vector3 move = new Vector3(0f, 1f, 0f);
 		Vector3 vector = move * (Time.deltaTime * speed * 0.6f);
 		transform.Translate(vector, Space.Self);
 		timeTally += Time.deltaTime;
-		if (!(timeTally < (float)killTime))
+		if (!(timeTally < killTime))
 		{
-			Destroy(((Component)this).gameObject);
+			Destroy(gameObject);
 			timeTally = 0f;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -3,10 +3,6 @@ using UnityEngine;
 [Serializable]
 public class JellyVator_Trigger_Script : MonoBehaviour
 {
-	public JellyVator_Trigger_Script()
-	{
-	}
-
 	/// <summary>
 	/// Emits only while a JellyPlatform overlaps. If two overlap, the first exit stops emission.
 	/// Requires a legacy emitter on this object.
@@ -25,9 +21,5 @@ public class JellyVator_Trigger_Script : MonoBehaviour
 		{
 			particleEmitter.emit = false;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -49,14 +49,14 @@ public class Jelly_Elevator_Toggle : MonoBehaviour
 			emitterSmoker_untriggered.active = false;
 			emitterSmoker_triggered.active = true;
 			gems_triggered.SetActive(true);
-			((Collider)collider).enabled = false;
+			collider.enabled = false;
 			bubble_Effect = true;
 			Jelly_Particle.particleEmitter.enabled = true;
 			// Bubbles begin first, and the elevator rises 1.5 seconds later.
 			yield return new WaitForSeconds(1.5f);
 			jellyvator_Active = true;
 			Jelly_Elevator.animation.Play("Anim_jellyrise02");
-			((Collider)collider).enabled = true;
+			collider.enabled = true;
 		}
 		if (playerActivated && other.gameObject.CompareTag("Player"))
 		{
@@ -65,17 +65,13 @@ public class Jelly_Elevator_Toggle : MonoBehaviour
 			emitterSmoker_untriggered.active = false;
 			emitterSmoker_triggered.active = true;
 			gems_triggered.SetActive(true);
-			((Collider)collider).enabled = false;
+			collider.enabled = false;
 			bubble_Effect = true;
 			Jelly_Particle.particleEmitter.enabled = true;
 			yield return new WaitForSeconds(1.5f);
 			jellyvator_Active = true;
 			Jelly_Elevator.animation.Play("Anim_jellyrise02");
-			((Collider)collider).enabled = true;
+			collider.enabled = true;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -25,27 +25,23 @@ public class Jelly_Elevator_Trigger : MonoBehaviour
 		// one branch matches per entry.
 		if (projectileActivated && other.gameObject.CompareTag("PlayerProjectile"))
 		{
-			((Collider)collider).enabled = false;
+			collider.enabled = false;
 			bubble_Effect = true;
 			Jelly_Particle.particleEmitter.enabled = true;
 			yield return new WaitForSeconds(1.5f);
 			jellyvator_Active = true;
 			Jelly_Elevator.animation.Play("Anim_jellyrise02");
-			((Collider)collider).enabled = true;
+			collider.enabled = true;
 		}
 		if (playerActivated && other.gameObject.CompareTag("Player"))
 		{
-			((Collider)collider).enabled = false;
+			collider.enabled = false;
 			bubble_Effect = true;
 			Jelly_Particle.particleEmitter.enabled = true;
 			yield return new WaitForSeconds(1.5f);
 			jellyvator_Active = true;
 			Jelly_Elevator.animation.Play("Anim_jellyrise02");
-			((Collider)collider).enabled = true;
+			collider.enabled = true;
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -6,9 +6,6 @@ public class JellyfishManager : MonoBehaviour
 	public float toggleTimer;
 	public bool enabled;
 	public bool isTrigger;
-	public JellyfishManager()
-	{
-	}
 
 	public virtual void Start()
 	{
@@ -21,11 +18,11 @@ public class JellyfishManager : MonoBehaviour
 	public virtual void Update()
 	{
 		toggleTimer += Time.deltaTime;
-		if (!(toggleTimer < (float)6))
+		if (!(toggleTimer < 6f))
 		{
 			particleEmitter.enabled = !particleEmitter.enabled;
-			((Collider)collider).isTrigger = !((Collider)collider).isTrigger;
-			((Collider)collider).enabled = !((Collider)collider).enabled;
+			collider.isTrigger = !collider.isTrigger;
+			collider.enabled = !collider.enabled;
 			// This call goes to the emitter's ClearParticles, not the empty method below.
 			particleEmitter.ClearParticles();
 			toggleTimer = 0f;
@@ -33,10 +30,6 @@ public class JellyfishManager : MonoBehaviour
 	}
 
 	public virtual void ClearParticles()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }

@@ -9,9 +9,6 @@ public class Particles : MonoBehaviour
 	public Color green;
 	public Color white;
 	public Color brown;
-	public Particles()
-	{
-	}
 
 	/// <summary>
 	/// The renderer is fetched in Awake, so ColorChange works right after Instantiate, before Start
@@ -59,10 +56,6 @@ public class Particles : MonoBehaviour
 
 	public virtual void Kill()
 	{
-		Destroy(((Component)this).gameObject);
-	}
-
-	public virtual void Main()
-	{
+		Destroy(gameObject);
 	}
 }

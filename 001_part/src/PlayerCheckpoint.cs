@@ -5,10 +5,6 @@ public class PlayerCheckpoint : MonoBehaviour
 {
     public GameObject checkpointTriggered;
 
-    public PlayerCheckpoint()
-    {
-    }
-
     public virtual void OnTriggerEnter(Collider other)
     {
         if (other.gameObject.tag == "Player")

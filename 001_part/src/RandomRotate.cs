@@ -5,10 +5,6 @@ public class RandomRotate : MonoBehaviour
 {
     public int randomInt;
 
-    public RandomRotate()
-    {
-    }
-
     public virtual void Start()
     {
         // The int overload of Random.Range excludes the upper bound, so this yields 0 to 3 and
@@ -23,21 +19,21 @@ public class RandomRotate : MonoBehaviour
         if (i == 1)
         {
             // Only yaw is replaced, so any x and z tilt set in the scene is kept.
-            Vector3 eulerAngles = base.transform.eulerAngles;
+            Vector3 eulerAngles = transform.eulerAngles;
             eulerAngles.y = 90f;
-            base.transform.eulerAngles = eulerAngles;
+            transform.eulerAngles = eulerAngles;
         }
         else if (i == 2)
         {
-            Vector3 eulerAngles = base.transform.eulerAngles;
+            Vector3 eulerAngles = transform.eulerAngles;
             eulerAngles.y = 180f;
-            base.transform.eulerAngles = eulerAngles;
+            transform.eulerAngles = eulerAngles;
         }
         else if (i == 3)
         {
-            Vector3 eulerAngles = base.transform.eulerAngles;
+            Vector3 eulerAngles = transform.eulerAngles;
             eulerAngles.y = 270f;
-            base.transform.eulerAngles = eulerAngles;
+            transform.eulerAngles = eulerAngles;
         }
     }
 }

@@ -28,7 +28,7 @@ public class RandomRotation3 : MonoBehaviour
 
     public virtual void Start()
     {
-        baseVector = base.transform.position;
+        baseVector = transform.position;
         // The coroutine only waits between 0.1 and 1 second and then ends, so nothing runs after
         // the delay.
         StartCoroutine_Auto(WaitandGo());
@@ -50,11 +50,11 @@ public class RandomRotation3 : MonoBehaviour
     {
         if (rotateRight)
         {
-            base.transform.Rotate(new Vector3(0, 0, 1), Time.deltaTime * speed);
+            transform.Rotate(new Vector3(0, 0, 1), Time.deltaTime * speed);
         }
         if (rotateLeft)
         {
-            base.transform.Rotate(new Vector3(0, 0, -1), Time.deltaTime * speed);
+            transform.Rotate(new Vector3(0, 0, -1), Time.deltaTime * speed);
         }
     }
 
@@ -80,6 +80,6 @@ public class RandomRotation3 : MonoBehaviour
     {
         // ScaleFrom snaps the z scale to baseVector.z and then tweens back to the current scale;
         // baseVector holds the start position, not a scale.
-        iTween.ScaleFrom(this.gameObject, iTween.Hash(new object[] { "z", this.baseVector.z, "time", 0.5f, "delay", 0.5f }));
+        iTween.ScaleFrom(this.gameObject, iTween.Hash("z", this.baseVector.z, "time", 0.5f, "delay", 0.5f));
     }
 }

@@ -11,13 +11,9 @@ public class RockFall : MonoBehaviour
 
     private float moveT;
 
-    public RockFall()
-    {
-    }
-
     public virtual void Start()
     {
-        startSpot = base.transform.position;
+        startSpot = transform.position;
     }
 
     public virtual void Update()
@@ -27,7 +23,7 @@ public class RockFall : MonoBehaviour
         moveT = moveT + Time.deltaTime / time;
         // Lerp clamps t to 0 to 1, so the rock stops at fallSpot once moveT passes 1. With time =
         // 2 that takes two seconds.
-        base.transform.position = Vector3.Lerp(startSpot, fallSpot, moveT);
+        transform.position = Vector3.Lerp(startSpot, fallSpot, moveT);
     }
 
     public virtual void SetLength(float newTime)

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Boo.Lang.Runtime;
 using System.Collections;
 
 [System.Serializable]
@@ -176,12 +175,12 @@ public class SharkController : MonoBehaviour
 
     public virtual void Start()
     {
-        startY = base.transform.position.y;
+        startY = transform.position.y;
         // The spawn point is captured on start and later moved by checkpoints. Respawn always
         // returns to startY, and landing clamps to it.
-        startX = base.transform.position.x;
-        startZ = base.transform.position.z;
-        startRot = base.transform.rotation.eulerAngles.y;
+        startX = transform.position.x;
+        startZ = transform.position.z;
+        startRot = transform.rotation.eulerAngles.y;
         speedCurrent = speedStart;
         swimSpeed = speedCurrent;
         slowFactor = 1;
@@ -208,46 +207,46 @@ public class SharkController : MonoBehaviour
         // depth 1, so the shark turns back more sharply the further it strays.
         if (leftSideOut3)
         {
-            base.transform.Rotate(0, Time.deltaTime * turnSpeed * 10, 0);
-            Vector3 position = base.transform.position;
-            position.z = base.transform.position.z + (bumpSpeed * Time.deltaTime) * 10;
-            base.transform.position = position;
+            transform.Rotate(0, Time.deltaTime * turnSpeed * 10, 0);
+            Vector3 position = transform.position;
+            position.z = transform.position.z + (bumpSpeed * Time.deltaTime) * 10;
+            transform.position = position;
         }
         if (leftSideOut2)
         {
-            base.transform.Rotate(0, Time.deltaTime * turnSpeed * 2, 0);
-            Vector3 position = base.transform.position;
-            position.z = base.transform.position.z + (bumpSpeed * Time.deltaTime) * 2;
-            base.transform.position = position;
+            transform.Rotate(0, Time.deltaTime * turnSpeed * 2, 0);
+            Vector3 position = transform.position;
+            position.z = transform.position.z + (bumpSpeed * Time.deltaTime) * 2;
+            transform.position = position;
         }
         if (leftSideOut1)
         {
-            base.transform.Rotate(0, Time.deltaTime * turnSpeed, 0);
-            Vector3 position = base.transform.position;
-            position.z = base.transform.position.z + (bumpSpeed * Time.deltaTime);
-            base.transform.position = position;
+            transform.Rotate(0, Time.deltaTime * turnSpeed, 0);
+            Vector3 position = transform.position;
+            position.z = transform.position.z + (bumpSpeed * Time.deltaTime);
+            transform.position = position;
         }
         // Right walls mirror the left ones, with negative yaw and negative z.
         if (rightSideOut3)
         {
-            base.transform.Rotate(0, (-Time.deltaTime) * turnSpeed * 10, 0);
-            Vector3 position = base.transform.position;
-            position.z = base.transform.position.z - (bumpSpeed * Time.deltaTime) * 10;
-            base.transform.position = position;
+            transform.Rotate(0, (-Time.deltaTime) * turnSpeed * 10, 0);
+            Vector3 position = transform.position;
+            position.z = transform.position.z - (bumpSpeed * Time.deltaTime) * 10;
+            transform.position = position;
         }
         if (rightSideOut2)
         {
-            base.transform.Rotate(0, (-Time.deltaTime) * turnSpeed * 2, 0);
-            Vector3 position = base.transform.position;
-            position.z = base.transform.position.z - (bumpSpeed * Time.deltaTime) * 2;
-            base.transform.position = position;
+            transform.Rotate(0, (-Time.deltaTime) * turnSpeed * 2, 0);
+            Vector3 position = transform.position;
+            position.z = transform.position.z - (bumpSpeed * Time.deltaTime) * 2;
+            transform.position = position;
         }
         if (rightSideOut1)
         {
-            base.transform.Rotate(0, (-Time.deltaTime) * turnSpeed, 0);
-            Vector3 position = base.transform.position;
-            position.z = base.transform.position.z - (bumpSpeed * Time.deltaTime);
-            base.transform.position = position;
+            transform.Rotate(0, (-Time.deltaTime) * turnSpeed, 0);
+            Vector3 position = transform.position;
+            position.z = transform.position.z - (bumpSpeed * Time.deltaTime);
+            transform.position = position;
         }
         // Once the cooldown reaches zero it stops counting down and may end slightly below zero.
         // Boosting only checks for > 0.
@@ -330,17 +329,17 @@ public class SharkController : MonoBehaviour
         if (startTurn)
         {
             float step = Mathf.Min(Mathf.Abs(turnAmount) - turning, turnSpeed * Time.deltaTime);
-            base.transform.Rotate(0, Mathf.Sign(turnAmount) * step, 0);
+            transform.Rotate(0, Mathf.Sign(turnAmount) * step, 0);
             turning += step;
             startTurn = turning < Mathf.Abs(turnAmount);
         }
         // The shark swims along local -x. slowFactor scales every speed, so 0.2 inside a slow
         // field cuts 35 down to 7.
-        base.transform.Translate(-Time.deltaTime * swimSpeed, 0, 0);
-        base.transform.transform.rigidbody.AddRelativeTorque(0, Input.GetAxis("Horizontal") * torqueSpeed, 0);
+        transform.Translate(-Time.deltaTime * swimSpeed, 0, 0);
+        rigidbody.AddRelativeTorque(0, Input.GetAxis("Horizontal") * torqueSpeed, 0);
         // Angular velocity is cleared right after the torque is added. Rotation comes from the
         // wall code and the turn logic, and the physics engine leaves no spin behind.
-        base.transform.transform.rigidbody.angularVelocity = Vector3.zero;
+        rigidbody.angularVelocity = Vector3.zero;
         if (!(Input.GetAxis("Horizontal") <= 0.3f))
         {
             tikiObj.animation.CrossFade(surfRight.name, 1f);
@@ -367,7 +366,7 @@ public class SharkController : MonoBehaviour
                     isDoubleJumping = true;
                     isFalling = false;
                     jumpSpeedTru = 0;
-                    Debug.Log(RuntimeServices.op_Addition("DubJumpStart=", base.transform.position.y));
+                    Debug.Log("DubJumpStart=" + transform.position.y);
                 }
             }
         }
@@ -407,14 +406,14 @@ public class SharkController : MonoBehaviour
             }
             if (isJumping)
             {
-                base.transform.Translate(0, Time.deltaTime * (jumpSpeed - jumpSpeedTru), 0);
+                transform.Translate(0, Time.deltaTime * (jumpSpeed - jumpSpeedTru), 0);
                 jumpTime = jumpTime + Time.deltaTime;
             }
             // Velocity has reached zero, so the fall phase takes over.
             if (!(jumpSpeedTru < jumpSpeed))
             {
                 isFalling = true;
-                Debug.Log(RuntimeServices.op_Addition("JumpMaxed", base.transform.position.y));
+                Debug.Log("JumpMaxed" + transform.position.y);
             }
             // Releasing Jump during a double jump cuts it short. The next frame forces the peak by
             // setting jumpSpeedTru to jumpSpeed.
@@ -423,7 +422,7 @@ public class SharkController : MonoBehaviour
                 unjump = false;
                 isFalling = true;
                 jumpSpeedTru = jumpSpeed;
-                Debug.Log(RuntimeServices.op_Addition("peaked=", base.transform.position.y));
+                Debug.Log("peaked=" + transform.position.y);
             }
             if (Input.GetButtonUp("Jump") && isDoubleJumping)
             {
@@ -439,13 +438,13 @@ public class SharkController : MonoBehaviour
         {
             // While falling, jumpSpeedTru keeps growing, so the downward speed increases and the
             // fall is five times faster than the rise.
-            base.transform.Translate(0, Time.deltaTime * (jumpSpeed - jumpSpeedTru) * 5, 0);
+            transform.Translate(0, Time.deltaTime * (jumpSpeed - jumpSpeedTru) * 5, 0);
             // Landing snaps y back to startY and clears every jump flag, so a new jump can begin.
-            if (!(base.transform.position.y > startY))
+            if (!(transform.position.y > startY))
             {
-                Vector3 position = base.transform.position;
+                Vector3 position = transform.position;
                 position.y = startY;
-                base.transform.position = position;
+                transform.position = position;
                 isFalling = false;
                 isJumping = false;
                 unjump = false;
@@ -489,20 +488,20 @@ public class SharkController : MonoBehaviour
             fadeDeath.material.color = color;
             fadeDeath.enabled = true;
             yield return new WaitForSeconds(0.04f);
-            iTween.FadeTo(fadeDeath.gameObject, iTween.Hash(new object[] { "alpha", 1f, "time", 0.05f, "oncompletetarget", base.gameObject }));
+            iTween.FadeTo(fadeDeath.gameObject, iTween.Hash("alpha", 1f, "time", 0.05f, "oncompletetarget", gameObject));
             yield return new WaitForSeconds(0.2f);
             // Respawn uses the last checkpoint's x, z and yaw, but always the original startY.
-            base.transform.position = new Vector3(startX, startY, startZ);
-            Quaternion rotation = base.transform.rotation;
+            transform.position = new Vector3(startX, startY, startZ);
+            Quaternion rotation = transform.rotation;
             Vector3 eulerAngles = rotation.eulerAngles;
             eulerAngles.y = startRot;
             rotation.eulerAngles = eulerAngles;
-            base.transform.rotation = rotation;
+            transform.rotation = rotation;
             // The camera's local offset is reset to its fixed following position, which undoes the
             // shake.
             mainCam.transform.localPosition = new Vector3(16, 5.5f, 0);
             Time.timeScale = 1f;
-            iTween.FadeTo(fadeDeath.gameObject, iTween.Hash(new object[] { "alpha", 0f, "time", 1f, "oncompletetarget", base.gameObject }));
+            iTween.FadeTo(fadeDeath.gameObject, iTween.Hash("alpha", 0f, "time", 1f, "oncompletetarget", gameObject));
             yield return new WaitForSeconds(2);
             fadeDeath.enabled = false;
         }
@@ -519,7 +518,7 @@ public class SharkController : MonoBehaviour
             // is left.
             slowTransfer++;
             slowFactor = 0.2f;
-            Debug.Log(RuntimeServices.op_Addition("slowing=", slowFactor));
+            Debug.Log("slowing=" + slowFactor);
         }
         if (other.gameObject.tag == "LeftWall1")
         {
@@ -553,9 +552,9 @@ public class SharkController : MonoBehaviour
         {
             // The push points away from the wall's pivot in the horizontal plane. With bumpSpeed
             // at 0.2, that is 0.1 units each physics step while contact lasts.
-            Vector3 direction = (other.transform.position - base.transform.position).normalized;
+            Vector3 direction = (other.transform.position - transform.position).normalized;
             direction.y = 0;
-            base.transform.position = base.transform.position + (-direction * bumpSpeed) * 0.5f;
+            transform.position = transform.position + (-direction * bumpSpeed) * 0.5f;
         }
     }
 
@@ -567,7 +566,7 @@ public class SharkController : MonoBehaviour
             if (slowTransfer == 0)
             {
                 slowFactor = 1;
-                Debug.Log(RuntimeServices.op_Addition("Not slowing=", slowFactor));
+                Debug.Log("Not slowing=" + slowFactor);
             }
         }
         if (other.gameObject.tag == "LeftWall1")
@@ -604,7 +603,7 @@ public class SharkController : MonoBehaviour
     public virtual void SharkTurn(float degrees)
     {
         // Update makes the turn at turnSpeed degrees a second until turnAmount is done.
-        newRot = base.transform.rotation.eulerAngles.y + degrees;
+        newRot = transform.rotation.eulerAngles.y + degrees;
         startTurn = true;
         turnAmount = degrees;
         turning = 0;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
 [Serializable]
 public class SharkScript : MonoBehaviour
@@ -53,9 +52,5 @@ public class SharkScript : MonoBehaviour
 		yield return new WaitForSeconds(35f);
 		shark.animation.Play("Anim_swim01");
 		gameObject.animation.Play("Shark_02");
-	}
-
-	public virtual void Main()
-	{
 	}
 }

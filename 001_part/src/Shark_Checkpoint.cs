@@ -11,10 +11,6 @@ public class Shark_Checkpoint : MonoBehaviour
 
     public ParticleSystem leftParticles;
 
-    public Shark_Checkpoint()
-    {
-    }
-
     public virtual void OnTriggerEnter(Collider other)
     {
         if (other.gameObject.tag == "Player")

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 [Serializable]
 public class SineLine : MonoBehaviour
 {
@@ -35,9 +34,5 @@ public class SineLine : MonoBehaviour
 				lineRenderer.SetPosition(i, v);
 			}
 		}
-	}
-
-	public virtual void Main()
-	{
 	}
 }

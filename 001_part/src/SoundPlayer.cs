@@ -3,10 +3,6 @@ using UnityEngine;
 [Serializable]
 public class SoundPlayer : MonoBehaviour
 {
-	public SoundPlayer()
-	{
-	}
-
 	public virtual void Start()
 	{
 	}
@@ -18,9 +14,5 @@ public class SoundPlayer : MonoBehaviour
 	public virtual void SoundOn(string name)
 	{
 		gameObject.SendMessageUpwards(name);
-	}
-
-	public virtual void Main()
-	{
 	}
 }

@@ -45,7 +45,7 @@ public class Starter : MonoBehaviour
         logoScreen.SetActiveRecursively(false);
         // The tiki logo fades to alpha 1 over 1.9 s, which ends just before waitTime2 (2 s) starts
         // the load.
-        iTween.ColorTo(tikiLogo, iTween.Hash(new object[] { "alpha", 1f, "time", 1.9f }));
+        iTween.ColorTo(tikiLogo, iTween.Hash("alpha", 1f, "time", 1.9f));
         yield return new WaitForSeconds(waitTime2);
         StartCoroutine_Auto(StartGame());
     }

@@ -12,10 +12,6 @@ public class TextureSwitcher : MonoBehaviour
 
     public float switchTime;
 
-    public TextureSwitcher()
-    {
-    }
-
     public virtual void Update()
     {
     }

@@ -11,10 +11,6 @@ public class TikiAction : MonoBehaviour
 
     private bool blockOutside;
 
-    public TikiAction()
-    {
-    }
-
     public virtual void Start()
     {
     }
@@ -58,7 +54,7 @@ public class TikiAction : MonoBehaviour
         {
             // The block flies at 10 units per second along the parent's forward axis. A parent is
             // required.
-            activeBlock.rigidbody.velocity = base.transform.parent.TransformDirection(Vector3.forward) * 10;
+            activeBlock.rigidbody.velocity = transform.parent.TransformDirection(Vector3.forward) * 10;
             activeBlock = null;
         }
     }

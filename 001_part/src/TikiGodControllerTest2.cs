@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Camera-relative controller for three swappable heroes. The per-hero arrays speed, jumpSpeed,

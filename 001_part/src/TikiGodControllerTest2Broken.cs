@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Variant of the controller with the same three-hero rules. The per-hero arrays must cover every

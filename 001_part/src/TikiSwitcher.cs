@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Swaps whole hero GameObjects; the incoming hero takes the outgoing hero's position and facing.

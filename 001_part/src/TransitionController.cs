@@ -6,15 +6,7 @@ using UnityEngine;
 [Serializable]
 public class TransitionController : MonoBehaviour
 {
-	public TransitionController()
-	{
-	}
-
 	public virtual void Update()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }

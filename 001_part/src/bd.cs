@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 [Serializable]
 public class bd : MonoBehaviour
@@ -24,8 +23,8 @@ public class bd : MonoBehaviour
 		{
 			// Each tick takes 10 off x and y and turns 4 degrees. A scale of 100 reaches zero
 			// after 10 ticks, which is 2 seconds.
-			transform.localScale = transform.localScale + new Vector3(-10f, -10f, (float)0);
-			transform.Rotate((float)0, (float)0, 4f);
+			transform.localScale = transform.localScale + new Vector3(-10f, -10f, 0f);
+			transform.Rotate(0f, 0f, 4f);
 			// Only x is tested, and the loop stops at zero or below. z is never changed.
 			if (!(gameObject.transform.localScale.x > 0f))
 			{
@@ -42,10 +41,6 @@ public class bd : MonoBehaviour
 	}
 
 	public virtual void Update()
-	{
-	}
-
-	public virtual void Main()
 	{
 	}
 }
