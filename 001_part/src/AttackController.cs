@@ -58,7 +58,7 @@ public class AttackController : MonoBehaviour {
 			hit = true;
 		
 			if (!aoe) {
-				var particleInst = Instantiate(hitParticle, transform.position, transform.rotation) as GameObject;
+				Instantiate(hitParticle, transform.position, transform.rotation);
 			}
 			other.gameObject.SendMessage("AttackHit");
 			// Every script on this object with a Destroy method handles the cleanup, including

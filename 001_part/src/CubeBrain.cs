@@ -36,7 +36,7 @@ public class CubeBrain : MonoBehaviour
 	{
 		if (!follow)
 		{
-			GameObject explosion = (GameObject)Instantiate(blockExplosion, transform.position, Quaternion.identity);
+			Instantiate(blockExplosion, transform.position, Quaternion.identity);
 			Destroy(gameObject);
 		}
 		else
@@ -61,9 +61,8 @@ public class CubeBrain : MonoBehaviour
 	public virtual void UnGrab()
 	{
 		follow = null;
-		float num = transform.position.y - yDif;
 		Vector3 v = transform.position;
-		v.y = num;
+		v.y -= yDif;
 		transform.position = v;
 	}
 }

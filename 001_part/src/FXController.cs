@@ -53,15 +53,14 @@ public class FXController : MonoBehaviour
 		}
 		else
 		{
-			int i;
-			for (i = default(int), i = 0; i < particles.Length; i++)
+			for (int i = 0; i < particles.Length; i++)
 			{
 				if (particles[i])
 				{
 					particles[i].emit = true;
 				}
 			}
-			for (i = 0; i < particlesNew.Length; i++)
+			for (int i = 0; i < particlesNew.Length; i++)
 			{
 				if (particlesNew[i])
 				{
@@ -73,17 +72,15 @@ public class FXController : MonoBehaviour
 			// the first call's stop.
 			if (singleShot)
 			{
-				int x;
-				x = default(int);
 				yield return new WaitForSeconds(emitLength);
-				for (x = 0; x < particles.Length; x++)
+				for (int x = 0; x < particles.Length; x++)
 				{
 					if (particles[x])
 					{
 						particles[x].emit = false;
 					}
 				}
-				for (x = 0; x < particlesNew.Length; x++)
+				for (int x = 0; x < particlesNew.Length; x++)
 				{
 					if (particlesNew[x])
 					{
@@ -105,15 +102,14 @@ public class FXController : MonoBehaviour
 		}
 		else
 		{
-			int x;
-			for (x = default(int), x = 0; x < particles.Length; x++)
+			for (int x = 0; x < particles.Length; x++)
 			{
 				if (particles[x])
 				{
 					particles[x].emit = false;
 				}
 			}
-			for (x = 0; x < particlesNew.Length; x++)
+			for (int x = 0; x < particlesNew.Length; x++)
 			{
 				if (particlesNew[x])
 				{
@@ -129,55 +125,51 @@ public class FXController : MonoBehaviour
 	/// </summary>
 	public virtual void ColorChange(int color)
 	{
-		int i;
-		i = default(int);
 		// Legacy emitters are tinted through particles2, their renderers, not through the emitters
 		// themselves.
-		for (i = 0; i < particles2.Length; i++)
+		for (int i = 0; i < particles2.Length; i++)
 		{
-			int num = color;
-			if (num == 1)
+			if (color == 1)
 			{
 				particles2[i].material.SetColor("_TintColor", red);
 			}
-			else if (num == 2)
+			else if (color == 2)
 			{
 				particles2[i].material.SetColor("_TintColor", blue);
 			}
-			else if (num == 3)
+			else if (color == 3)
 			{
 				particles2[i].material.SetColor("_TintColor", green);
 			}
-			else if (num == 4)
+			else if (color == 4)
 			{
 				particles2[i].material.SetColor("_TintColor", white);
 			}
-			else if (num == 5)
+			else if (color == 5)
 			{
 				particles2[i].material.SetColor("_TintColor", brown);
 			}
 		}
 		// ParticleSystem objects use the same codes, through the renderer on each one.
-		for (i = 0; i < particlesNew.Length; i++)
+		for (int i = 0; i < particlesNew.Length; i++)
 		{
-			int num2 = color;
-			if (num2 == 1)
+			if (color == 1)
 			{
 				particlesNew[i].renderer.material.SetColor("_TintColor", red);
 			}
-			else if (num2 == 2)
+			else if (color == 2)
 			{
 				particlesNew[i].renderer.material.SetColor("_TintColor", blue);
 			}
-			else if (num2 == 3)
+			else if (color == 3)
 			{
 				particlesNew[i].renderer.material.SetColor("_TintColor", green);
 			}
-			else if (num2 == 4)
+			else if (color == 4)
 			{
 				particlesNew[i].renderer.material.SetColor("_TintColor", white);
 			}
-			else if (num2 == 5)
+			else if (color == 5)
 			{
 				particlesNew[i].renderer.material.SetColor("_TintColor", brown);
 			}

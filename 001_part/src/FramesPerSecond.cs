@@ -35,7 +35,7 @@ public class FramesPerSecond : MonoBehaviour
 		accum += Time.timeScale / Time.deltaTime;
 		frames++;
 		// The display refreshes every updateInterval seconds, then the sums reset.
-		if (!(timeleft > 0f))
+		if (timeleft <= 0f)
 		{
 			guiText.text = (accum / frames).ToString("f2");
 			timeleft = updateInterval;

@@ -20,7 +20,7 @@ public class Gems : MonoBehaviour
 		if (other.gameObject.CompareTag("Player"))
 		{
 			grabbed = true;
-			GameObject effect = (GameObject)Instantiate(grabSFX, transform.position, transform.rotation);
+			Instantiate(grabSFX, transform.position, transform.rotation);
 			Destroy();
 		}
 	}

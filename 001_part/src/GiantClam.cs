@@ -15,7 +15,7 @@ public class GiantClam : MonoBehaviour {
 		int i = Random.Range(0, 2);
 		// Spins the dropped gem to a random heading around the vertical axis only.
 		float theta = Random.Range(0f, 360f);
-		var gemInst = Instantiate(gem[i], transform.position, Quaternion.Euler(0,theta,0)) as GameObject;
+		Instantiate(gem[i], transform.position, Quaternion.Euler(0,theta,0));
 	}
 
 	public virtual void OnTriggerEnter(Collider other) {

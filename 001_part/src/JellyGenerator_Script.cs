@@ -23,9 +23,9 @@ public class JellyGenerator_Script : MonoBehaviour
 	public virtual void Update()
 	{
 		timeTally += Time.deltaTime;
-		if (!(timeTally < shotTimer))
+		if (timeTally >= shotTimer)
 		{
-			DamageBounceZone bounceZone = Instantiate(spawn, transform.position, transform.rotation) as DamageBounceZone;
+			Instantiate(spawn, transform.position, transform.rotation);
 			timeTally = 0f;
 		}
 	}

@@ -18,7 +18,7 @@ public class JellyfishManager : MonoBehaviour
 	public virtual void Update()
 	{
 		toggleTimer += Time.deltaTime;
-		if (!(toggleTimer < 6f))
+		if (toggleTimer >= 6f)
 		{
 			particleEmitter.enabled = !particleEmitter.enabled;
 			collider.isTrigger = !collider.isTrigger;

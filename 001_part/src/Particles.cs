@@ -31,24 +31,23 @@ public class Particles : MonoBehaviour
 	/// </summary>
 	public virtual void ColorChange(int color)
 	{
-		int num = color;
-		if (num == 1)
+		if (color == 1)
 		{
 			particles.material.SetColor("_TintColor", red);
 		}
-		else if (num == 2)
+		else if (color == 2)
 		{
 			particles.material.SetColor("_TintColor", blue);
 		}
-		else if (num == 3)
+		else if (color == 3)
 		{
 			particles.material.SetColor("_TintColor", green);
 		}
-		else if (num == 4)
+		else if (color == 4)
 		{
 			particles.material.SetColor("_TintColor", white);
 		}
-		else if (num == 5)
+		else if (color == 5)
 		{
 			particles.material.SetColor("_TintColor", brown);
 		}

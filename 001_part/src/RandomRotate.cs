@@ -10,26 +10,25 @@ public class RandomRotate : MonoBehaviour
         // The int overload of Random.Range excludes the upper bound, so this yields 0 to 3 and
         // picks one of four quarter turns.
         randomInt = Random.Range(0, 4);
-        int i = randomInt;
         // Case 0 keeps the rotation the prefab already has, which makes it the 0 degree option.
-        if (i == 0)
+        if (randomInt == 0)
         {
             return;
         }
-        if (i == 1)
+        if (randomInt == 1)
         {
             // Only yaw is replaced, so any x and z tilt set in the scene is kept.
             Vector3 eulerAngles = transform.eulerAngles;
             eulerAngles.y = 90f;
             transform.eulerAngles = eulerAngles;
         }
-        else if (i == 2)
+        else if (randomInt == 2)
         {
             Vector3 eulerAngles = transform.eulerAngles;
             eulerAngles.y = 180f;
             transform.eulerAngles = eulerAngles;
         }
-        else if (i == 3)
+        else if (randomInt == 3)
         {
             Vector3 eulerAngles = transform.eulerAngles;
             eulerAngles.y = 270f;

@@ -277,8 +277,7 @@ public class SharkBossAI : MonoBehaviour {
 		if (dashingEmitter)	dashingEmitter.active = false;
 		if (areaChargeEmitter)	areaChargeEmitter.active = false;
 		if (shotChargeEmitter)	shotChargeEmitter.active = false;
-		GameObject proInst = null;
-		proInst = (GameObject)Instantiate(projectile, transform.position + new Vector3(0,2,0), Quaternion.identity);
+		GameObject proInst = (GameObject)Instantiate(projectile, transform.position + new Vector3(0,2,0), Quaternion.identity);
 		// Aims one unit above the player's position; the projectile must have a receiver for Throw
 		// or SendMessage reports an error.
 		proInst.BroadcastMessage("Throw", new Vector3(player.transform.position.x, player.transform.position.y + 1, player.transform.position.z));
@@ -310,8 +309,7 @@ public class SharkBossAI : MonoBehaviour {
 		if (dashingEmitter)	dashingEmitter.active = false;
 		if (areaChargeEmitter)	areaChargeEmitter.active = false;
 		if (shotChargeEmitter)	shotChargeEmitter.active = false;
-		GameObject proInst = null;
-		proInst = (GameObject)Instantiate(aoe, transform.position, Quaternion.identity);
+		Instantiate(aoe, transform.position, Quaternion.identity);
 	}
 
 	public virtual IEnumerator AOEArea() {

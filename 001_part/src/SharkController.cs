@@ -250,25 +250,25 @@ public class SharkController : MonoBehaviour
         }
         // Once the cooldown reaches zero it stops counting down and may end slightly below zero.
         // Boosting only checks for > 0.
-        if (!(boostCooldown <= 0))
+        if (boostCooldown > 0)
         {
             boostCooldown = boostCooldown - Time.deltaTime;
         }
         // The ±0.1 dead zone ignores stick noise. Speed moves at speedAccel per second and is
         // clamped to [speedMin, speedMax]. With the defaults, going from 35 to 40 takes about 0.3
         // s.
-        if (!(Input.GetAxis("Vertical") >= -0.1f) && !(speedCurrent <= speedMin))
+        if (Input.GetAxis("Vertical") < -0.1f && speedCurrent > speedMin)
         {
             speedCurrent = speedCurrent - speedAccel * Time.deltaTime;
-            if (!(speedCurrent > speedMin))
+            if (speedCurrent <= speedMin)
             {
                 speedCurrent = speedMin;
             }
         }
-        else if (!(Input.GetAxis("Vertical") <= 0.1f) && !(speedCurrent >= speedMax))
+        else if (Input.GetAxis("Vertical") > 0.1f && speedCurrent < speedMax)
         {
             speedCurrent = speedCurrent + speedAccel * Time.deltaTime;
-            if (!(speedCurrent < speedMax))
+            if (speedCurrent >= speedMax)
             {
                 speedCurrent = speedMax;
             }
@@ -302,7 +302,7 @@ public class SharkController : MonoBehaviour
         }
         else
         {
-            if (Input.GetButtonDown("Fire1") && !(boostCooldown > 0))
+            if (Input.GetButtonDown("Fire1") && boostCooldown <= 0)
             {
                 boost = true;
             }
@@ -340,11 +340,11 @@ public class SharkController : MonoBehaviour
         // Angular velocity is cleared right after the torque is added. Rotation comes from the
         // wall code and the turn logic, and the physics engine leaves no spin behind.
         rigidbody.angularVelocity = Vector3.zero;
-        if (!(Input.GetAxis("Horizontal") <= 0.3f))
+        if (Input.GetAxis("Horizontal") > 0.3f)
         {
             tikiObj.animation.CrossFade(surfRight.name, 1f);
         }
-        else if (!(Input.GetAxis("Horizontal") >= -0.3f))
+        else if (Input.GetAxis("Horizontal") < -0.3f)
         {
             tikiObj.animation.CrossFade(surfLeft.name, 1f);
         }
@@ -410,7 +410,7 @@ public class SharkController : MonoBehaviour
                 jumpTime = jumpTime + Time.deltaTime;
             }
             // Velocity has reached zero, so the fall phase takes over.
-            if (!(jumpSpeedTru < jumpSpeed))
+            if (jumpSpeedTru >= jumpSpeed)
             {
                 isFalling = true;
                 Debug.Log("JumpMaxed" + transform.position.y);
@@ -428,7 +428,7 @@ public class SharkController : MonoBehaviour
             {
                 // Releases in the first 0.5 units of jumpSpeedTru are ignored, so a tap still
                 // gives a minimum second hop.
-                if (!(jumpSpeedTru <= 0.5f))
+                if (jumpSpeedTru > 0.5f)
                 {
                     unjump = true;
                 }
@@ -440,7 +440,7 @@ public class SharkController : MonoBehaviour
             // fall is five times faster than the rise.
             transform.Translate(0, Time.deltaTime * (jumpSpeed - jumpSpeedTru) * 5, 0);
             // Landing snaps y back to startY and clears every jump flag, so a new jump can begin.
-            if (!(transform.position.y > startY))
+            if (transform.position.y <= startY)
             {
                 Vector3 position = transform.position;
                 position.y = startY;
@@ -611,16 +611,15 @@ public class SharkController : MonoBehaviour
 
     public virtual void GemGrab(int size)
     {
-        int gemSize = size;
-        if (gemSize == 1)
+        if (size == 1)
         {
             return;
         }
-        else if (gemSize == 2)
+        else if (size == 2)
         {
             return;
         }
-        else if (gemSize == 3)
+        else if (size == 3)
         {
         }
     }

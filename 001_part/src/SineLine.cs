@@ -25,10 +25,8 @@ public class SineLine : MonoBehaviour
 	{
 		if (lineRenderer)
 		{
-			int i;
-			i = 0;
 			// Every entry in positions must be set. Its length also sets the vertex count.
-			for (; i < positions.Length; i++)
+			for (int i = 0; i < positions.Length; i++)
 			{
 				Vector3 v = positions[i].position;
 				lineRenderer.SetPosition(i, v);

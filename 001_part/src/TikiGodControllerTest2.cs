@@ -138,14 +138,14 @@ public class TikiGodControllerTest2 : MonoBehaviour
         }
 		if (targetDirection != Vector3.zero)
 		{
-			moveDirection = Vector3.Lerp((moveDirection), (targetDirection), smoothDirection * Time.deltaTime);
+			moveDirection = Vector3.Lerp(moveDirection, targetDirection, smoothDirection * Time.deltaTime);
 			moveDirection = moveDirection.normalized;
 		}
         // Lerp clamps its factor at 1. With smoothSpeed 100 at 0.02 s per frame the speed snaps to
         // the target, while jumpSmooth 20 gives 0.4, halved to 0.2 in the air.
         float delta = smoothSpeed * Time.deltaTime;
         if (!grounded) delta *= 0.5f;
-        moveSpeed = Mathf.Lerp((moveSpeed), (targetSpeed), delta);
+        moveSpeed = Mathf.Lerp(moveSpeed, targetSpeed, delta);
         return default(EventType);
 	}
 	
@@ -191,8 +191,8 @@ public class TikiGodControllerTest2 : MonoBehaviour
 		// it again during Move only while the player is still standing on it.
 		if (activePlatform != null) {
 			Vector3 movedPlatformPoint =activePlatform.TransformPoint(activeLocalPlatformPoint);
-			Vector3 moveDistance = (movedPlatformPoint - activeGlobalPlatformPoint);
-			transform.position = (transform.position + moveDistance);
+			Vector3 moveDistance = movedPlatformPoint - activeGlobalPlatformPoint;
+			transform.position = transform.position + moveDistance;
 			lastPlatformVelocity = (movedPlatformPoint - activeGlobalPlatformPoint) / Time.deltaTime;
 		}
 		else
@@ -237,7 +237,7 @@ public class TikiGodControllerTest2 : MonoBehaviour
                     canDouble = false;
                     jumping = true;
                 }
-				var obj = Instantiate(airJumpFX[charNum], transform.position + Vector3.up * 2, Quaternion.identity);
+				Instantiate(airJumpFX[charNum], transform.position + Vector3.up * 2, Quaternion.identity);
 				doubleJumped = true;
 				jumpCount = 0;
 				verticalSpeed = jumpSpeed[charNum] + 5;
@@ -297,7 +297,7 @@ public class TikiGodControllerTest2 : MonoBehaviour
 		{
 			if (activePlatform && activePlatform.gameObject.tag == "Sand")
 			{
-				var ef = Instantiate(jumpLandFX, transform.position, Quaternion.identity) as GameObject;
+				Instantiate(jumpLandFX, transform.position, Quaternion.identity);
 			}
 			// Restores the ground smoothing captured in Awake.
 			smoothSpeed = tempSmoothSpeed;
@@ -310,15 +310,13 @@ public class TikiGodControllerTest2 : MonoBehaviour
 	{
 		// Only a mostly downward move (y below -0.9) onto a near-flat top (normal y above 0.9)
 		// counts as standing on a platform.
-		if (!(hit.moveDirection.y <= 0.01f)) return;
+		if (hit.moveDirection.y > 0.01f) return;
         if (hit.moveDirection.y >= -0.9f || hit.normal.y <= 0.9f) return;
         activePlatform = hit.collider.transform;
     }
 
     public virtual IEnumerator BounceBack(Transform direction)
     {
-        const bool jumping2 = true;
-
         // Hits arriving during the 0.2 s bounce are ignored.
         if (!hit)
         {
@@ -326,7 +324,7 @@ public class TikiGodControllerTest2 : MonoBehaviour
            
             // A hit mid-jump disables air jumps and freezes steering at once. A hit on the ground
             // launches the hero upward with the current hero's jump speed.
-            if (jumping == jumping2)
+            if (jumping)
             {
                 jumpCount = 0;
                 canJump = false;

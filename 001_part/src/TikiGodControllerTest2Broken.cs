@@ -82,14 +82,14 @@ public class TikiGodControllerTest2Broken : MonoBehaviour
         if (jumpDamaged || groundBounce) return EventType.Ignore;
         if (targetDirection != Vector3.zero)
         {
-            moveDirection = Vector3.Lerp((moveDirection), (targetDirection), smoothDirection * Time.deltaTime);
+            moveDirection = Vector3.Lerp(moveDirection, targetDirection, smoothDirection * Time.deltaTime);
             moveDirection = moveDirection.normalized;
         }
         // Lerp clamps this factor at 1, so smoothSpeed 100 at 0.02 s snaps to the target speed. In
         // the air the factor is halved.
         float delta = smoothSpeed * Time.deltaTime;
         if (!grounded) delta *= 0.5f;
-        moveSpeed = Mathf.Lerp((moveSpeed), (targetDirection.magnitude * speed[charNum]), delta);
+        moveSpeed = Mathf.Lerp(moveSpeed, targetDirection.magnitude * speed[charNum], delta);
         return default(EventType);
     }
 
@@ -131,8 +131,8 @@ public class TikiGodControllerTest2Broken : MonoBehaviour
         // again only by OnControllerColliderHit during Move.
         if (activePlatform != null) {
             Vector3 movedPlatformPoint =activePlatform.TransformPoint(activeLocalPlatformPoint);
-            Vector3 moveDistance = (movedPlatformPoint - activeGlobalPlatformPoint);
-            transform.position = (transform.position + moveDistance);
+            Vector3 moveDistance = movedPlatformPoint - activeGlobalPlatformPoint;
+            transform.position = transform.position + moveDistance;
             lastPlatformVelocity = (movedPlatformPoint - activeGlobalPlatformPoint) / Time.deltaTime;
         }
         else
@@ -173,7 +173,7 @@ public class TikiGodControllerTest2Broken : MonoBehaviour
             {
                 canDouble = false;
                 jumping = true;
-                var obj = Instantiate(airJumpFX[charNum], transform.position + Vector3.up * 2, Quaternion.identity);
+                Instantiate(airJumpFX[charNum], transform.position + Vector3.up * 2, Quaternion.identity);
                 doubleJumped = true;
                 jumpCount = 0;
                 verticalSpeed = jumpSpeed[charNum] + 5;
@@ -218,7 +218,7 @@ public class TikiGodControllerTest2Broken : MonoBehaviour
         {
             if (activePlatform && activePlatform.gameObject.tag == "Sand")
             {
-                var ef = Instantiate(jumpLandFX, transform.position, Quaternion.identity) as GameObject;
+                Instantiate(jumpLandFX, transform.position, Quaternion.identity);
             }
             // Restores the ground smoothing captured in Awake.
             smoothSpeed = tempSmoothSpeed;
@@ -230,7 +230,7 @@ public class TikiGodControllerTest2Broken : MonoBehaviour
 	
 	public virtual void OnControllerColliderHit(ControllerColliderHit hit)
 	{
-		if (!(hit.moveDirection.y <= 0.01f)) return;
+		if (hit.moveDirection.y > 0.01f) return;
         // Only a mostly downward move onto a near-flat top counts as standing on a platform.
         if (hit.moveDirection.y >= -0.9f || hit.normal.y <= 0.9f) return;
         activePlatform = hit.collider.transform;
@@ -238,10 +238,9 @@ public class TikiGodControllerTest2Broken : MonoBehaviour
 	
 	public virtual IEnumerator BounceBack()
 	{
-		const bool jumping2 = true;
 		// An air hit reverses at 40% with speed 18 and freezes steering at once. A ground hit
 		// launches upward, reverses at 80% with speed 20, and freezes steering after 0.2 s.
-		if (jumping == jumping2)
+		if (jumping)
 		{
 			bounceDirection *= -0.4f;
 			moveSpeed = 18;

@@ -26,7 +26,7 @@ public class bd : MonoBehaviour
 			transform.localScale = transform.localScale + new Vector3(-10f, -10f, 0f);
 			transform.Rotate(0f, 0f, 4f);
 			// Only x is tested, and the loop stops at zero or below. z is never changed.
-			if (!(gameObject.transform.localScale.x > 0f))
+			if (gameObject.transform.localScale.x <= 0f)
 			{
 				shrinking = false;
 				CancelInvoke("Shrink");
