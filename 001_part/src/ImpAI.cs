@@ -25,7 +25,7 @@ public class ImpAI : MonoBehaviour {
 	public bool dashing;
 	public float dashIdle = 0.5f;
 	public float dashWait = 3f;
-	private float shouldDash;
+	private float dashCountdown;
 	public GameObject dashChargeEmitter;
 	public GameObject dashingEmitter;
 
@@ -55,7 +55,7 @@ public class ImpAI : MonoBehaviour {
 		startHeight = startLoc.y;
 		speed = baseSpeed;
 
-		shouldDash = dashWait;
+		dashCountdown = dashWait;
 		if (dashChargeEmitter) dashChargeEmitter.active = false;
 		if (dashingEmitter) dashingEmitter.active = false;
 		if (hitEmitter) hitEmitter.active = false;
@@ -84,8 +84,8 @@ public class ImpAI : MonoBehaviour {
 			if (dash) {
 				// Counts down dashWait seconds of chasing before a dash may start; reset to
 				// dashWait whenever a dash ends.
-				if (shouldDash > 0)
-					shouldDash -= Time.deltaTime;
+				if (dashCountdown > 0)
+					dashCountdown -= Time.deltaTime;
 				else {
 					// The dashing flag stops a second Dash coroutine starting while one is
 					// charging or running.
@@ -104,7 +104,7 @@ public class ImpAI : MonoBehaviour {
 						dashingEmitter.active = false;
 					speed = baseSpeed;
 					chase = true;
-					shouldDash = dashWait;
+					dashCountdown = dashWait;
 				}
 
 				currentLoc = moveLoc;
@@ -184,7 +184,7 @@ public class ImpAI : MonoBehaviour {
 				dashChargeEmitter.active = false;
 			dashing = false;
 			speed = baseSpeed;
-			shouldDash = dashWait;
+			dashCountdown = dashWait;
 		}
 	}
 
@@ -233,7 +233,7 @@ public class ImpAI : MonoBehaviour {
 				dashingEmitter.active = false;
 			speed = baseSpeed;
 			chase = true;
-			shouldDash = dashWait;
+			dashCountdown = dashWait;
 		}
 	}
 

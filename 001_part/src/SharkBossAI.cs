@@ -41,7 +41,7 @@ public class SharkBossAI : MonoBehaviour {
 	public bool dashing;
 	public float dashIdle = 0.5f;
 	public float dashWait = 3f;
-	private float shouldDash;
+	private float dashCountdown;
 	public GameObject dashChargeEmitter;
 	public GameObject dashingEmitter;
 	public GameObject shotChargeEmitter;

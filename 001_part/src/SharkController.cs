@@ -41,7 +41,7 @@ public class SharkController : MonoBehaviour
 
     public float slowFactor;
 
-    private int slowTransfer;
+    private int slowFieldCount;
 
     public float turnSpeed;
 
@@ -145,7 +145,7 @@ public class SharkController : MonoBehaviour
 
     public GameObject mainCam;
 
-    private bool start;
+    private bool paused;
 
     public Texture2D icon1;
 
@@ -189,17 +189,17 @@ public class SharkController : MonoBehaviour
 
     public virtual void Update()
     {
-        // Escape switches the start flag and frees or locks the cursor on each press.
+        // Escape switches the pause flag and frees or locks the cursor on each press.
         if (Input.GetKeyDown(KeyCode.Escape))
         {
-            if (start)
+            if (paused)
             {
-                start = false;
+                paused = false;
                 Screen.lockCursor = true;
             }
             else
             {
-                start = true;
+                paused = true;
                 Screen.lockCursor = false;
             }
         }
@@ -516,7 +516,7 @@ public class SharkController : MonoBehaviour
         {
             // Overlapping slow fields are counted. slowFactor returns to 1 only after the last one
             // is left.
-            slowTransfer++;
+            slowFieldCount++;
             slowFactor = 0.2f;
             Debug.Log("slowing=" + slowFactor);
         }
@@ -562,8 +562,8 @@ public class SharkController : MonoBehaviour
     {
         if (other.gameObject.tag == "slowField")
         {
-            slowTransfer--;
-            if (slowTransfer == 0)
+            slowFieldCount--;
+            if (slowFieldCount == 0)
             {
                 slowFactor = 1;
                 Debug.Log("Not slowing=" + slowFactor);

@@ -28,7 +28,7 @@ public class TikiGodControllerTest2 : MonoBehaviour
 	public bool canJump = true;
 	public bool canDouble;
 	public bool falling;
-	public bool buh;
+	public bool lateJump;
 	public float upwardForce;
 	public float bounceDirection = 1f;
 	public bool jumpDamaged;
@@ -56,7 +56,7 @@ public class TikiGodControllerTest2 : MonoBehaviour
 	private float tempSmoothSpeed;
 	public Vector3 spawnPositon = Vector3.zero;
 	public Vector3 velocity;
-	private bool start = false;
+	private bool paused = false;
     public Texture2D icon1;
     public Texture2D icon2;
     public Texture2D icon3;
@@ -84,7 +84,7 @@ public class TikiGodControllerTest2 : MonoBehaviour
     public virtual void Update()
     {
         // While paused, holding Button0 loads scene 1.
-        if (start && Input.GetButton("Button0"))
+        if (paused && Input.GetButton("Button0"))
         {
             Application.LoadLevel(1);
         }
@@ -92,14 +92,14 @@ public class TikiGodControllerTest2 : MonoBehaviour
         // Exit toggles the pause menu, and the cursor is unlocked only while the menu is shown.
         if (Input.GetButtonDown("Exit"))
         {
-            if (start)
+            if (paused)
             {
-                start = false;
+                paused = false;
                 Screen.lockCursor = true;
             }
             else
             {
-                start = true;
+                paused = true;
                 Screen.lockCursor = false;
             }
         }
@@ -107,7 +107,7 @@ public class TikiGodControllerTest2 : MonoBehaviour
 
     public virtual void OnGUI()
     {
-        if (start)
+        if (paused)
         {
             if (GUI.Button(new Rect(50, 10, 150, 100), iconExit)) Application.Quit();
             if (GUI.Button(new Rect(Screen.width - 200, 10, 150, 100), iconBack)) Application.LoadLevel(1);
@@ -246,9 +246,9 @@ public class TikiGodControllerTest2 : MonoBehaviour
 			}
 		}
 
-        if (buh && Input.GetButtonDown("Jump"))
+        if (lateJump && Input.GetButtonDown("Jump"))
         {
-            buh = false;
+            lateJump = false;
 	        smoothSpeed = jumpSmooth;
 	        verticalSpeed = jumpSpeed[charNum];
 	        jumpCount = 1;
@@ -257,7 +257,7 @@ public class TikiGodControllerTest2 : MonoBehaviour
 	        SendMessage("DidJump", SendMessageOptions.DontRequireReceiver);
         }
 
-        // Walking off a ledge: vertical speed restarts from zero once, and buh then allows one
+        // Walking off a ledge: vertical speed restarts from zero once, and lateJump then allows one
         // late jump during the fall.
         if (!grounded && !falling && !jumping)
         {
@@ -268,7 +268,7 @@ public class TikiGodControllerTest2 : MonoBehaviour
 
         if (!grounded && falling && !jumping && !canJump)
         {
-            buh = true;
+            lateJump = true;
         }
 
         // upwardForce is added per frame, not per second. Gravity 20 at 0.02 s removes 0.4 per
@@ -328,7 +328,7 @@ public class TikiGodControllerTest2 : MonoBehaviour
             {
                 jumpCount = 0;
                 canJump = false;
-                buh = false;
+                lateJump = false;
                 doubleJumped = true;
                 jumpDamaged = true;
             }
@@ -337,7 +337,7 @@ public class TikiGodControllerTest2 : MonoBehaviour
                 grounded = false;
                 jumping = true;
                 canJump = false;
-                buh = false;
+                lateJump = false;
                 verticalSpeed = jumpSpeed[charNum];
             }
 
