@@ -80,6 +80,6 @@ public class RandomRotation3 : MonoBehaviour
     {
         // ScaleFrom snaps the z scale to baseVector.z and then tweens back to the current scale;
         // baseVector holds the start position, not a scale.
-        iTween.ScaleFrom(this.gameObject, iTween.Hash("z", this.baseVector.z, "time", 0.5f, "delay", 0.5f));
+        iTween.ScaleFrom(gameObject, iTween.Hash("z", baseVector.z, "time", 0.5f, "delay", 0.5f));
     }
 }

@@ -28,8 +28,7 @@ public class SineLine : MonoBehaviour
 			// Every entry in positions must be set. Its length also sets the vertex count.
 			for (int i = 0; i < positions.Length; i++)
 			{
-				Vector3 v = positions[i].position;
-				lineRenderer.SetPosition(i, v);
+				lineRenderer.SetPosition(i, positions[i].position);
 			}
 		}
 	}

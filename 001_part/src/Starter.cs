@@ -56,8 +56,7 @@ public class Starter : MonoBehaviour
         // peak memory during the load.
         yield return Resources.UnloadUnusedAssets();
         GC.Collect();
-        AsyncOperation asyncOperation = Application.LoadLevelAsync(1);
-        yield return asyncOperation;
+        yield return Application.LoadLevelAsync(1);
     }
 
     public virtual void Update()
