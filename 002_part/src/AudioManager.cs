@@ -330,7 +330,7 @@ public class AudioManager : MonoBehaviour
 
 	public string SongNamePlaying(){
 		// A clip that is missing or destroyed gives a single space rather than null.
-		if ((bool)musicSource.clip) {
+		if (musicSource.clip) {
 			return musicSource.clip.name;
 		} else {
 			return " ";

@@ -105,16 +105,16 @@ public class MusicManager : MonoBehaviour
         MenuMusic._ref.gameObject.transform.parent = SongTable.transform;
         MenuMusic._ref.gameObject.name = "Menu_SongData";
         MenuMusic._ref.SetLabels(MenuMusic.Name, MenuMusic.DisplayName, MenuMusic.Artist, MenuMusic.Active, MenuMusic.unlocked);
-        MenuMusic._ref.gameObject.transform.localScale = new Vector3(1, 1, 1);
-        MenuMusic._ref.gameObject.transform.localPosition = new Vector3(0, 0, 0);
+        MenuMusic._ref.gameObject.transform.localScale = Vector3.one;
+        MenuMusic._ref.gameObject.transform.localPosition = Vector3.zero;
 
         //FlightSong
         Craneflight._ref = Instantiate(SongPrefab) as UI_SongPrefab;
         Craneflight._ref.gameObject.transform.parent = SongTable.transform;
         Craneflight._ref.gameObject.name = "Flight_SongData";
         Craneflight._ref.SetLabels(Craneflight.Name, Craneflight.DisplayName, Craneflight.Artist, Craneflight.Active, Craneflight.unlocked);
-        Craneflight._ref.gameObject.transform.localScale = new Vector3(1, 1, 1);
-        Craneflight._ref.gameObject.transform.localPosition = new Vector3(0, 0, 0);
+        Craneflight._ref.gameObject.transform.localScale = Vector3.one;
+        Craneflight._ref.gameObject.transform.localPosition = Vector3.zero;
 
         //Playlist
                 for (int i = 0; i < Playlist.Length; i++) //Sets the songs out the container. UI display for song settings.
@@ -145,8 +145,8 @@ public class MusicManager : MonoBehaviour
             Playlist[i]._ref.gameObject.transform.parent = SongTable.transform;
             Playlist[i]._ref.gameObject.name = i + "_SongData";
             Playlist[i]._ref.SetLabels(Playlist[i].Name,Playlist[i].DisplayName, Playlist[i].Artist, Playlist[i].Active, Playlist[i].unlocked);
-            Playlist[i]._ref.gameObject.transform.localScale = new Vector3(1, 1, 1);
-            Playlist[i]._ref.gameObject.transform.localPosition = new Vector3(0, 0, 0);
+            Playlist[i]._ref.gameObject.transform.localScale = Vector3.one;
+            Playlist[i]._ref.gameObject.transform.localPosition = Vector3.zero;
 			
         }
 		
