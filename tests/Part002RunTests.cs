@@ -250,7 +250,7 @@ public class Part002StageAndItemTests
 		Assert.Equal("1", scene.Ui.CoinsLabel.text);
 
 		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.Shield)) as GameObject, scene.Runner.gameObject);
-		Assert.True(scene.Runner.shieldOn && scene.Runner.invincible2 && scene.Runner.shieldFX.emitting);
+		Assert.True(scene.Runner.shieldOn && scene.Runner.powerUpInvincible && scene.Runner.shieldFX.emitting);
 		Host.Touch(Object.Instantiate(Item(global::Item.ItemType.ScoreMulti)) as GameObject, scene.Runner.gameObject);
 		float score = scene.Score.score;
 		scene.Score.AddScore(10f);

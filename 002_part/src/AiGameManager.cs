@@ -159,7 +159,7 @@ public class AiGameManager : MonoBehaviour {
     public bool ReplayGame = false;
 	public bool begin = true;
 	public bool started = false;
-	public bool started2 = false;
+	public bool trackStarted = false;
 	
 	public int artStyle = 9;
 	public bool forward = true;
@@ -223,7 +223,7 @@ public class AiGameManager : MonoBehaviour {
 	/// ground where it left off.
 	/// </summary>
 	public void PrepareToFly(){
-		started2 = false;
+		trackStarted = false;
         flyFaded = false;
 
 		artStyle = (int)TrackManager.SharedInstance.currentStyle;
@@ -273,7 +273,7 @@ public class AiGameManager : MonoBehaviour {
 	/// and sounds.
 	/// </summary>
 	public void PrepareToGround(bool ContinueRun = true){
-		started2 = false;
+		trackStarted = false;
         flyFaded = false;
         flying = false;
 		transferDistGround = Distance.Instance.count;
@@ -334,7 +334,7 @@ public class AiGameManager : MonoBehaviour {
         ScoreManager.Instance.score = 0;
         begin = true;
         started = false;
-        started2 = false;
+        trackStarted = false;
         noHorse = false;
         artStyle = 9;
         forward = true;

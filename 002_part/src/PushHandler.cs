@@ -39,21 +39,21 @@ public class PushHandler : MonoBehaviour {
 			ELANManager.CancelRepeatingNotification();
 			ELANManager.CancelAllNotifications();
 			
-			ELANNotification notificationTimeIntervalMinutes = new ELANNotification();
-			notificationTimeIntervalMinutes.message = "We encourage you to buy the great ebook!";
-			notificationTimeIntervalMinutes.title = "Adventures of Ai!";
-			notificationTimeIntervalMinutes.delayTypeTime = EnumTimeType.EnumTimeType_hours;
-			notificationTimeIntervalMinutes.delay = 2;
-			notificationTimeIntervalMinutes.send();
+			ELANNotification ebookReminder = new ELANNotification();
+			ebookReminder.message = "We encourage you to buy the great ebook!";
+			ebookReminder.title = "Adventures of Ai!";
+			ebookReminder.delayTypeTime = EnumTimeType.EnumTimeType_hours;
+			ebookReminder.delay = 2;
+			ebookReminder.send();
 
-			ELANNotification notificationTimeIntervalMinutes2 = new ELANNotification();
-			notificationTimeIntervalMinutes2.message = "Play more to add to your country's score!";
-			notificationTimeIntervalMinutes2.title = "Adventures of Ai";
-			notificationTimeIntervalMinutes2.repetitionTypeTime = EnumTimeType.EnumTimeType_days;
-			notificationTimeIntervalMinutes2.repetition = 1;
-			notificationTimeIntervalMinutes2.delayTypeTime = EnumTimeType.EnumTimeType_days;
-			notificationTimeIntervalMinutes2.delay = 1;
-			notificationTimeIntervalMinutes2.send();
+			ELANNotification dailyReminder = new ELANNotification();
+			dailyReminder.message = "Play more to add to your country's score!";
+			dailyReminder.title = "Adventures of Ai";
+			dailyReminder.repetitionTypeTime = EnumTimeType.EnumTimeType_days;
+			dailyReminder.repetition = 1;
+			dailyReminder.delayTypeTime = EnumTimeType.EnumTimeType_days;
+			dailyReminder.delay = 1;
+			dailyReminder.send();
 		}
     }
 
@@ -70,21 +70,21 @@ public class PushHandler : MonoBehaviour {
 			ELANManager.CancelRepeatingNotification();
 			ELANManager.CancelAllNotifications();
 			
-			ELANNotification notificationTimeIntervalMinutes = new ELANNotification();
-			notificationTimeIntervalMinutes.message = "We encourage you to buy the great ebook!";
-			notificationTimeIntervalMinutes.title = "Adventures of Ai!";
-			notificationTimeIntervalMinutes.delayTypeTime = EnumTimeType.EnumTimeType_hours;
-			notificationTimeIntervalMinutes.delay = 2;
-			notificationTimeIntervalMinutes.send();
+			ELANNotification ebookReminder = new ELANNotification();
+			ebookReminder.message = "We encourage you to buy the great ebook!";
+			ebookReminder.title = "Adventures of Ai!";
+			ebookReminder.delayTypeTime = EnumTimeType.EnumTimeType_hours;
+			ebookReminder.delay = 2;
+			ebookReminder.send();
 
-			ELANNotification notificationTimeIntervalMinutes2 = new ELANNotification();
-			notificationTimeIntervalMinutes2.message = "Play more to add to your country's score!";
-			notificationTimeIntervalMinutes2.title = "Adventures of Ai";
-			notificationTimeIntervalMinutes2.repetitionTypeTime = EnumTimeType.EnumTimeType_days;
-			notificationTimeIntervalMinutes2.repetition = 1;
-			notificationTimeIntervalMinutes2.delayTypeTime = EnumTimeType.EnumTimeType_days;
-			notificationTimeIntervalMinutes2.delay = 1;
-			notificationTimeIntervalMinutes2.send();
+			ELANNotification dailyReminder = new ELANNotification();
+			dailyReminder.message = "Play more to add to your country's score!";
+			dailyReminder.title = "Adventures of Ai";
+			dailyReminder.repetitionTypeTime = EnumTimeType.EnumTimeType_days;
+			dailyReminder.repetition = 1;
+			dailyReminder.delayTypeTime = EnumTimeType.EnumTimeType_days;
+			dailyReminder.delay = 1;
+			dailyReminder.send();
 		} else {
 			PlayerPrefs.SetInt("Notify", 0); //on back
 			ELANManager.CancelRepeatingNotification();

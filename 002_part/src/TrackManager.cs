@@ -654,7 +654,7 @@ public class TrackManager : MonoBehaviour {
     void Start() {
         TestInitScript();
         InitializeTrackPieces();
-        AiGameManager.Instance.started2 = true;
+        AiGameManager.Instance.trackStarted = true;
     }
 
     #region Initialization Related Functions

@@ -303,12 +303,12 @@ public class TrackSection : MonoBehaviour
   {
     for (int i = 0; i < num; i++)
     {
-      GameObject hS = Instantiate(HACKspawnFab, transform.position, transform.rotation) as GameObject;
-      hS.transform.position += hS.transform.forward * Random.Range(0f, 190f);
-      hS.transform.position += hS.transform.right * Random.Range(-30f, 30f);
-      hS.transform.parent = transform;
+      GameObject spawnerObject = Instantiate(HACKspawnFab, transform.position, transform.rotation) as GameObject;
+      spawnerObject.transform.position += spawnerObject.transform.forward * Random.Range(0f, 190f);
+      spawnerObject.transform.position += spawnerObject.transform.right * Random.Range(-30f, 30f);
+      spawnerObject.transform.parent = transform;
 
-      DecorationSpawner dS = hS.GetComponent<DecorationSpawner>();
+      DecorationSpawner dS = spawnerObject.GetComponent<DecorationSpawner>();
 
       dS.myType = (DecorationTypes)Random.Range(0, 3);
 
@@ -408,13 +408,13 @@ public class TrackSection : MonoBehaviour
 
   void OnEnable()
   {
-    // Only the first section enabled while started2 is false starts StartOff. The flag makes sure
+    // Only the first section enabled while trackStarted is false starts StartOff. The flag makes sure
     // this happens once.
     if (TrackManager.SharedInstance != null)
     {
-      if (!AiGameManager.Instance.started2)
+      if (!AiGameManager.Instance.trackStarted)
       {
-        AiGameManager.Instance.started2 = true;
+        AiGameManager.Instance.trackStarted = true;
         TrackManager.SharedInstance.StartCoroutine("StartOff");
       }
     }

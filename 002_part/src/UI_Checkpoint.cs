@@ -64,7 +64,7 @@ public class UI_Checkpoint : MonoBehaviour
 				// Coins are saved before the game is reset and started.
 				PlayerPrefs.SetInt("Coins",ItemManager.Instance.CoinCount);
 				
-				AiGameManager.Instance.started2=false;
+				AiGameManager.Instance.trackStarted=false;
 				AiGameManager.Instance.ResetGameManager(true,CheckpointNumber);
 
 				AiGameManager.Instance.StartGame();

@@ -143,8 +143,8 @@ public class VehicleCameraFollow : MonoBehaviour
 		switch (followMode) {
 		case FollowMode.SPECTATOR:
 			// LookRotation gets a zero vector when the camera sits exactly on the target.
-			Quaternion tmp1 = Quaternion.LookRotation(target.position - _cacheTransform.position);
-            _cacheTransform.rotation = Quaternion.Lerp(_cacheTransform.rotation, tmp1, Time.deltaTime * lookAtDamping);
+			Quaternion targetRotation = Quaternion.LookRotation(target.position - _cacheTransform.position);
+            _cacheTransform.rotation = Quaternion.Lerp(_cacheTransform.rotation, targetRotation, Time.deltaTime * lookAtDamping);
             
                 // Spectator only moves when farther than distance, so inside that range it just
                 // turns to look at the target; holding freezeKey keeps it in place.
@@ -155,13 +155,13 @@ public class VehicleCameraFollow : MonoBehaviour
 		case FollowMode.CHASE:
                 if (!Input.GetKey(freezeKey))
                 {
-                    tmp1 = target.rotation;
+                    targetRotation = target.rotation;
                     if (activeFollow)
                     {
                         if (flightMode)
-                            _cacheTransform.rotation = Quaternion.Lerp(_cacheTransform.rotation, new Quaternion(tmp1.x * pctRotDampX, tmp1.y * pctRotDampY, tmp1.z * pctRotDampZ, tmp1.w * pctRotDampW), Time.deltaTime * lookAtDamping);
+                            _cacheTransform.rotation = Quaternion.Lerp(_cacheTransform.rotation, new Quaternion(targetRotation.x * pctRotDampX, targetRotation.y * pctRotDampY, targetRotation.z * pctRotDampZ, targetRotation.w * pctRotDampW), Time.deltaTime * lookAtDamping);
                         else
-                            _cacheTransform.rotation = Quaternion.Lerp(_cacheTransform.rotation, tmp1, Time.deltaTime * lookAtDamping);
+                            _cacheTransform.rotation = Quaternion.Lerp(_cacheTransform.rotation, targetRotation, Time.deltaTime * lookAtDamping);
 
                         // Chase moves ten times faster than spectator for the same followDamping.
                         _cacheTransform.position = Vector3.Lerp(tempPos, target.position - target.forward * distance + target.up * chaseHeight, Time.deltaTime * followDamping * 10);
@@ -170,16 +170,16 @@ public class VehicleCameraFollow : MonoBehaviour
 			break;
 		case FollowMode.CHASEFLY:
 			if (!Input.GetKey (freezeKey)) {
-                tmp1 = target.rotation;
+                targetRotation = target.rotation;
 				// Zeroing z before the lerp drops that component, so the camera does not follow
 				// the target's full roll.
-				tmp1.z = 0;
+				targetRotation.z = 0;
                 if (activeFollow)
                 {
                     if (flightMode)
-                        _cacheTransform.rotation = Quaternion.Lerp(_cacheTransform.rotation, new Quaternion(tmp1.x * pctRotDampX, tmp1.y * pctRotDampY, tmp1.z * pctRotDampZ, tmp1.w * pctRotDampW), Time.deltaTime * lookAtDamping);
+                        _cacheTransform.rotation = Quaternion.Lerp(_cacheTransform.rotation, new Quaternion(targetRotation.x * pctRotDampX, targetRotation.y * pctRotDampY, targetRotation.z * pctRotDampZ, targetRotation.w * pctRotDampW), Time.deltaTime * lookAtDamping);
                     else
-                        _cacheTransform.rotation = Quaternion.Lerp(_cacheTransform.rotation, tmp1, Time.deltaTime * lookAtDamping);
+                        _cacheTransform.rotation = Quaternion.Lerp(_cacheTransform.rotation, targetRotation, Time.deltaTime * lookAtDamping);
 
                     _cacheTransform.position = Vector3.Lerp(tempPos, target.position - target.forward * distance + target.up * chaseHeight, Time.deltaTime * followDamping * 10);
                 }

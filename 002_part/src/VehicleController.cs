@@ -99,7 +99,7 @@ public class VehicleController : MonoBehaviour {
     
     public bool invincible = false;
     private float invWait = 0;
-    public bool invincible2 = false;
+    public bool powerUpInvincible = false;
     
     public bool shieldOn = false;
     public bool speedOn = false;
@@ -676,8 +676,7 @@ public class VehicleController : MonoBehaviour {
                 // While locked, height is forced to yPos each step, which overrides any vertical
                 // physics.
                 if(yLock == true){
-                    Vector3 fixY1 = new Vector3(transform.position.x, yPos, transform.position.z);
-                    transform.position = fixY1;
+                    transform.position = new Vector3(transform.position.x, yPos, transform.position.z);
                 }
             break;
             
@@ -1081,7 +1080,7 @@ public class VehicleController : MonoBehaviour {
         switch(hitType){
             case 0:
                 AudioManager.SharedInstance.SoundName("SFX_Run_pwrShield03", 0.1f, true, 128);
-                invincible2 = true;
+                powerUpInvincible = true;
                 shieldOn = true;
                 if(shieldFX){
                     shieldFX.StartEmit();
@@ -1091,7 +1090,7 @@ public class VehicleController : MonoBehaviour {
                 AudioManager.SharedInstance.StopSound("SFX_Run_pwrShield03");
                 AudioManager.SharedInstance.SoundName("SFX_Run_pwrShieldOff", 0.3f, false, 128);
                 if(!speedOn){
-                    invincible2 = false;
+                    powerUpInvincible = false;
                 }
                 shieldOn = false;
                 if(shieldFX){
@@ -1105,7 +1104,7 @@ public class VehicleController : MonoBehaviour {
                 ItemManager.Instance.shieldLength = 0;
                 ItemManager.Instance.shieldOn = false;
                 if(!speedOn){
-                    invincible2 = false;
+                    powerUpInvincible = false;
                 }
                 shieldOn = false;
                 if(shieldFX){
@@ -1126,7 +1125,7 @@ public class VehicleController : MonoBehaviour {
             case 0:
                 AudioManager.SharedInstance.SoundName("SFX_Run_pwrSpeed", 0.3f, true, 128);
                 AudioManager.SharedInstance.SoundName("SFX_Run_runDeer", 1f, true, 128);
-                invincible2 = true;
+                powerUpInvincible = true;
                 speedOn = true;
                 if(speedFX){
                     speedFX.StartEmit();
@@ -1159,7 +1158,7 @@ public class VehicleController : MonoBehaviour {
             break;
             case 3:
                 if(!shieldOn){
-                    invincible2 = false;
+                    powerUpInvincible = false;
                 }
                 speedOn = false;
             break;
@@ -1315,12 +1314,12 @@ public class VehicleController : MonoBehaviour {
         string name = collider.gameObject.name;
         string tag = collider.gameObject.tag;
         // Falls are skipped while the up-dodge window is open or post-reset invincibility runs.
-        // Power-up invincibility (invincible2) is checked separately below because it has side
+        // Power-up invincibility (powerUpInvincible) is checked separately below because it has side
         // effects.
         if(tag == "FallTrig" && !dodgingUp && !invincible){
                 // A power-up absorbs the hit by snapping back to the safe lane. The shield is used
                 // up only when speed is not also active, so while both run the shield survives.
-                if(invincible2){
+                if(powerUpInvincible){
                     if(speedOn == false){
                         if(shieldOn){
                             ShieldPower(2);
@@ -1387,7 +1386,7 @@ public class VehicleController : MonoBehaviour {
                         break;
                     }
                 }
-                if(invincible2){
+                if(powerUpInvincible){
                     if(speedOn == false){
                         if(shieldOn){
                             ShieldPower(2);
@@ -1437,7 +1436,7 @@ public class VehicleController : MonoBehaviour {
                     vehicleAnimator.SetBool("AnimWait", true);
                 }
         } else if(tag == "DuckTrig" && !invincible){
-                if(invincible2){
+                if(powerUpInvincible){
                     if(speedOn == false){
                         if(shieldOn){
                             ShieldPower(2);
@@ -1504,7 +1503,7 @@ public class VehicleController : MonoBehaviour {
                         break;
                     }
                 }
-                if(invincible2){
+                if(powerUpInvincible){
                     if(speedOn == false){
                         if(shieldOn){
                             ShieldPower(2);
@@ -1551,7 +1550,7 @@ public class VehicleController : MonoBehaviour {
                     vehicleAnimator.SetBool("AnimWait", true);
                 }
         } else if(tag == "JumpTrig" && !invincible){
-                if(invincible2){
+                if(powerUpInvincible){
                     if(speedOn == false){
                         if(shieldOn){
                             ShieldPower(2);
